@@ -1,0 +1,10 @@
+// Stand-in for Mono.Android's Java.IO.IOException.
+namespace Java.IO
+{
+    public class IOException : System.Exception
+    {
+        public IOException() { }
+
+        public IOException(string message) : base(message) { }
+    }
+}
