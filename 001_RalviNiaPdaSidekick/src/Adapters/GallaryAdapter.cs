@@ -89,15 +89,15 @@ namespace RalviNia.Pda.Sidekick.Adapters
             switch (AdapterMode)
             {
                 case Mode.Job:
-                    TaskFileIds = TaskBL.FindTaskFileIdsByJobId(AssociatedId, TaskBL.TaskFileType.Photo);
+                    TaskFileIds = TaskBL.FindTaskFileIdsByJobId(AssociatedId, TaskBL.TaskFileType.Image);
                     break;
 
                 case Mode.Task:
-                    TaskFileIds = TaskBL.FindTaskFileIdsByTaskId(AssociatedId, (int)TaskBL.TaskFileType.Photo);
+                    TaskFileIds = TaskBL.FindTaskFileIdsByTaskId(AssociatedId, (int)TaskBL.TaskFileType.Image);
                     break;
 
                 case Mode.Question:
-                    TaskFileIds = TaskBL.FindTaskFilesByQuestionId(AssociatedId, QuestionId, TaskBL.TaskFileType.Photo)
+                    TaskFileIds = TaskBL.FindTaskFilesByQuestionId(AssociatedId, QuestionId, TaskBL.TaskFileType.Image)
                                         .Select(tf => tf.Id).ToList();
                     break;
             }

@@ -79,7 +79,7 @@ namespace RalviNia.Pda.Sidekick.Adapters
             holder.ImgSlaType.SetImageResource(GetServiceLevelResource(listItem.JobServiceLevelId));
 	        holder.SlaLayout.SetBackgroundResource(ColourManager.ServiceLevelResource(JobBL.CurrentServiceLevel(listItem)));
 			holder.ImgPatTest.Visibility = listItem.HasPatTest ? ViewStates.Visible : ViewStates.Gone;
-            holder.ImgSlaType.Visibility = listItem.JobServiceLevelId != (int)JobBL.ServiceLevel.Standard ? ViewStates.Visible : ViewStates.Gone;
+            holder.ImgSlaType.Visibility = listItem.JobServiceLevelId != (int)JobBL.ServiceLevel.RequiredBy ? ViewStates.Visible : ViewStates.Gone;
 
             // Set background colour
             if (holder.JobId.Text == SelectedJobId.ToString())
@@ -92,12 +92,12 @@ namespace RalviNia.Pda.Sidekick.Adapters
             }
 
             // Set Text colour
-            holder.OutletName.SetTextColor(listItem.JobStatusId == (int)JobBL.JobStatus.ConfirmedComplete ? Color.DarkGreen : Color.Black);
-            holder.OutletPostCode.SetTextColor(listItem.JobStatusId == (int)JobBL.JobStatus.ConfirmedComplete ? Color.DarkGreen : Color.Black);
-            holder.ProjectAndClient.SetTextColor(listItem.JobStatusId == (int)JobBL.JobStatus.ConfirmedComplete ? Color.DarkGreen : Color.Black);
-            holder.JobId.SetTextColor(listItem.JobStatusId == (int)JobBL.JobStatus.ConfirmedComplete ? Color.DarkGreen : Color.Black);
-            holder.ScheduledDate.SetTextColor(listItem.JobStatusId == (int)JobBL.JobStatus.ConfirmedComplete ? Color.DarkGreen : Color.Black);
-            holder.RequiredDate.SetTextColor(listItem.JobStatusId == (int)JobBL.JobStatus.ConfirmedComplete ? Color.DarkGreen : Color.Black);
+            holder.OutletName.SetTextColor(listItem.JobStatusId == (int)JobBL.JobStatus.Uploaded ? Color.DarkGreen : Color.Black);
+            holder.OutletPostCode.SetTextColor(listItem.JobStatusId == (int)JobBL.JobStatus.Uploaded ? Color.DarkGreen : Color.Black);
+            holder.ProjectAndClient.SetTextColor(listItem.JobStatusId == (int)JobBL.JobStatus.Uploaded ? Color.DarkGreen : Color.Black);
+            holder.JobId.SetTextColor(listItem.JobStatusId == (int)JobBL.JobStatus.Uploaded ? Color.DarkGreen : Color.Black);
+            holder.ScheduledDate.SetTextColor(listItem.JobStatusId == (int)JobBL.JobStatus.Uploaded ? Color.DarkGreen : Color.Black);
+            holder.RequiredDate.SetTextColor(listItem.JobStatusId == (int)JobBL.JobStatus.Uploaded ? Color.DarkGreen : Color.Black);
 
             return view;
         }
@@ -111,10 +111,10 @@ namespace RalviNia.Pda.Sidekick.Adapters
             {
                 switch (serviceLevelId)
                 {
-                    case (int)JobBL.ServiceLevel.Silver:
+                    case (int)JobBL.ServiceLevel.DateSpecific:
 
                         return Resource.Drawable.silver_class;
-                    case (int)JobBL.ServiceLevel.Gold:
+                    case (int)JobBL.ServiceLevel.DateTimeSpecific:
 
                         return Resource.Drawable.gold_class;
                     default:
@@ -134,46 +134,28 @@ namespace RalviNia.Pda.Sidekick.Adapters
             {
                 switch (jobTypeId)
                 {
-                    case (int)JobBL.JobType.FixRFault:
+                    case (int)JobBL.JobType.EmergencyRepair:
 
                         return Resource.Drawable.job_type_icon_fix_r_fault;
-                    case (int)JobBL.JobType.Pm:
-
-                        return Resource.Drawable.job_type_icon_pm;
-                    case (int)JobBL.JobType.PmOrFixRFault:
-
-                        return Resource.Drawable.job_type_icon_pm_or_fit_fault;
-                    case (int)JobBL.JobType.R2rJob:
-
-                        return Resource.Drawable.job_type_icon_r2r;
-                    case (int)JobBL.JobType.WorkPackRepair:
-
-                        return Resource.Drawable.job_type_icon_work_pac_repair;
-                    case (int)JobBL.JobType.Audit:
+                    case (int)JobBL.JobType.Questionnaire:
 
                         return Resource.Drawable.job_type_icon_audit;
                     case (int)JobBL.JobType.Installation:
 
                         return Resource.Drawable.job_type_icon_install;
-                    case (int)JobBL.JobType.Removal:
+                    case (int)JobBL.JobType.Uplift:
 
                         return Resource.Drawable.job_type_icon_removal;
-                    case (int)JobBL.JobType.Reposition:
-
-                        return Resource.Drawable.job_type_icon_reposition;
                     case (int)JobBL.JobType.Survey:
 
                         return Resource.Drawable.job_type_icon_site_survey;
-                    case (int)JobBL.JobType.Repair:
+                    case (int)JobBL.JobType.StandardRepair:
 
                         return Resource.Drawable.job_type_icon_repair;
-                    case (int)JobBL.JobType.OtherChargeable:
-
-                        return Resource.Drawable.job_type_icon_other_chargeable;
-                    case (int)JobBL.JobType.RemediationActivity:
+                    case (int)JobBL.JobType.Refurbishment:
 
                         return Resource.Drawable.job_type_icon_remediation_activity;
-                    case (int)JobBL.JobType.Decorating:
+                    case (int)JobBL.JobType.StoreDevelopment:
 
                         return Resource.Drawable.job_type_icon_decorating;
                     case (int)JobBL.JobType.Maintenance:
@@ -196,7 +178,7 @@ namespace RalviNia.Pda.Sidekick.Adapters
             {
                 switch (job.JobStatusId)
                 {
-                    case (int)JobBL.JobStatus.ReadyForExecution:
+                    case (int)JobBL.JobStatus.Downloaded:
 
                         return Resource.Drawable.icon_status_pink_wrench;
 
@@ -204,11 +186,11 @@ namespace RalviNia.Pda.Sidekick.Adapters
 
                         return Resource.Drawable.icon_status_orange_wrench;
 
-                    case (int)JobBL.JobStatus.Complete:
+                    case (int)JobBL.JobStatus.Completed:
 
                         return Resource.Drawable.icon_status_green_wrench;
 
-                    case (int)JobBL.JobStatus.ConfirmedComplete:
+                    case (int)JobBL.JobStatus.Uploaded:
 
                         return Resource.Drawable.icon_status_smiley;
                     default:

@@ -273,6 +273,26 @@ namespace RalviNia.Pda.Sidekick.Core.DAL
             }
         }
 
+        public static List<JobDTO> FindByUserAndStatus(int userId, params int[] statusIds)
+        {
+            try
+            {
+                var sql = String.Format(@"SELECT  *
+                                            FROM  Job
+                                            WHERE AssignedToUserId = ?
+                                            AND   StatusId IN ({0})", IdListToParameterList(statusIds));
+                using (var conn = new SQLiteConnection(IO.DatabaseFilePath))
+                {
+                    return conn.Query<JobDTO>(sql, userId);
+                }
+            }
+            catch (SQLiteException ex)
+            {
+                Logging.SaveException(ex);
+                return null;
+            }
+        }
+
         public static int GetCountByUserId(int userId)
         {
             try

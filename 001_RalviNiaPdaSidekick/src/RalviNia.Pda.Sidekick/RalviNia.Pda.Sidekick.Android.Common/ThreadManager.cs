@@ -68,7 +68,7 @@ namespace RalviNia.Pda.Sidekick.Common
                 }
 
                 JobDownloadInProgress = true;
-                JobDownloadResult = await DataSyncronisationBL.DownloadData(ManagedDownloadProgress, userId).ConfigureAwait(true);
+                JobDownloadResult = await Task.Run(() => DataSyncronisationBL.DownloadData(ManagedDownloadProgress, userId)).ConfigureAwait(true);
                 ManagedDownloadCompleted();
             }
             catch (Exception ex)
@@ -103,7 +103,7 @@ namespace RalviNia.Pda.Sidekick.Common
                 }
 
                 JobUploadInProgress = true;
-                JobUploadResult = await DataSyncronisationBL.UploadJobs(ManagedUploadProgress, userId).ConfigureAwait(true);
+                JobUploadResult = await Task.Run(() => DataSyncronisationBL.UploadJobs(ManagedUploadProgress, userId) ? DataSyncronisationBL.UploadResult.Success : DataSyncronisationBL.UploadResult.Fail).ConfigureAwait(true);
                 ManagedUploadCompleted();
             }
             catch (Exception ex)
@@ -153,13 +153,14 @@ namespace RalviNia.Pda.Sidekick.Common
                 }
 
                 DatabaseUploadInProgress = true;
-                DatabaseUploadResult = await GeneralBL.UploadDatabase(ManagedUploadDatabaseProgress, username, hashedPassword, userId).ConfigureAwait(true);
+                DatabaseUploadResult = await Task.Run(() => GeneralBL.UploadDatabase(ManagedUploadDatabaseProgress, username, hashedPassword, userId, 0)).ConfigureAwait(true);
                 ManagedDatabaseUploadCompleted();
             }
             catch (Exception ex)
             {
                 Logging.SaveException(ex);
-                DatabaseUploadInProgress = false;
+                DatabaseUploadResult = false;
+                ManagedDatabaseUploadCompleted();
             }
         }
 
@@ -193,7 +194,8 @@ namespace RalviNia.Pda.Sidekick.Common
             catch (Exception ex)
             {
                 Logging.SaveException(ex);
-                LogFileUploadInProgress = false;
+                LogFileUploadResult = false;
+                ManagedLogFileUploadCompleted();
             }
         }
 
@@ -219,7 +221,8 @@ namespace RalviNia.Pda.Sidekick.Common
             catch (Exception ex)
             {
                 Logging.SaveException(ex);
-                FileDownloadInProgress = false;
+                FileDownloadResult = false;
+                ManagedFileDownloadCompleted();
             }
         }
 

@@ -15,7 +15,7 @@ namespace RalviNia.Pda.Sidekick.Common.DAL
 {
     public abstract class BaseServiceAPI
     {
-        private static readonly Uri BaseUrl = new Uri("https://scalar.service.example");
+        private static Uri BaseUrl { get { return new Uri(System.Environment.GetEnvironmentVariable("SCALAR_SERVICE_URL") ?? "https://scalar.service.example"); } }
 
         private HttpClient _serviceClient;
 

@@ -4,9 +4,7 @@ using System.Linq;
 using RalviNia.Pda.Sidekick.Core.DAL;
 using RalviNia.Pda.Sidekick.Common.TransferObjects;
 using SQLite;
-using RalviNia.Pda.Sidekick.Common.IO;
-using RalviNia.Pda.Sidekick.Common.Logging;
-using RalviNia.Pda.Sidekick.Common.Utilities;
+using RalviNia.Pda.Sidekick.Common;
 
 namespace RalviNia.Pda.Sidekick.DAL
 {

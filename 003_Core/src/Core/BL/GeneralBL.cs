@@ -4,7 +4,6 @@ using System.Net;
 using System.Reflection;
 using RalviNia.Pda.Sidekick.Common;
 using RalviNia.Pda.Sidekick.Core.DAL;
-using RalviNia.Pda.Sidekick.DAL;
 
 namespace RalviNia.Pda.Sidekick.Core.BL
 {
@@ -42,7 +41,7 @@ namespace RalviNia.Pda.Sidekick.Core.BL
         /// <returns>True indicates success, false indiciates failure</returns>
         public static bool UploadDatabase(EventHandler<ActionProgressEventArgs> update,
                                           string username, string hashedPassword,
-                                          int userId, int startingByte)
+                                          int userId, int startingByte = 0)
         {
             try
             {
@@ -80,6 +79,7 @@ namespace RalviNia.Pda.Sidekick.Core.BL
                             chunk = endChunk;
                             endOfFile = true;
                         }
+                        endOfFile = endOfFile || start + chunkArraySize == length;
 
                         // Submit chunk to server.
                         if (!DAL.Service.UploadDatabaseFile(username, hashedPassword, userId, chunk, start, lastAccessTime, endOfFile))

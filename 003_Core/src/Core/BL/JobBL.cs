@@ -80,6 +80,12 @@ namespace RalviNia.Pda.Sidekick.Core.BL
             DateTimeSpecific = 3
         }
 
+        public enum SuggestedInputType
+        {
+            SimpleInput,
+            MultiChoice
+        }
+
         #endregion
 
         #region Job Statuses
@@ -106,7 +112,7 @@ namespace RalviNia.Pda.Sidekick.Core.BL
             //hours remaining
             if(job.JobServiceLevelId == (int)ServiceLevel.DateTimeSpecific)
             {
-                int hourDiff = (job.RequiredDate - DateTime.Now).Hours;
+                int hourDiff = (int)Math.Floor((job.RequiredDate - DateTime.Now).TotalHours);
 
 				if(hourDiff < 0)
 				{
@@ -475,6 +481,14 @@ namespace RalviNia.Pda.Sidekick.Core.BL
             return results;
         }
 
+        /// <summary>
+        /// Every filter condition offers its values to choose from (the Display*Filters lists); only no filter takes plain input.
+        /// </summary>
+        public static SuggestedInputType GetSuggestedInputType(JobFilterCondition filterCondition)
+        {
+            return filterCondition == JobFilterCondition.NoFilter ? SuggestedInputType.SimpleInput : SuggestedInputType.MultiChoice;
+        }
+
         public static List<string> DisplayJobTypeFilters(int userId)
         {
             return FindJobTypesByUserId(userId).Distinct().OrderByDescending(j => j).Select(d => d.ToString()).ToList();
@@ -518,7 +532,7 @@ namespace RalviNia.Pda.Sidekick.Core.BL
             try
             {
                 var user = UserBL.FindById(userId);
-                return user == null ? 0 : Service.ReleasedJobCount(user.Username, user.Password);
+                return user == null ? 0 : DAL.Service.ReleasedJobCount(user.Username, user.Password);
             }
             catch (System.Net.WebException)
             {

@@ -153,14 +153,14 @@ namespace RalviNia.Pda.Sidekick.Core.DAL
 			{
 				using (var conn = new SQLiteConnection(IO.DatabaseFilePath, false))
 				{
-					return conn.Query<int>(@"SELECT IFNULL(SUM(ts.QuantityInstalled * skp.Quantity),0) AS PartItemsInstalled
+					return conn.ExecuteScalar<int>(@"SELECT IFNULL(SUM(ts.QuantityInstalled * skp.Quantity),0) AS PartItemsInstalled
                                        FROM  TaskStock ts
                                        INNER JOIN Task t ON ts.TaskId = t.Id
                                        INNER JOIN Job j ON t.JobId = j.Id
                                        INNER JOIN StockKitPart skp ON ts.StockId = skp.KitStockId
                                        WHERE j.AssignedToUserId = ?
                                        AND skp.PartStockId = ?",
-										userId, partStockId).SingleOrDefault();
+										userId, partStockId);
 
 				}
 			}

@@ -98,6 +98,7 @@ namespace RalviNia.Pda.Sidekick.Core.DAL
                                        WHERE Id NOT IN (
                                             SELECT StoreAreaId
                                             FROM PublishedQuestion
+                                            WHERE StoreAreaId IS NOT NULL
                                        )");
                   }
 			}

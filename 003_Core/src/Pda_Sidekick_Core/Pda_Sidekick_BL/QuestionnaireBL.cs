@@ -7,7 +7,6 @@ using RalviNia.Pda.Sidekick.Common;
 using RalviNia.Pda.Sidekick.Common.TransferObjects;
 using RalviNia.Pda.Sidekick.Core.DAL;
 using RalviNia.Pda.Sidekick.Core.BL.Enums;
-using RalviNia.Pda.Sidekick.DAL;
 
 namespace RalviNia.Pda.Sidekick.Core.BL
 {
@@ -104,7 +103,8 @@ namespace RalviNia.Pda.Sidekick.Core.BL
             while (currentQuestion != null)
             {
                 if (!answers.ContainsKey(currentQuestion.Id)
-                    || answers[currentQuestion.Id].Skipped)
+                    || answers[currentQuestion.Id].Skipped
+                    || string.IsNullOrEmpty(answers[currentQuestion.Id].Value))
                 {
                     return currentQuestion;
                 }

@@ -67,6 +67,14 @@ namespace RalviNia.Pda.Sidekick.Core.BL
 			Complete
 		}
 
+		public enum UploadResult
+		{
+			Success,
+			PartiallyComplete,
+			FileNotFound,
+			Fail
+		}
+
 		private static void FireUpdate(EventHandler<ActionProgressEventArgs> update, UploadProgress current, double progress, string tag)
 		{
 			if (update != null)
@@ -748,6 +756,7 @@ namespace RalviNia.Pda.Sidekick.Core.BL
 							buffer = resize;
 							lessThanMax = true;
 						}
+						lessThanMax = lessThanMax || index + contentSize == length;
 
 						if (!Service.UploadTaskFile(username, hashedPassword, taskFile.TaskId, taskFile.TaskFileTypeId, buffer, taskFile.EngineerComments, index, uploadFormat, lessThanMax))
 						{

@@ -86,6 +86,26 @@ namespace RalviNia.Pda.Sidekick.Core.DAL
         {
             return FindByOutletId(new int[] { outletId }).SingleOrDefault();
         }
+
+        public static List<ItlOutletDTO> FindByOutletId(IEnumerable<int> outletIds)
+        {
+            try
+            {
+                var sql = String.Format(@"SELECT *
+                                            FROM   ItlOutlet
+                                            WHERE  OutletId IN ({0})", IdListToParameterList(outletIds));
+
+                using (var conn = new SQLiteConnection(IO.DatabaseFilePath))
+                {
+                    return conn.Query<ItlOutletDTO>(sql);
+                }
+            }
+            catch (SQLiteException ex)
+            {
+                Logging.SaveException(ex);
+                return null;
+            }
+        }
     
 
         public static List<int> FindMissingOutlets()

@@ -12,8 +12,8 @@ namespace RalviNia.Pda.Sidekick.Core.DAL
             {
                 return GetConnection().Query<StockUsageSummaryDTO>(
                     @" SELECT  IFNULL(skp.PartStockId, ts.StockId) AS StockId,                                        
-                                            CASE WHEN t.TypeId != 13 THEN (ts.quantityinstalled * IFNULL(skp.Quantity, 1)) ELSE 0 END AS Installed,
-                                            CASE WHEN t.TypeId = 13 THEN (ts.quantityinstalled * IFNULL(skp.Quantity, 1)) ELSE 0 END AS Uplifted,
+                                            SUM(CASE WHEN t.TypeId != 13 THEN (ts.quantityinstalled * IFNULL(skp.Quantity, 1)) ELSE 0 END) AS Installed,
+                                            SUM(CASE WHEN t.TypeId = 13 THEN (ts.quantityinstalled * IFNULL(skp.Quantity, 1)) ELSE 0 END) AS Uplifted,
                                             sh.Usable AS UsableQuantity,
                                             sh.Uplift AS UpliftQuantity
                                     FROM taskstock ts

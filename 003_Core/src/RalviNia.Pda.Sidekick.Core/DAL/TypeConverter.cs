@@ -277,7 +277,8 @@ namespace RalviNia.Pda.Sidekick.Core.DAL
                        {
                            Id = data.Id,
                            DropDownTypeId = data.DropDownTypeId,
-                           Text = data.Text
+                           Text = data.Text,
+                           ParentId = data.ParentId
                        };
         }
 

@@ -117,6 +117,11 @@ namespace RalviNia.Pda.Sidekick.Core.BL
             ///     This category is a Menu Show/Hide Config
             /// </summary>
             ProfileManagementMenu = 15,
+
+            /// <summary>
+            ///     Whether optional task stock (none requested) is set to zero when the task stock is displayed.
+            /// </summary>
+            ZeroOptionalStockOnDisplay = 16,
         }
 
         public static UserDTO FindById(int id)
@@ -127,6 +132,11 @@ namespace RalviNia.Pda.Sidekick.Core.BL
         public static UserDTO FindByUsername(string username)
         {
             return UserDAL.FindByUsername(username);
+        }
+
+        public static List<UserDTO> GetAll()
+        {
+            return UserDAL.GetAll();
         }
 
         /// <summary>
@@ -345,6 +355,11 @@ namespace RalviNia.Pda.Sidekick.Core.BL
             if (successfulUpload) UserLocationDAL.Delete(userId);
 
             return true;
+        }
+
+        public static int GetUserConfigurationValue(UserPdaConfigurationTypes type, int userId, int defaultValue = 0)
+        {
+            return GetUserConfigurationValue((int) type, userId, defaultValue);
         }
 
         public static int GetUserConfigurationValue(int typeId, int userId, int defaultValue)

@@ -117,5 +117,25 @@ namespace RalviNia.Pda.Sidekick.Core.DAL
         {
             return FindByClientId(new[] {clientId});
         }
+
+        public static List<AbortCodeDTO> FindByClientId(IEnumerable<int> clientIds)
+        {
+            try
+            {
+                var query = string.Format(@"SELECT *
+                                               FROM  AbortCode
+                                               WHERE ClientId IN ({0})", IdListToParameterList(clientIds));
+
+                using (var conn = new SQLiteConnection(IO.DatabaseFilePath, false))
+                {
+                    return conn.Query<AbortCodeDTO>(query);
+                }
+            }
+            catch (SQLiteException exception)
+            {
+                Logging.SaveException(exception);
+                return null;
+            }
+        }
     }
 }

@@ -1,5 +1,7 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Threading.Tasks;
 using RalviNia.Pda.Sidekick.Common;
 using SQLite;
 
@@ -11,6 +13,88 @@ namespace RalviNia.Pda.Sidekick.Core.DAL
         {
             Descending = 0,
             Ascending = 1
+        }
+
+        /// <summary>
+        ///     The connection every DAL opens. Dates are always stored as ticks, whatever
+        ///     the caller passes, so that tables and views read them the same way.
+        /// </summary>
+        protected class SQLiteConnection : SQLite.SQLiteConnection
+        {
+            public SQLiteConnection(string databasePath, bool storeDateTimeAsTicks = true)
+                : base(databasePath, true)
+            {
+            }
+        }
+
+        private const int DeleteChunkSize = 500;
+
+        [ThreadStatic]
+        private static SQLiteConnection _connection;
+
+        protected static string DatabaseFilePath
+        {
+            get { return IO.DatabaseFilePath; }
+        }
+
+        /// <summary>
+        ///     The connection of the running ActionQuery; repeated calls return the same one.
+        /// </summary>
+        protected static SQLiteConnection GetConnection()
+        {
+            return _connection ?? (_connection = new SQLiteConnection(DatabaseFilePath));
+        }
+
+        /// <summary>
+        ///     Runs a query on one connection, commits any transaction it began and closes the connection.
+        ///     On a database error, or a single row asked for and not found, the transaction is rolled back,
+        ///     the error logged and the default value returned.
+        /// </summary>
+        protected static T ActionQuery<T>(Func<T> action)
+        {
+            try
+            {
+                var result = action();
+                if (_connection != null && _connection.IsInTransaction)
+                {
+                    _connection.Commit();
+                }
+                return result;
+            }
+            catch (Exception exception) when (exception is SQLiteException || exception is InvalidOperationException)
+            {
+                if (_connection != null && _connection.IsInTransaction)
+                {
+                    _connection.Rollback();
+                }
+                Logging.SaveException(exception);
+                return default(T);
+            }
+            finally
+            {
+                if (_connection != null)
+                {
+                    _connection.Dispose();
+                    _connection = null;
+                }
+            }
+        }
+
+        protected static Task<T> ActionQueryAsync<T>(Func<T> action)
+        {
+            return Task.Run(() => ActionQuery(action));
+        }
+
+        /// <summary>
+        ///     Runs a delete whose sql holds "IN ({0})" for the ids, a chunk of ids at a time.
+        /// </summary>
+        protected static void ChunkDeletes(SQLiteConnection conn, string sql, IEnumerable<int> ids)
+        {
+            var idList = ids.ToList();
+            for (var i = 0; i < idList.Count; i += DeleteChunkSize)
+            {
+                conn.Execute(string.Format(sql, IdListToParameterList(idList.Skip(i).Take(DeleteChunkSize))));
+            }
         }
 
         protected static string IdListToParameterList(IEnumerable<int> ids)

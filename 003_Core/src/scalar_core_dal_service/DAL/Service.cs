@@ -15,7 +15,7 @@ namespace RalviNia.Pda.Sidekick.Core.DAL
     /// </summary>
     public static class Service
     {
-        private const string ServiceUrl = "https://scalar.service.example/scalar.asmx";
+        private static string ServiceUrl { get { return (Environment.GetEnvironmentVariable("SCALAR_SERVICE_URL") ?? "https://scalar.service.example") + "/scalar.asmx"; } }
 
         private static Scalar _scalarService;
         private static Scalar ScalarService

@@ -102,6 +102,31 @@ namespace RalviNia.Pda.Sidekick.Core.DAL
         }
 
         /// <summary>
+        /// Returns the stock items with the given ids.
+        /// </summary>
+        /// <param name="stockIds">The ids of the stock items to find.</param>
+        /// <returns>The list of stock items.</returns>
+        public static List<StockDTO> FindById(IEnumerable<int> stockIds)
+        {
+            try
+            {
+                var sql = String.Format(@"SELECT  *
+                                            FROM  Stock
+                                            WHERE Id IN ({0})", IdListToParameterList(stockIds));
+
+                using (var databaseConnection = new SQLiteConnection(IO.DatabaseFilePath))
+                {
+                    return databaseConnection.Query<StockDTO>(sql);
+                }
+            }
+            catch (SQLiteException ex)
+            {
+                Logging.SaveException(ex);
+                return null;
+            }
+        }
+
+        /// <summary>
         /// Returns the list of stock that belongs to the client with the given id.
         /// </summary>
         /// <param name="clientId">The client id of the stock.</param>

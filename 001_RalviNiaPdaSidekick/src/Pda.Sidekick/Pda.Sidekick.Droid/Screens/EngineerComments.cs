@@ -115,7 +115,7 @@ namespace RalviNia.Pda.Sidekick.Screens
         {
             var pageTag = GetFragmentTag(EngineerCommentsAdaptor.GetItemPostion(commentType));
             var currentFragment = SupportFragmentManager.FindFragmentByTag(pageTag);
-            return currentFragment.View.FindViewById<EditText>(Resource.Id.txtCommentText).Text;
+            return currentFragment.View.FindViewById<EditText>(Resource.Id.etxtEngineerComments).Text;
         }
     }
 }

@@ -7,7 +7,7 @@ using Android.Views;
 namespace RalviNia.Pda.Sidekick.Screens
 {
     [Activity(Label = "My Activity")]
-    public class JobDetailFiles : Fragment
+    public class JobDetailFiles : Android.Support.V4.App.Fragment
     {
         public override void OnCreate(Bundle savedInstanceState)
         {

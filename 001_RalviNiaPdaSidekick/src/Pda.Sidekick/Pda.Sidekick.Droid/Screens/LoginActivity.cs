@@ -91,9 +91,9 @@ namespace RalviNia.Pda.Sidekick.Screens
             // Authenticate user and display results
             try
             {
-                var response = await UserBL.Authenticate(Username.Text, Password.Text);
+                var response = await System.Threading.Tasks.Task.Run(() => UserBL.Authenticate(Username.Text, Password.Text));
 
-                if (response.Result == Core.BL.Enums.UserAuthenticationResults.Authenticated)
+                if (response.Result == Core.BL.Enums.UserAuthenticationResults.Success)
                 {
                     // Remember login credentials, for next time
                     if (!PreferenceManager.SaveLoggedInUserDetails(this, response.User.Id, response.User.Username, response.User.Password))

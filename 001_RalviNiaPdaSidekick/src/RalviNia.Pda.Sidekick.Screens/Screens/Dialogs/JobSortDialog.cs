@@ -6,11 +6,11 @@ using Android.OS;
 using Android.Runtime;
 using Android.Support.V4.App;
 using RalviNia.Pda.Sidekick.Common;
-using RalviNia.Pda.Sidekick.Core.BL.JobBL;
+using static RalviNia.Pda.Sidekick.Core.BL.JobBL;
 
 namespace RalviNia.Pda.Sidekick.Screens.Dialogs
 {
-    public class JobSortDialog : DialogFragment
+    public class JobSortDialog : Android.Support.V4.App.DialogFragment
     {
         public static JobSortDialog CreateInstance(int sortCriteriaSelected)
         {

@@ -9,7 +9,7 @@ using Android.Widget;
 
 namespace RalviNia.Pda.Sidekick.Screens.Dialogs
 {
-    public class StockSelectionSearchDialog : DialogFragment
+    public class StockSelectionSearchDialog : Android.Support.V4.App.DialogFragment
     {
         private View CurrentView { get; set; }
         private Button CancelButton { get; set; }

@@ -98,6 +98,7 @@ namespace RalviNia.Pda.Sidekick.Common
                     }
                 }
 
+                BitmapDimensions(request.FullFilePath, out width, out height);
                 var photo = new TaskFileDTO
                 {
                     TaskId = request.TaskId,

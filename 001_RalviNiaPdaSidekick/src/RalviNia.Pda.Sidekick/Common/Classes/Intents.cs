@@ -25,22 +25,22 @@ namespace RalviNia.Pda.Sidekick.Common
 
             switch (task.TypeId)
             {
-                case (int) TaskBL.TaskType.AssetBrandingTask:
+                case (int) TaskBL.TaskType.Branding:
                     intent = new Intent(activity, typeof (TaskBranding));
                     break;
-                case (int) TaskBL.TaskType.Delivery:
+                case (int) TaskBL.TaskType.DeliverItems:
                     intent = new Intent(activity, typeof (TaskDelivery));
                     break;
                 case (int) TaskBL.TaskType.Installation:
                     intent = new Intent(activity, typeof (TaskInstallation));
                     break;
-                case (int) TaskBL.TaskType.AbortJob:
+                case (int) TaskBL.TaskType.JobAbort:
                     intent = new Intent(activity, typeof (TaskAbortJob));
                     break;
                 case (int) TaskBL.TaskType.Maintenance:
                     intent = new Intent(activity, typeof (TaskMaintenance));
                     break;
-                case (int) TaskBL.TaskType.Patsurvey:
+                case (int) TaskBL.TaskType.PatSurvey:
                     intent = new Intent(activity, typeof (TaskPatSurvey));
                     break;
                 case (int) TaskBL.TaskType.PatTest:
@@ -58,7 +58,7 @@ namespace RalviNia.Pda.Sidekick.Common
                 case (int) TaskBL.TaskType.Signature:
                     intent = new Intent(activity, typeof (TaskSignature));
                     break;
-                case (int) TaskBL.TaskType.TakePhoto:
+                case (int) TaskBL.TaskType.TakePhotos:
                     intent = new Intent(activity, typeof (TaskTakePhoto));
                     break;
                 case (int) TaskBL.TaskType.Uplift:

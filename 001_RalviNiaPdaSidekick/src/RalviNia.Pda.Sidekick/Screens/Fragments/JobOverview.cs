@@ -56,7 +56,7 @@ namespace RalviNia.Pda.Sidekick.Screens.Fragments
             if (client == null)
                 throw new ApplicationException("Client was null when trying to populate job information!");
 
-            photosTakenView.Text = JobId.ToString();
+            photosTakenView.Text = TaskBL.FindTaskFileIdsByJobId(JobId, TaskBL.TaskFileType.Image).Count.ToString();
             jobTypeView.Text = ((JobBL.JobType)job.TypeId).ToString();
             serviceLevelView.Text = ((JobBL.ServiceLevel) job.ServiceLevelTypeId).ToString();
             fromDateView.Text = job.ScheduledDate.ToString("dd-MMM-yy HH:mm");

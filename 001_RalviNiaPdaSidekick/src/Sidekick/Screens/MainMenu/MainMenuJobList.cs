@@ -155,7 +155,7 @@ namespace RalviNia.Pda.Sidekick.Screens.MainMenu
                 DisplayProgress(Resources.GetString(Resource.String.pgJob_Uploading));
 
             if (Android.OS.Environment.ExternalStorageState != Android.OS.Environment.MediaMounted)
-                DialogManager.DisplayNeutralAlert(Activity, Resources.GetString(Resource.String.Job_SDCardNotAvailableMessage), Resources.GetString(Resource.String.Common_Alert));
+                DialogManager.DisplayNeutralAlert(Activity, Resources.GetString(Resource.String.Common_Alert), Resources.GetString(Resource.String.Job_SDCardNotAvailableMessage));
 
             if (!ThreadManager.JobDownloadInProgress && !ThreadManager.JobUploadInProgress) //check if there are files to upload
             {
@@ -317,9 +317,9 @@ namespace RalviNia.Pda.Sidekick.Screens.MainMenu
                 case 0:
                     return Resources.GetString(Resource.String.Job_UploadStarted);
                 case 1:
-                    return $"{Resources.GetString(Resource.String.Job_UploadingImages)} {tag}";
-                case 2:
                     return $"{Resources.GetString(Resource.String.Job_UploadingJob)} {tag}";
+                case 2:
+                    return $"{Resources.GetString(Resource.String.Job_UploadingImages)} {tag}";
                 case 3:
                     return Resources.GetString(Resource.String.Job_UploadSuccess);
                 default:

@@ -144,6 +144,30 @@ namespace RalviNia.Pda.Sidekick.Core.DAL
             return FindById(new[] { clientId }).SingleOrDefault();
         }
 
+        /// <summary>Finds the clients by their IDs</summary>
+        /// <param name="clientIds">The ids of the clients</param>
+        /// <returns>The clients</returns>
+        public static List<ClientDTO> FindById(IEnumerable<Int32> clientIds)
+        {
+            try
+            {
+                String sql = String.Format(@"SELECT  c.Id,
+                                                    c.Name
+                                            FROM  Client c
+                                            WHERE c.Id IN ({0})", IdListToParameterList(clientIds));
+
+                using (SQLiteConnection conn = new SQLiteConnection(IO.DatabaseFilePath, false))
+                {
+                    return conn.Query<ClientDTO>(sql);
+                }
+            }
+            catch (SQLiteException ex)
+            {
+                Logging.SaveException(ex);
+                return null;
+            }
+        }
+
         /// <summary>Finds the clients by user ID</summary>
         /// <param name="userId">The IDs of the user</param>
         /// <returns>The clients</returns>

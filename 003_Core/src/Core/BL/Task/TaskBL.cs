@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 
 using RalviNia.Pda.Sidekick.Common;
@@ -42,7 +43,17 @@ namespace RalviNia.Pda.Sidekick.Core.BL
         public enum TaskFileType
         {
             Image=1,
-            Signature=2
+            Signature=2,
+            AssetLabel=3
+        }
+
+        /// <summary>
+        /// How a task file came about: taken by the engineer, or a label printed on the PDA.
+        /// </summary>
+        public enum TaskFileCreationType
+        {
+            Engineer = 1,
+            PdaLabelPrint = 2
         }
 
         public enum ActionConfirmation
@@ -108,7 +119,7 @@ namespace RalviNia.Pda.Sidekick.Core.BL
 
         public static bool InsertOrUpdate(PatTestDTO patTest) { return PatTestDAL.InsertOrUpdate(patTest); }
 
-        public static bool DeleteTaskFileById(int taskFileId)
+        public static bool DeleteTaskFileById(int taskFileId, int? questionId = null)
         {
             try
             {
@@ -368,7 +379,7 @@ namespace RalviNia.Pda.Sidekick.Core.BL
         public static bool CanModify(TaskDTO task, JobDTO job)
         {
             // If our job is not commenced then we cannot modify the task
-            if (job.StatusId != (int)JobBL.JobStatus.Commenced)
+            if (job.StatusId != (int)JobBL.JobStatus.InProgress)
             {
                 return false;
             }
@@ -391,7 +402,7 @@ namespace RalviNia.Pda.Sidekick.Core.BL
         public static bool CanAddStock(TaskDTO task, JobDTO job)
         {
             // If our job is not commenced then we cannot add additional stock
-            if (job.StatusId != (int)JobBL.JobStatus.Commenced)
+            if (job.StatusId != (int)JobBL.JobStatus.InProgress)
             {
                 return false;
             }
@@ -428,7 +439,7 @@ namespace RalviNia.Pda.Sidekick.Core.BL
 
             // Find the job, check we are commenced
             JobDTO job = JobBL.FindById(task.JobId);
-            if (job.StatusId != (int)JobBL.JobStatus.Commenced)
+            if (job.StatusId != (int)JobBL.JobStatus.InProgress)
             {
                 return null;
             }
@@ -443,7 +454,7 @@ namespace RalviNia.Pda.Sidekick.Core.BL
             }
 
             // Get all the tasks that have been started
-            bool previousTasksStarted = tasks.Where(t => t.Started.HasValue).Select(t => t.Ordinal).Contains(task.Ordinal);
+            bool previousTasksStarted = tasks.Where(t => t.Started.HasValue).Select(t => t.Ordinal).Contains(task.Ordinal - 1);
             if (!previousTasksStarted)
             {
                 return null;
@@ -455,7 +466,7 @@ namespace RalviNia.Pda.Sidekick.Core.BL
         public static bool CanTakePhoto(TaskDTO task, JobDTO job)
         {
             // If our job is not commenced then we cannot take photos
-            if (job.StatusId != (int)JobBL.JobStatus.Commenced)
+            if (job.StatusId != (int)JobBL.JobStatus.InProgress)
             {
                 return false;
             }
@@ -486,7 +497,7 @@ namespace RalviNia.Pda.Sidekick.Core.BL
         public static bool CanAbortTask(TaskDTO task, JobDTO job)
         {
             // Check that the job has been commenced
-            if (job.StatusId != (int)JobBL.JobStatus.Commenced)
+            if (job.StatusId != (int)JobBL.JobStatus.InProgress)
             {
                 return false;
             }
@@ -514,7 +525,7 @@ namespace RalviNia.Pda.Sidekick.Core.BL
         public static bool CanAttachPhoto(TaskDTO task, JobDTO job)
         {
             // If our job is not commenced then we cannot attach photos
-            if (job.StatusId != (int)JobBL.JobStatus.Commenced)
+            if (job.StatusId != (int)JobBL.JobStatus.InProgress)
             {
                 return false;
             }
@@ -652,6 +663,54 @@ namespace RalviNia.Pda.Sidekick.Core.BL
             return TaskFileDAL.FindByTaskId(taskId);
         }
 
+        public static List<TaskFileDTO> FindTaskFilesByQuestionId(int taskId, int questionId, TaskFileType fileType)
+        {
+            return TaskFileDAL.FindByTaskId(taskId).Where(tf => tf.QuestionId == questionId && tf.TaskFileTypeId == (int)fileType).ToList();
+        }
+
+        /// <summary>
+        /// Saves a file taken for a task: copies it into the task's folder, keeps its content with the task file
+        /// and deletes the original if asked.
+        /// </summary>
+        public static bool Insert(string filePath, TaskFileDTO taskFile, bool deleteAfterSave)
+        {
+            string targetPath = GetTargetFilePath(taskFile.TaskId, taskFile.FileName);
+            Directory.CreateDirectory(Path.GetDirectoryName(targetPath));
+            File.Copy(filePath, targetPath, true);
+
+            taskFile.LocalPath = targetPath;
+            taskFile.File = File.ReadAllBytes(targetPath);
+            SaveFile(taskFile);
+
+            if (deleteAfterSave)
+            {
+                File.Delete(filePath);
+            }
+
+            return true;
+        }
+
+        /// <summary>
+        /// The place on the device where a task's file is kept.
+        /// </summary>
+        public static string GetTargetFilePath(int taskId, string fileName)
+        {
+            return Path.Combine(TaskFileDirectory, taskId.ToString(), fileName);
+        }
+
+        /// <summary>
+        /// The number of task files kept on the device.
+        /// </summary>
+        public static int GetFileDirectoryCount()
+        {
+            return Directory.CreateDirectory(TaskFileDirectory).GetFiles("*", SearchOption.AllDirectories).Length;
+        }
+
+        private static string TaskFileDirectory
+        {
+            get { return Path.Combine(Path.GetDirectoryName(IO.DatabaseFilePath), "TaskFiles"); }
+        }
+
         private static bool MoveTaskFiles(int oldTaskId, int newTaskId)
         {
             return TaskFileDAL.MoveTaskFiles(oldTaskId, newTaskId);
@@ -720,7 +779,7 @@ namespace RalviNia.Pda.Sidekick.Core.BL
 
             // Validate the task
             TaskValidationStatus status = TaskValidationBL.ValidateTask(task, out errorMessage);
-            if (status != TaskValidationStatus.None)
+            if (status != TaskValidationStatus.Success)
             {
                 return new FinishTaskResult()
                 {
@@ -945,7 +1004,7 @@ namespace RalviNia.Pda.Sidekick.Core.BL
             if (task != null)
             {
                 // If the job is commenced then make sure the tasks are commenced too - in case the job has been restored
-                if (job.StatusId == (int)JobBL.JobStatus.Commenced)
+                if (job.StatusId == (int)JobBL.JobStatus.InProgress)
                 {
                     if (task.Started == null)
                     {

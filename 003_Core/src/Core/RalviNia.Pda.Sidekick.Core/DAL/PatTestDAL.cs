@@ -1,8 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using SQLite;
-using RalviNia.Pda.Sidekick.Common.IO;
-using RalviNia.Pda.Sidekick.Common.Logging;
+using RalviNia.Pda.Sidekick.Common;
 using RalviNia.Pda.Sidekick.Common.TransferObjects;
 
 namespace RalviNia.Pda.Sidekick.Core.DAL

@@ -1,8 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using SQLite;
-using RalviNia.Pda.Sidekick.Common.IO;
-using RalviNia.Pda.Sidekick.Common.Logging;
+using RalviNia.Pda.Sidekick.Common;
 using RalviNia.Pda.Sidekick.Common.TransferObjects;
 
 namespace RalviNia.Pda.Sidekick.Core.DAL
@@ -98,6 +97,27 @@ namespace RalviNia.Pda.Sidekick.Core.DAL
 		public static PhotoTaskDTO FindById(int taskId)
 		{
 			return FindById(new List<int>() { taskId }).SingleOrDefault();
+		}
+
+		public static List<PhotoTaskDTO> FindById(List<int> taskIds)
+		{
+			try
+			{
+				string sql =
+					string.Format(@"SELECT *
+                                            FROM  PhotoTask
+                                            WHERE TaskId IN ({0})", IdListToParameterList(taskIds));
+
+				using (SQLiteConnection conn = new SQLiteConnection(DatabaseFilePath))
+				{
+					return conn.Query<PhotoTaskDTO>(sql);
+				}
+			}
+			catch (SQLiteException ex)
+			{
+				Logging.SaveException(ex);
+				return null;
+			}
 		}
 		#endregion
 	}

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
-using RalviNia.Pda.Sidekick.Common.IO;
-using RalviNia.Pda.Sidekick.Common.Logging;
+using RalviNia.Pda.Sidekick.Common;
 using RalviNia.Pda.Sidekick.Common.TransferObjects;
 using SQLite;
 

@@ -36,7 +36,7 @@ namespace RalviNia.Pda.Sidekick.Core.BL
                     Logging.UploadExceptions(user.Username,user.Password, 16);
 
                 CurrentStep = "Sync Server Time";
-                if (TimerCounter % 1 == 0 && DataSyncronisationBL.SyncServerTime(userId) == Enums.SyncServerTimeResult.TimeIncorrect)
+                if (TimerCounter % 1 == 0 && DataSyncronisationBL.SyncServerTime(userId) == Enums.SyncServerTimeResult.IncorrectTime)
                     backgroundNotifications.Add(CreateNotification(userId, NotificationTypes.DeviceTimeIncorrect, string.Empty));
                 
                 CurrentStep = "Negative Stock";
@@ -75,7 +75,7 @@ namespace RalviNia.Pda.Sidekick.Core.BL
                         backgroundNotifications.Add(CreateNotification(userId, NotificationTypes.UploadJobs, string.Empty));
                 }
 
-                if (UserBL.GetUserConfigurationValue((int)Enums.UserConfigurationSettings.EnableClocking, userId, 0) == 1)
+                if (UserBL.GetUserConfigurationValue((int)UserBL.UserPdaConfigurationTypes.TimeManagementMenu, userId, 0) == 1)
                 {
                     CurrentStep = "Sync Timing Information";
                     if (TimerCounter % 3 == 0 && DataSyncronisationBL.SyncTimingInformation(userId) && !UserBL.HasClockedIn(userId))

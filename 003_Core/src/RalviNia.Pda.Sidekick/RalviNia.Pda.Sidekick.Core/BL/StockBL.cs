@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Net;
+using System.Threading.Tasks;
 using RalviNia.Pda.Sidekick.Common;
 using RalviNia.Pda.Sidekick.Common.TransferObjects;
 using RalviNia.Pda.Sidekick.Core.DAL;
@@ -10,6 +11,18 @@ namespace RalviNia.Pda.Sidekick.Core.BL
 {
     public class StockBL
     {
+        /// <summary>
+        /// The stock lists offered when choosing stock, one for each Find...StockInfoByUser method.
+        /// </summary>
+        public enum StockFilter
+        {
+            All,
+            Kit,
+            NonKit,
+            Required,
+            Available
+        }
+
         public static bool InsertOrUpdate(List<StockDTO> stock)
         {
             return StockDAL.InsertOrUpdate(stock);
@@ -83,6 +96,23 @@ namespace RalviNia.Pda.Sidekick.Core.BL
                                                                                        0);
         }
 
+        /// <summary>
+        /// Whether the quantity saved against the task takes the user's usable holding of the stock item
+        /// (or of the parts of a kit) below zero, where it was not below zero without the task.
+        /// </summary>
+        public static async Task<bool> HasCreatedNegatives(int userId, int taskId, int stockId)
+        {
+            var usage = await StoredProcedureDAL.StockUsageSummary(userId, stockId);
+            var usageWithoutTask = await StoredProcedureDAL.StockUsageSummary(userId, stockId, taskId);
+
+            return IsNegative(usage) && !IsNegative(usageWithoutTask);
+        }
+
+        private static bool IsNegative(List<StockUsageSummaryDTO> usage)
+        {
+            return usage.Any(u => u.Installed > (u.UsableQuantity ?? 0));
+        }
+
         public static int GetNegativeStockCount(int userId)
         {
             try
@@ -91,7 +121,7 @@ namespace RalviNia.Pda.Sidekick.Core.BL
                 if (user == null)
                     return 0;
                 
-                return Service.NegativeStockCount(user.Username, user.Password);
+                return DAL.Service.NegativeStockCount(user.Username, user.Password);
             }
             catch (WebException)
             {
@@ -112,7 +142,7 @@ namespace RalviNia.Pda.Sidekick.Core.BL
                 if (user == null)
                     return 0;
                 
-                return Service.PendingDeliveries(user.Username, user.Password);
+                return DAL.Service.PendingDeliveries(user.Username, user.Password);
             }
             catch (WebException)
             {

@@ -33,26 +33,26 @@ namespace RalviNia.Pda.Sidekick.Core.BL
 
             switch (task.TypeId)
             {
-                case (int)RalviNia.Pda.Sidekick.Common.TransferObjects.Enums.TaskType.AbortTask:
+                case (int)TaskBL.TaskType.JobAbort:
                     return ValidateAbortJob(task, out errorMessage);
-                case (int)RalviNia.Pda.Sidekick.Common.TransferObjects.Enums.TaskType.PhotoTask:
+                case (int)TaskBL.TaskType.TakePhotos:
                     return ValidatePhotoTask(task, out errorMessage);
-                case (int)RalviNia.Pda.Sidekick.Common.TransferObjects.Enums.TaskType.InstallTask:
-                case (int)RalviNia.Pda.Sidekick.Common.TransferObjects.Enums.TaskType.AssetCheckTask:
-                case (int)RalviNia.Pda.Sidekick.Common.TransferObjects.Enums.TaskType.RemovalTask:       
-                case (int)RalviNia.Pda.Sidekick.Common.TransferObjects.Enums.TaskType.AdditionOfStockTask:
-                case (int)RalviNia.Pda.Sidekick.Common.TransferObjects.Enums.TaskType.ReturnStockTask:   
-                case (int)RalviNia.Pda.Sidekick.Common.TransferObjects.Enums.TaskType.StockAdjustmentTask:       
+                case (int)TaskBL.TaskType.Installation:
+                case (int)TaskBL.TaskType.Maintenance:
+                case (int)TaskBL.TaskType.Uplift:       
+                case (int)TaskBL.TaskType.DeliverItems:
+                case (int)TaskBL.TaskType.Refurbishment:   
+                case (int)TaskBL.TaskType.Branding:       
                     return ValidateTaskStock(task, out errorMessage);
-                case (int)RalviNia.Pda.Sidekick.Common.TransferObjects.Enums.TaskType.RepairTask:
+                case (int)TaskBL.TaskType.Repair:
                     return ValidateRepairTask(task, out errorMessage);
-                case (int)RalviNia.Pda.Sidekick.Common.TransferObjects.Enums.TaskType.PatSurveyTask:
+                case (int)TaskBL.TaskType.PatSurvey:
                     return ValidatePatSurvey(task, out errorMessage);
-                case (int)RalviNia.Pda.Sidekick.Common.TransferObjects.Enums.TaskType.PatTestTask:
+                case (int)TaskBL.TaskType.PatTest:
                     return ValidatePatTest(task, out errorMessage);
-                case (int)RalviNia.Pda.Sidekick.Common.TransferObjects.Enums.TaskType.CaptureSignatureTask:
+                case (int)TaskBL.TaskType.Signature:
                     return ValidateSignatureTask(task, out errorMessage);
-                case (int)RalviNia.Pda.Sidekick.Common.TransferObjects.Enums.TaskType.QuestionnaireTask:
+                case (int)TaskBL.TaskType.Questionnaire:
                     return ValidateQuestionnaireTask(task, out errorMessage);
                 default:
                     errorMessage = "Still in development!!!";
@@ -93,7 +93,7 @@ namespace RalviNia.Pda.Sidekick.Core.BL
                 return TaskValidationStatus.NoSignatureRole;
             }
 
-            if (TaskBL.TaskFileCount(task.Id, (int)RalviNia.Pda.Sidekick.Common.TransferObjects.Enums.TaskFileType.Signature) == 0)
+            if (TaskBL.TaskFileCount(task.Id, (int)TaskBL.TaskFileType.Signature) == 0)
             {
                 errorMessage = "You must supply a signature for this task.";
                 return TaskValidationStatus.NoSignatureCapture;
@@ -157,7 +157,7 @@ namespace RalviNia.Pda.Sidekick.Core.BL
             errorMessage = String.Empty;
             if (String.IsNullOrEmpty(task.XmlFromPda))
             {
-                errorMessage = "You must supply confirmation of whether or not a PAT survey is required - no xml.";
+                errorMessage = "You must supply the PAT test results - no xml.";
                 return TaskValidationStatus.NoValidAnswer;
             }
 
@@ -165,7 +165,7 @@ namespace RalviNia.Pda.Sidekick.Core.BL
 
             if (legacyData == null)
             {
-                errorMessage = "You must supply confirmation of whether or not a PAT survey is required - no info.";
+                errorMessage = "You must supply the PAT test results - no info.";
                 return TaskValidationStatus.NoValidAnswer;
             }
 
@@ -281,7 +281,7 @@ namespace RalviNia.Pda.Sidekick.Core.BL
         {
             errorMessage = String.Empty;
 
-            if (TaskBL.TaskFileCount(task.Id, (int)RalviNia.Pda.Sidekick.Common.TransferObjects.Enums.TaskFileType.Photo) == 0)
+            if (TaskBL.TaskFileCount(task.Id, (int)TaskBL.TaskFileType.Image) == 0)
             {
                 errorMessage = "You must take at least one photo for a photo task.";
                 return TaskValidationStatus.PhotoRequired;
@@ -305,7 +305,7 @@ namespace RalviNia.Pda.Sidekick.Core.BL
                 return TaskValidationStatus.AbortReasonRequired;
             }
 
-            if (TaskBL.TaskFileCount(task.Id, (int)RalviNia.Pda.Sidekick.Common.TransferObjects.Enums.TaskFileType.Photo) == 0)
+            if (TaskBL.TaskFileCount(task.Id, (int)TaskBL.TaskFileType.Image) == 0)
             {
                 errorMessage = "You must take at least one photo when aborting a task.";
                 return TaskValidationStatus.PhotoRequired;

@@ -149,10 +149,10 @@ namespace RalviNia.Pda.Sidekick.Screens.Fragments
 
                 var savePhotoResult = ImagingManager.SavePhoto(new SavePhotoRequest(
                     taskId: SelectedTaskId,
-                    photoPath: PhotoFilePath,
-                    maxWidth: Project.PhotoWidth,
-                    maxHeight: Project.PhotoHeight,
-                    taskFileType: TaskBL.TaskFileType.Photo)
+                    filePath: PhotoFilePath,
+                    width: Project.PhotoWidth,
+                    height: Project.PhotoHeight,
+                    fileType: TaskBL.TaskFileType.Image)
                 {
                     EngineerComments = TagText.Text,
                     CreationType = TaskBL.TaskFileCreationType.Engineer,
@@ -257,7 +257,7 @@ namespace RalviNia.Pda.Sidekick.Screens.Fragments
 
             PhotoFilePath = result;
 
-            if (!ImagingManager.ResizePhoto(PhotoFilePath, Project.PhotoWidth, Project.PhotoHeight))
+            if (!ImagingManager.ResizePhoto(PhotoFilePath, Project.PhotoWidth, Project.PhotoHeight, false))
             {
                 Toast.MakeText(Activity, Resources.GetString(Resource.String.msgErrPhotoProcess), ToastLength.Short).Show();
                 return;

@@ -59,7 +59,7 @@ namespace RalviNia.Pda.Sidekick.Screens.Fragments
             etxtEngineerComments.Text = comments;
             page.FindViewById<TextView>(Resource.Id.tvAbortTaskMessage).Visibility = this.DisplayAbortTaskNotice ? ViewStates.Visible : ViewStates.Gone;
             etxtEngineerComments.Enabled = this.Mode == CommentsMode.Job
-                ? JobBL.CanUserUpdate(JobBL.FindById(this.AssociatedId), JobBL.Action.Edit)
+                ? JobBL.CanUserUpdate(JobBL.FindById(this.AssociatedId), JobBL.Action.Update)
                 : TaskBL.CanModify(this.AssociatedId);
             return page;
         }

@@ -6,7 +6,6 @@ namespace RalviNia.Pda.Sidekick.Screens.Fragments
     using RalviNia.Pda.Sidekick.Common;
     using RalviNia.Pda.Sidekick.Common.TransferObjects;
     using RalviNia.Pda.Sidekick.Core.BL;
-    using Android;
     using Android.App;
     using Android.Content;
     using Android.OS;

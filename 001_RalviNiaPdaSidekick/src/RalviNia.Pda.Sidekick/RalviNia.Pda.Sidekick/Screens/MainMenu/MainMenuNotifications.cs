@@ -123,7 +123,7 @@ namespace RalviNia.Pda.Sidekick.Screens.MainMenu
 
 		public void Action(DialogFragment sender, DialogSource source, string result)
 		{
-			if (source == DialogSource.Negative || source == DialogSource.Neutral)
+			if (source == DialogSource.Positive || source == DialogSource.Neutral)
 			{
 				return;
 			}

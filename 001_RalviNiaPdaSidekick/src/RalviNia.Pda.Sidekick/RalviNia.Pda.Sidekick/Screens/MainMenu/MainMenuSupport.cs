@@ -67,7 +67,7 @@ namespace RalviNia.Pda.Sidekick.Screens.MainMenu
 		void btnDownloadHelpFile_Click(object sender, EventArgs e)
 		{
 			DisplayProgress(Resources.GetString(Resource.String.ProgressHelpFileDownloading), true);
-			ThreadManager.StartDownloadFile("https://scalar.portal.example/documentation/sidekick/sidekickandroidhelp.pdf", IO.HelpDocumentFilePath);
+			ThreadManager.StartDownloadFile((System.Environment.GetEnvironmentVariable("SCALAR_PORTAL_URL") ?? "https://scalar.portal.example") + "/documentation/sidekick/sidekickandroidhelp.pdf", IO.HelpDocumentFilePath);
 		}
 
 		void btnOpenLogMeIn_Click(object sender, EventArgs e)

@@ -121,7 +121,7 @@ namespace RalviNia.Pda.Sidekick.Adapters
                     Resource.Drawable.ic_assignment_grey_400_48dp, 
                     UserBL.GetUnreadNotificationCountByUserId(userId), 
                     (int)MainMenuSection.Notification));
-            if (UserBL.GetUserConfigurationValue(UserBL.UserPdaConfigurationTypes.EnableClockingAllocationScreen, userId) == 1)
+            if (UserBL.GetUserConfigurationValue(UserBL.UserPdaConfigurationTypes.TimeManagementMenu, userId) == 1)
             {
                 UnderlyingList.Add(
                     new MainMenuListItem(
@@ -132,7 +132,7 @@ namespace RalviNia.Pda.Sidekick.Adapters
                         (int)MainMenuSection.TimeAllocation));
             }
 
-            if (UserBL.GetUserConfigurationValue(UserBL.UserPdaConfigurationTypes.EnableStockSection, userId) == 1)
+            if (UserBL.GetUserConfigurationValue(UserBL.UserPdaConfigurationTypes.StockManagementMenu, userId) == 1)
             {
                 UnderlyingList.Add(
                     new MainMenuListItem(
@@ -153,7 +153,7 @@ namespace RalviNia.Pda.Sidekick.Adapters
 
             // Account
             UnderlyingList.Add(new MainMenuHeaderItem("Account"));
-            if (UserBL.GetUserConfigurationValue(UserBL.UserPdaConfigurationTypes.EnableViewProfile, userId) == 1)
+            if (UserBL.GetUserConfigurationValue(UserBL.UserPdaConfigurationTypes.ProfileManagementMenu, userId) == 1)
             {
                 UnderlyingList.Add(
                     new MainMenuListItem(

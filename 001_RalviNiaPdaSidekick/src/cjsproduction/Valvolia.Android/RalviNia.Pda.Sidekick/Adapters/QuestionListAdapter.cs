@@ -90,26 +90,24 @@ namespace RalviNia.Pda.Sidekick.Adapters
         {
             switch (answerTypeId)
             {
-                case (int)QuestionnaireBL.AnswerTypeEnum.Barcode:
+                case (int)QuestionnaireBL.AnswerType.Barcode:
                     return "Barcode Scan";
-                case (int)QuestionnaireBL.AnswerTypeEnum.BooleanYesNo:
+                case (int)QuestionnaireBL.AnswerType.Boolean:
                     return "Yes / No";
-                case (int)QuestionnaireBL.AnswerTypeEnum.Date:
+                case (int)QuestionnaireBL.AnswerType.Date:
                     return "Date";
-                case (int)QuestionnaireBL.AnswerTypeEnum.Dropdown:
+                case (int)QuestionnaireBL.AnswerType.DropDown:
                     return "Dropdown";
-                case (int)QuestionnaireBL.AnswerTypeEnum.Integer:
+                case (int)QuestionnaireBL.AnswerType.Integer:
                     return "Numeric";
-                case (int)QuestionnaireBL.AnswerTypeEnum.Location:
+                case (int)QuestionnaireBL.AnswerType.Location:
                     return "Location";
-                case (int)QuestionnaireBL.AnswerTypeEnum.MultipleDropdown:
+                case (int)QuestionnaireBL.AnswerType.Selection:
                     return "Multi Selection";
-                case (int)QuestionnaireBL.AnswerTypeEnum.Text:
+                case (int)QuestionnaireBL.AnswerType.String:
                     return "Text";
-                case (int)QuestionnaireBL.AnswerTypeEnum.Time:
+                case (int)QuestionnaireBL.AnswerType.Time:
                     return "Time";
-                case (int)QuestionnaireBL.AnswerTypeEnum.Photo:
-                    return "Photo";
                 default:
                     return "Unknown";
             }

@@ -84,5 +84,21 @@ namespace RalviNia.Pda.Sidekick.Core.DAL
                 return null;
             }
         }
+
+        public static List<UserDTO> GetAll()
+        {
+            try
+            {
+                using (SQLiteConnection conn = new SQLiteConnection(IO.DatabaseFilePath, false))
+                {
+                    return conn.Table<UserDTO>().ToList();
+                }
+            }
+            catch (SQLiteException ex)
+            {
+                Logging.SaveException(ex);
+                return null;
+            }
+        }
     }
 }

@@ -208,6 +208,44 @@ namespace RalviNia.Pda.Sidekick.Core.DAL
             return FindById(new Int32[] { taskId }).SingleOrDefault();
         }
 
+        public static List<TaskDTO> FindByJobId(List<Int32> jobIds)
+        {
+            try
+            {
+                var sql = string.Format(@"SELECT  *
+                                            FROM  Task
+                                            WHERE JobId IN ({0})", IdListToParameterList(jobIds));
+                using (var conn = new SQLiteConnection(IO.DatabaseFilePath, false))
+                {
+                    return conn.Query<TaskDTO>(sql);
+                }
+            }
+            catch (SQLiteException x)
+            {
+                Logging.SaveException(x);
+                return null;
+            }
+        }
+
+        public static IEnumerable<TaskDTO> FindById(IEnumerable<Int32> taskIds)
+        {
+            try
+            {
+                var sql = string.Format(@"SELECT  *
+                                            FROM  Task
+                                            WHERE Id IN ({0})", IdListToParameterList(taskIds));
+                using (var conn = new SQLiteConnection(IO.DatabaseFilePath, false))
+                {
+                    return conn.Query<TaskDTO>(sql);
+                }
+            }
+            catch (SQLiteException x)
+            {
+                Logging.SaveException(x);
+                return null;
+            }
+        }
+
         public static List<TaskStockInformationDTO> FindTaskStockInformationByTaskId(Int32 taskId)
         {
             try

@@ -25,7 +25,7 @@ namespace RalviNia.Pda.Sidekick.Core.DAL
                 using (var conn = new SQLiteConnection(IO.DatabaseFilePath, false))
                 {
                     conn.BeginTransaction();
-                    taskFiles.ForEach(tf => conn.Insert(tf));
+                    taskFiles.ForEach(tf => { if (conn.Update(tf) == 0) conn.Insert(tf); });
                     conn.Commit();
                 }
                 return true;

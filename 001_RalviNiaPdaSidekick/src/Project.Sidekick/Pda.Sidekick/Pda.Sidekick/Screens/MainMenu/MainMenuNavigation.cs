@@ -41,6 +41,7 @@ namespace RalviNia.Pda.Sidekick.Screens.MainMenu
             {
                 StartActivity(IntentFactory.LoginScreen(this));
                 Finish();
+                return;
             }
 
             SetContentView(Resource.Layout.MainMenuNavigation);
@@ -128,7 +129,7 @@ namespace RalviNia.Pda.Sidekick.Screens.MainMenu
 
             switch (listItem.MenuTypeIndex)
             {
-                case (int)MainMenuAdapter.MainMenuSection.Jobs:
+                case (int)MainMenuAdapter.MainMenuSection.JobList:
                     fragment = new MainMenuJobList();
                     ActionBar.SetIcon(Resource.Drawable.job_icon);
                     break;
@@ -148,7 +149,7 @@ namespace RalviNia.Pda.Sidekick.Screens.MainMenu
                     fragment = new MainMenuMyProfile();
                     ActionBar.SetIcon(Resource.Drawable.myProfile_icon);
                     break;
-                case (int)MainMenuAdapter.MainMenuSection.Notifications:
+                case (int)MainMenuAdapter.MainMenuSection.Notification:
                     fragment = new MainMenuNotifications();
                     ActionBar.SetIcon(Resource.Drawable.notifications_icon);
                     break;
@@ -176,7 +177,7 @@ namespace RalviNia.Pda.Sidekick.Screens.MainMenu
         {
             DialogManager.DisplayYesNoAlert(this, Resources.GetString(Resource.String.are_you_sure), Resources.GetString(Resource.String.lbl_confirm_logout), (sender, args) =>
                 {
-                    base.OnBackPressed();
+                    Logout();
                 });
         }
 

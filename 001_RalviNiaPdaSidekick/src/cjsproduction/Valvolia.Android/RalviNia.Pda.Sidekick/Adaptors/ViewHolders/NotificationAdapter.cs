@@ -91,27 +91,27 @@ namespace RalviNia.Pda.Sidekick.Adapters.ViewHolders
             return notification.DateLastReminded.ToString("d MMM");
         }
 
-        private static string GetNotificationDescription(UserNotificationDTO notification)
+        internal static string GetNotificationDescription(UserNotificationDTO notification)
         {
             switch (notification.NotificationTypeId)
             {
-                case (int)ScheduledTasksBL.NotificationTypes.NegativeStockWarning:
+                case (int)ScheduledTasksBL.NotificationTypes.NegativeStock:
                     return string.Format("You have {0} instances of negative stock", notification.NotificationValue);
-                case (int)ScheduledTasksBL.NotificationTypes.DeliveriesWarning:
+                case (int)ScheduledTasksBL.NotificationTypes.PendingDeliveries:
                     return string.Format("{0} deliveries are on there way / ready to collect", notification.NotificationValue);
-                case (int)ScheduledTasksBL.NotificationTypes.JobsDownloadWarning:
+                case (int)ScheduledTasksBL.NotificationTypes.ReleasedJobs:
                     return string.Format("{0} jobs are ready to download", notification.NotificationValue);
-                case (int)ScheduledTasksBL.NotificationTypes.JobsUploadWarning:
+                case (int)ScheduledTasksBL.NotificationTypes.UploadJobs:
                     return string.Format("{0} jobs are ready to be uploaded", notification.NotificationValue);
-                case (int)ScheduledTasksBL.NotificationTypes.ClockInWarning:
+                case (int)ScheduledTasksBL.NotificationTypes.ClockInRequired:
                     return "No clockin has been recorded today";
-                case (int)ScheduledTasksBL.NotificationTypes.NewVersionWarning:
+                case (int)ScheduledTasksBL.NotificationTypes.NewVersionRequired:
                     return "A new version is ready to download!";
-                case (int)ScheduledTasksBL.NotificationTypes.JobListManualRefreshWarning:
+                case (int)ScheduledTasksBL.NotificationTypes.RestartSidekick:
                     return "It is suggested you restart the application";
-                case (int)ScheduledTasksBL.NotificationTypes.ClearDownWarning:
+                case (int)ScheduledTasksBL.NotificationTypes.ClearJobFilters:
                     return "Job filters may hide new jobs - clear them regularly";
-                case (int)ScheduledTasksBL.NotificationTypes.DeviceTimeWarning:
+                case (int)ScheduledTasksBL.NotificationTypes.DeviceTimeIncorrect:
                     return "The device time appears incorrect";
                 default:
                     return string.Empty;
@@ -122,23 +122,23 @@ namespace RalviNia.Pda.Sidekick.Adapters.ViewHolders
         {
             switch (notificationTypeId)
             {
-                case (int)ScheduledTasksBL.NotificationTypes.NegativeStockWarning:
+                case (int)ScheduledTasksBL.NotificationTypes.NegativeStock:
                     return Resource.Drawable.ic_error_grey_400_48dp;
-                case (int)ScheduledTasksBL.NotificationTypes.DeliveriesWarning:
+                case (int)ScheduledTasksBL.NotificationTypes.PendingDeliveries:
                     return Resource.Drawable.ic_refresh_grey_400_48dp;
-                case (int)ScheduledTasksBL.NotificationTypes.JobsDownloadWarning:
+                case (int)ScheduledTasksBL.NotificationTypes.ReleasedJobs:
                     return Resource.Drawable.ic_file_download_grey_400_48dp;
-                case (int)ScheduledTasksBL.NotificationTypes.JobsUploadWarning:
+                case (int)ScheduledTasksBL.NotificationTypes.UploadJobs:
                     return Resource.Drawable.ic_file_upload_grey_400_48dp;
-                case (int)ScheduledTasksBL.NotificationTypes.ClockInWarning:
+                case (int)ScheduledTasksBL.NotificationTypes.ClockInRequired:
                     return Resource.Drawable.ic_alert_orange;
-                case (int)ScheduledTasksBL.NotificationTypes.NewVersionWarning:
+                case (int)ScheduledTasksBL.NotificationTypes.NewVersionRequired:
                     return Resource.Drawable.ic_system_update_grey_400_48dp;
-                case (int)ScheduledTasksBL.NotificationTypes.JobListManualRefreshWarning:
+                case (int)ScheduledTasksBL.NotificationTypes.RestartSidekick:
                     return Resource.Drawable.ic_refresh_grey_400_48dp;
-                case (int)ScheduledTasksBL.NotificationTypes.ClearDownWarning:
+                case (int)ScheduledTasksBL.NotificationTypes.ClearJobFilters:
                     return Resource.Drawable.ic_delete_grey_400_48dp;
-                case (int)ScheduledTasksBL.NotificationTypes.DeviceTimeWarning:
+                case (int)ScheduledTasksBL.NotificationTypes.DeviceTimeIncorrect:
                     return Resource.Drawable.ic_alarm_clock_grey_400_48dp;
                 default:
                     return Resource.Drawable.ic_blank;

@@ -1,0 +1,34 @@
+using Android.Views;
+using Android.Widget;
+
+namespace RalviNia.Pda.Sidekick.Screens.MainMenu
+{
+    public class MainMenuHeaderItem : IMainMenuListItem
+    {
+        private string Heading { get; set; }
+
+        public MainMenuHeaderItem(string heading)
+        {
+            Heading = heading;
+        }
+
+        public int GetViewType()
+        {
+            return 0;
+        }
+
+        public View GetView(LayoutInflater inflater, View convertView)
+        {
+            var view = convertView ?? inflater.Inflate(Resource.Layout.list_mainmenuheader, null);
+
+            view.FindViewById<TextView>(Resource.Id.menu_header_heading).Text = Heading;
+
+            return view;
+        }
+
+        public string GetText()
+        {
+            return Heading;
+        }
+    }
+}

@@ -1,0 +1,6 @@
+namespace RalviNia.Pda.Sidekick.Common.TransferObjects
+{
+	public class StockInformationDTO
+	{
+	}
+}

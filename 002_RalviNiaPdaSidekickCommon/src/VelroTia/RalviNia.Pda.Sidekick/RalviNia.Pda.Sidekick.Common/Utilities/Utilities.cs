@@ -1,0 +1,4 @@
+// Namespace of Common's utilities; it holds no types.
+namespace RalviNia.Pda.Sidekick.Common.Utilities
+{
+}

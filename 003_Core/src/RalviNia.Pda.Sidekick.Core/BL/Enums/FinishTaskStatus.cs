@@ -1,0 +1,12 @@
+namespace RalviNia.Pda.Sidekick.Core.BL.Enums
+{
+    public enum FinishTaskStatus
+    {
+        TaskCompleted,
+        ValidationFail,
+        AbortingJobAbort,
+        PerformPatNowConfirmationRequired,
+        ErrorCreatingTask,
+        DataCommitError
+    }
+}

@@ -1,0 +1,131 @@
+// Stand-in for Mono.Android's Android.Content.Context: what every activity, service and the
+// application share (resources, preferences, system services, starting other components).
+using System;
+using Android.Content.PM;
+using Android.Content.Res;
+using Android.Emulator;
+
+namespace Android.Content
+{
+    public abstract class Context : Java.Lang.Object
+    {
+        public const string AlarmService = "alarm";
+        public const string InputMethodService = "input_method";
+        public const string LayoutInflaterService = "layout_inflater";
+        public const string LocationService = "location";
+        public const string NotificationService = "notification";
+        public const string TelephonyService = "phone";
+
+        protected Context() { }
+
+        protected Context(IntPtr handle, Runtime.JniHandleOwnership transfer) : base(handle, transfer) { }
+
+        public virtual Context ApplicationContext => Device.Application;
+
+        public virtual PackageManager PackageManager => Device.PackageManager;
+
+        public virtual string PackageName => Device.PackageName;
+
+        public virtual Resources Resources => Device.Resources;
+
+        public virtual Java.IO.File FilesDir => new Java.IO.File(Device.FilesPath);
+
+        public virtual Java.Lang.Object GetSystemService(string name) => Device.GetSystemService(name);
+
+        public virtual ISharedPreferences GetSharedPreferences(string name, FileCreationMode mode) => SharedPreferences.Get(name);
+
+        public virtual void StartActivity(Intent intent) => Device.StartActivity(this, intent, -1, null);
+
+        public void StartActivity(Type type) => StartActivity(new Intent(this, type));
+
+        public virtual void SendBroadcast(Intent intent) => Device.Deliver(intent, PendingIntentKind.Broadcast);
+
+        public virtual ComponentName StartService(Intent intent)
+        {
+            Device.Deliver(intent, PendingIntentKind.Service);
+            return intent.Component;
+        }
+
+        public virtual bool StopService(Intent intent) => true;
+    }
+
+    public sealed class ComponentName : Java.Lang.Object
+    {
+        public ComponentName(Context context, Type type)
+        {
+            PackageName = context?.PackageName ?? Device.PackageName;
+            Type = type;
+        }
+
+        public string PackageName { get; }
+
+        public string ClassName => Type.FullName;
+
+        internal Type Type { get; }
+
+        public override string ToString() => PackageName + "/" + ClassName;
+    }
+
+    public enum FileCreationMode
+    {
+        Private = 0,
+        WorldReadable = 1,
+        WorldWriteable = 2,
+        Append = 32768
+    }
+
+    public class ActivityNotFoundException : Exception
+    {
+        public ActivityNotFoundException() { }
+
+        public ActivityNotFoundException(string message) : base(message) { }
+    }
+
+    public abstract class BroadcastReceiver : Java.Lang.Object
+    {
+        public abstract void OnReceive(Context context, Intent intent);
+    }
+
+    [AttributeUsage(AttributeTargets.Class)]
+    public sealed class BroadcastReceiverAttribute : Attribute
+    {
+        public bool Enabled { get; set; }
+        public bool Exported { get; set; }
+        public string Label { get; set; }
+        public string Name { get; set; }
+    }
+
+    public interface IDialogInterface
+    {
+        void Cancel();
+
+        void Dismiss();
+    }
+
+    public class DialogClickEventArgs : EventArgs
+    {
+        public DialogClickEventArgs(int which) { Which = which; }
+
+        public int Which { get; }
+    }
+
+    public class DialogMultiChoiceClickEventArgs : EventArgs
+    {
+        public DialogMultiChoiceClickEventArgs(int which, bool isChecked)
+        {
+            Which = which;
+            IsChecked = isChecked;
+        }
+
+        public int Which { get; }
+
+        public bool IsChecked { get; }
+    }
+
+    public enum DialogButtonType
+    {
+        Neutral = -3,
+        Negative = -2,
+        Positive = -1
+    }
+}

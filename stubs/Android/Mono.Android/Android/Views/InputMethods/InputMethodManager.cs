@@ -1,0 +1,41 @@
+// Stand-in for Mono.Android's Android.Views.InputMethods: the soft keyboard, shown or hidden.
+using System;
+using Android.OS;
+
+namespace Android.Views.InputMethods
+{
+    [Flags]
+    public enum HideSoftInputFlags
+    {
+        None = 0,
+        ImplicitOnly = 1,
+        NotAlways = 2
+    }
+
+    [Flags]
+    public enum ShowFlags
+    {
+        Implicit = 1,
+        Forced = 2
+    }
+
+    public class InputMethodManager : Java.Lang.Object
+    {
+        internal InputMethodManager() { }
+
+        public bool IsKeyboardShown { get; private set; }
+
+        public bool HideSoftInputFromWindow(IBinder windowToken, HideSoftInputFlags flags)
+        {
+            var shown = IsKeyboardShown;
+            IsKeyboardShown = false;
+            return shown;
+        }
+
+        public bool ShowSoftInput(View view, ShowFlags flags)
+        {
+            IsKeyboardShown = true;
+            return true;
+        }
+    }
+}

@@ -1,0 +1,73 @@
+// Stand-in for Mono.Android's Android.Webkit: a WebView that records the address it is asked
+// to load and finishes the page (its clients hear the page start, the progress reach 100 and
+// the page finish); nothing is fetched.
+using Android.Content;
+using Android.Emulator;
+using Android.Graphics;
+using Android.OS;
+using Android.Views;
+
+namespace Android.Webkit
+{
+    public class WebView : ViewGroup
+    {
+        private WebViewClient client = new WebViewClient();
+        private WebChromeClient chromeClient = new WebChromeClient();
+
+        public WebView(Context context) : base(context) { }
+
+        public WebSettings Settings { get; } = new WebSettings();
+
+        public string Url { get; private set; }
+
+        public void SetWebViewClient(WebViewClient client) => this.client = client ?? new WebViewClient();
+
+        public void SetWebChromeClient(WebChromeClient client) => chromeClient = client ?? new WebChromeClient();
+
+        public void LoadUrl(string url)
+        {
+            Url = url;
+            Device.Post(() =>
+            {
+                client.OnPageStarted(this, url, null);
+                chromeClient.OnProgressChanged(this, 100);
+                client.OnPageFinished(this, url);
+            });
+        }
+
+        public WebBackForwardList SaveState(Bundle outState)
+        {
+            if (Url != null) outState.PutString("WebView.Url", Url);
+            return new WebBackForwardList();
+        }
+
+        public WebBackForwardList RestoreState(Bundle inState)
+        {
+            Url = inState?.GetString("WebView.Url") ?? Url;
+            return new WebBackForwardList();
+        }
+    }
+
+    public class WebSettings : Java.Lang.Object
+    {
+        public bool JavaScriptEnabled { get; set; }
+    }
+
+    public class WebBackForwardList : Java.Lang.Object
+    {
+    }
+
+    public class WebViewClient : Java.Lang.Object
+    {
+        public virtual bool ShouldOverrideUrlLoading(WebView view, string url) => false;
+
+        public virtual void OnPageStarted(WebView view, string url, Bitmap favicon) { }
+
+        public virtual void OnPageFinished(WebView view, string url) { }
+    }
+
+    public class WebChromeClient : Java.Lang.Object
+    {
+        public virtual void OnProgressChanged(WebView view, int newProgress) { }
+    }
+}

@@ -1,0 +1,33 @@
+using System;
+using System.Threading.Tasks;
+using RalviNia.Pda.Sidekick.Common;
+using Xunit;
+
+namespace RalviNia.Pda.Sidekick.Tests.Common
+{
+    public class LoggingTests
+    {
+        [Fact]
+        public void SaveException_WritesALogFileThatIsCounted()
+        {
+            var before = Logging.GetLogFileCount();
+
+            Logging.SaveException(new InvalidOperationException("Job could not be saved"), "Selected Job Id: 7");
+
+            Assert.Equal(before + 1, Logging.GetLogFileCount());
+        }
+
+        [Fact]
+        public async Task UploadExceptions_ServiceUnreachable_KeepsTheLog()
+        {
+            Logging.SaveException(new InvalidOperationException("Task could not be finished"));
+            var before = Logging.GetLogFileCount();
+            TestDevice.UseUnreachableService();
+
+            var uploaded = await Logging.UploadExceptions("engineer", Security.Hash("password"));
+
+            Assert.False(uploaded);
+            Assert.Equal(before, Logging.GetLogFileCount());
+        }
+    }
+}
