@@ -173,6 +173,8 @@ namespace Android.Emulator
             var dialog = ShownDialogs.LastOrDefault();
             if (dialog != null) return () => { if (dialog.Cancelable) dialog.Cancel(); };
             var top = Top ?? throw new InvalidOperationException("No activity is on screen.");
+            var drawer = Walk(top.Decor).OfType<DrawerLayout>().FirstOrDefault(d => d.FirstDrawer != null && d.IsDrawerOpen(d.FirstDrawer));
+            if (drawer != null) return () => drawer.CloseDrawer(drawer.FirstDrawer);
             return top.OnBackPressed;
         });
 
@@ -335,8 +337,8 @@ namespace Android.Emulator
                 var buttons = alert.Buttons.OrderByDescending(b => (int)b.Key).Select(b => b.Key.ToString().ToLowerInvariant() + " \"" + b.Value.Text + "\"");
                 if (alert.Buttons.Any()) sb.AppendLine("  buttons: " + string.Join(", ", buttons));
             }
-            var views = Walk(dialog.Decor).ToList();
-            Describe(sb, views, "  ");
+            var buttonViews = (dialog as AlertDialog)?.ButtonViews.ToList() ?? new List<Widget.Button>();
+            Describe(sb, Walk(dialog.Decor).Where(v => !buttonViews.Contains(v)).ToList(), "  ");
         }
 
         private static void Describe(StringBuilder sb, List<View> views, string indent)

@@ -34,6 +34,8 @@ namespace Xamarin.Media
 
     public class MediaPickerActivity : Activity
     {
+        protected override void OnCreate(global::Android.OS.Bundle savedInstanceState) => Title = "Camera";
+
         internal void TakePhoto(string file)
         {
             var folder = Path.Combine(global::Android.OS.Environment.GetExternalStoragePublicDirectory(global::Android.OS.Environment.DirectoryPictures).Path, Intent.GetStringExtra("directory"));

@@ -154,6 +154,8 @@ namespace Android.App
 
         internal View CustomView { get; set; }
 
+        internal IEnumerable<Button> ButtonViews => buttonViews.Values;
+
         public void SetMessage(string message) => Message = message;
 
         public Button GetButton(int whichButton)
