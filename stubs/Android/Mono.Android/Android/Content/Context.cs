@@ -28,8 +28,6 @@ namespace Android.Content
 
         public virtual Resources Resources => Device.Resources;
 
-        public virtual Java.IO.File FilesDir => new Java.IO.File(Device.FilesPath);
-
         public virtual Java.Lang.Object GetSystemService(string name) => Device.GetSystemService(name);
 
         public virtual ISharedPreferences GetSharedPreferences(string name, FileCreationMode mode) => SharedPreferences.Get(name);
@@ -38,40 +36,22 @@ namespace Android.Content
 
         public void StartActivity(Type type) => StartActivity(new Intent(this, type));
 
-        public virtual void SendBroadcast(Intent intent) => Device.Deliver(intent, PendingIntentKind.Broadcast);
-
-        public virtual ComponentName StartService(Intent intent)
-        {
-            Device.Deliver(intent, PendingIntentKind.Service);
-            return intent.Component;
-        }
-
-        public virtual bool StopService(Intent intent) => true;
+        public virtual void StartService(Intent intent) => Device.Deliver(intent, PendingIntentKind.Service);
     }
 
-    public sealed class ComponentName : Java.Lang.Object
+    // The class an explicit intent names.
+    internal sealed class ComponentName
     {
-        public ComponentName(Context context, Type type)
-        {
-            PackageName = context?.PackageName ?? Device.PackageName;
-            Type = type;
-        }
-
-        public string PackageName { get; }
+        public ComponentName(Context context, Type type) { Type = type; }
 
         public string ClassName => Type.FullName;
 
-        internal Type Type { get; }
-
-        public override string ToString() => PackageName + "/" + ClassName;
+        public Type Type { get; }
     }
 
     public enum FileCreationMode
     {
-        Private = 0,
-        WorldReadable = 1,
-        WorldWriteable = 2,
-        Append = 32768
+        Private = 0
     }
 
     public class ActivityNotFoundException : Exception
@@ -89,9 +69,6 @@ namespace Android.Content
     [AttributeUsage(AttributeTargets.Class)]
     public sealed class BroadcastReceiverAttribute : Attribute
     {
-        public bool Enabled { get; set; }
-        public bool Exported { get; set; }
-        public string Label { get; set; }
         public string Name { get; set; }
     }
 

@@ -11,23 +11,18 @@ namespace Android.Content
     {
         NewTask = 0x10000000,
         ClearTop = 0x04000000,
-        SingleTop = 0x20000000,
-        NoHistory = 0x40000000,
         BroughtToFront = 0x00400000,
-        FromBackground = 0x00000004,
-        ClearTask = 0x00008000
+        FromBackground = 0x00000004
     }
 
     public class Intent : Java.Lang.Object, IParcelable
     {
         public const string ActionMain = "android.intent.action.MAIN";
         public const string ActionView = "android.intent.action.VIEW";
-        public const string ActionDial = "android.intent.action.DIAL";
         public const string ActionGetContent = "android.intent.action.GET_CONTENT";
         public const string ActionChooser = "android.intent.action.CHOOSER";
         public const string CategoryLauncher = "android.intent.category.LAUNCHER";
         public const string ExtraIntent = "android.intent.extra.INTENT";
-        public const string ExtraTitle = "android.intent.extra.TITLE";
 
         private Bundle extras;
 
@@ -56,7 +51,7 @@ namespace Android.Content
 
         public string Type { get; set; }
 
-        public ComponentName Component { get; set; }
+        internal ComponentName Component { get; private set; }
 
         public ActivityFlags Flags { get; set; }
 
@@ -70,7 +65,7 @@ namespace Android.Content
         {
             var chooser = new Intent(ActionChooser);
             chooser.Values.PutParcelable(ExtraIntent, target);
-            chooser.Values.PutString(ExtraTitle, title);
+            chooser.Values.PutString("android.intent.extra.TITLE", title);
             return chooser;
         }
 
@@ -82,25 +77,15 @@ namespace Android.Content
 
         public Intent SetDataAndType(Net.Uri data, string type) { Data = data; Type = type; return this; }
 
-        public Intent SetClass(Context packageContext, System.Type type) { Component = new ComponentName(packageContext, type); return this; }
-
         public Intent AddFlags(ActivityFlags flags) { Flags |= flags; return this; }
-
-        public Intent SetFlags(ActivityFlags flags) { Flags = flags; return this; }
 
         public Intent AddCategory(string category) { Categories.Add(category); return this; }
 
         public Intent PutExtra(string name, int value) { Values.PutInt(name, value); return this; }
 
-        public Intent PutExtra(string name, long value) { Values.PutLong(name, value); return this; }
-
         public Intent PutExtra(string name, bool value) { Values.PutBoolean(name, value); return this; }
 
         public Intent PutExtra(string name, string value) { Values.PutString(name, value); return this; }
-
-        public Intent PutExtra(string name, string[] value) { Values.PutStringArray(name, value); return this; }
-
-        public Intent PutExtra(string name, int[] value) { Values.PutIntArray(name, value); return this; }
 
         public Intent PutExtra(string name, IParcelable value) { Values.PutParcelable(name, value); return this; }
 
@@ -112,15 +97,9 @@ namespace Android.Content
 
         public int GetIntExtra(string name, int defaultValue) => extras == null ? defaultValue : extras.GetInt(name, defaultValue);
 
-        public long GetLongExtra(string name, long defaultValue) => extras == null ? defaultValue : extras.GetLong(name, defaultValue);
-
         public bool GetBooleanExtra(string name, bool defaultValue) => extras == null ? defaultValue : extras.GetBoolean(name, defaultValue);
 
         public string GetStringExtra(string name) => extras?.GetString(name);
-
-        public string[] GetStringArrayExtra(string name) => extras?.GetStringArray(name);
-
-        public int[] GetIntArrayExtra(string name) => extras?.GetIntArray(name);
 
         public IParcelable GetParcelableExtra(string name) => extras?.GetParcelable(name);
 
@@ -131,7 +110,7 @@ namespace Android.Content
             if (Data != null) parts.Add("dat=" + Data);
             if (Type != null) parts.Add("typ=" + Type);
             if (Component != null) parts.Add("cmp=" + Component.ClassName);
-            if (extras != null && !extras.IsEmpty) parts.Add("extras=" + string.Join(",", extras.KeySet()));
+            if (extras != null && extras.Keys.Count > 0) parts.Add("extras=" + string.Join(",", extras.Keys));
             return "Intent { " + string.Join(" ", parts) + " }";
         }
     }

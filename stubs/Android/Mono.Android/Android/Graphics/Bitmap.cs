@@ -16,7 +16,7 @@ namespace Android.Graphics
 
         public int Height => Image?.Height ?? 0;
 
-        public bool IsRecycled => Image == null;
+        internal bool IsRecycled => Image == null;
 
         public void Recycle()
         {
@@ -69,7 +69,6 @@ namespace Android.Graphics
         public sealed class CompressFormat : Java.Lang.Object
         {
             public static readonly CompressFormat Jpeg = new CompressFormat(SKEncodedImageFormat.Jpeg);
-            public static readonly CompressFormat Png = new CompressFormat(SKEncodedImageFormat.Png);
 
             private CompressFormat(SKEncodedImageFormat format) { Format = format; }
 
@@ -108,8 +107,6 @@ namespace Android.Graphics
                 return new Bitmap(image);
             }
         }
-
-        public static Bitmap DecodeFile(string pathName) => DecodeFile(pathName, null);
 
         public class Options : Java.Lang.Object
         {
@@ -178,7 +175,6 @@ namespace Android.Graphics
         public static Color Black => new Color(0, 0, 0);
         public static Color White => new Color(255, 255, 255);
         public static Color DarkGreen => new Color(0, 100, 0);
-        public static Color Transparent => new Color(0, 0, 0, 0);
 
         public static Color ParseColor(string colorString)
         {
@@ -188,8 +184,6 @@ namespace Android.Graphics
             else if (hex.Length != 8) throw new ArgumentException("Unknown color", nameof(colorString));
             return new Color((int)(v >> 16) & 0xff, (int)(v >> 8) & 0xff, (int)v & 0xff, (int)(v >> 24));
         }
-
-        public int ToArgb() => (A << 24) | (R << 16) | (G << 8) | B;
 
         public override string ToString() => string.Format("#{0:X2}{1:X2}{2:X2}{3:X2}", A, R, G, B);
     }

@@ -11,7 +11,7 @@ namespace Android.Net
 
         public static Uri FromFile(Java.IO.File file) => new Uri(new System.Uri(file.AbsolutePath).AbsoluteUri);
 
-        public string Scheme
+        private string Scheme
         {
             get
             {
@@ -31,8 +31,6 @@ namespace Android.Net
                 return System.Uri.TryCreate(text, System.UriKind.Absolute, out var u) ? System.Uri.UnescapeDataString(u.AbsolutePath) : null;
             }
         }
-
-        public string SchemeSpecificPart => Scheme == null ? text : text.Substring(Scheme.Length + 1);
 
         public override string ToString() => text;
     }

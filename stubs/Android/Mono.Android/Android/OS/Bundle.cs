@@ -20,29 +20,18 @@ namespace Android.OS
             if (other != null) PutAll(other);
         }
 
-        public int Size() => values.Count;
-
-        public bool IsEmpty => values.Count == 0;
-
-        public ICollection<string> KeySet() => values.Keys;
-
         public bool ContainsKey(string key) => values.ContainsKey(key);
 
         public void Remove(string key) => values.Remove(key);
-
-        public void Clear() => values.Clear();
 
         public void PutAll(Bundle other)
         {
             foreach (var kv in other.values) values[kv.Key] = kv.Value;
         }
 
-        public object Get(string key) => values.TryGetValue(key, out var v) ? v : null;
-
         private T Get<T>(string key, T defaultValue) => values.TryGetValue(key, out var v) && v is T t ? t : defaultValue;
 
         public void PutInt(string key, int value) => values[key] = value;
-        public void PutLong(string key, long value) => values[key] = value;
         public void PutBoolean(string key, bool value) => values[key] = value;
         public void PutString(string key, string value) => values[key] = value;
         public void PutStringArray(string key, string[] value) => values[key] = value;
@@ -51,17 +40,13 @@ namespace Android.OS
 
         public int GetInt(string key) => Get(key, 0);
         public int GetInt(string key, int defaultValue) => Get(key, defaultValue);
-        public long GetLong(string key) => Get(key, 0L);
-        public long GetLong(string key, long defaultValue) => Get(key, defaultValue);
-        public bool GetBoolean(string key) => Get(key, false);
         public bool GetBoolean(string key, bool defaultValue) => Get(key, defaultValue);
         public string GetString(string key) => Get<string>(key, null);
-        public string GetString(string key, string defaultValue) => Get(key, defaultValue);
         public string[] GetStringArray(string key) => Get<string[]>(key, null);
         public int[] GetIntArray(string key) => Get<int[]>(key, null);
         public IParcelable GetParcelable(string key) => Get<IParcelable>(key, null);
 
-        public override string ToString() => "Bundle[" + string.Join(", ", values.Keys) + "]";
+        internal ICollection<string> Keys => values.Keys;
     }
 
     public static class Environment
@@ -71,8 +56,6 @@ namespace Android.OS
         public const string DirectoryPictures = "Pictures";
 
         public static string ExternalStorageState => Device.ExternalStorageMounted ? MediaMounted : MediaUnmounted;
-
-        public static Java.IO.File ExternalStorageDirectory => new Java.IO.File(Device.ExternalStoragePath);
 
         public static Java.IO.File GetExternalStoragePublicDirectory(string type) => new Java.IO.File(System.IO.Path.Combine(Device.ExternalStoragePath, type));
     }

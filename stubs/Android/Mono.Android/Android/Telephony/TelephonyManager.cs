@@ -32,15 +32,13 @@ namespace Android.Telephony
 
         internal TelephonyManager() { }
 
-        public CallState CallState { get; private set; }
+        private CallState CallState { get; set; }
 
         public string DeviceId => Device.Setting("DeviceId", "000000000000000");
 
         public string SubscriberId => Device.Setting("SubscriberId", "000000000000000");
 
         public string Line1Number => Device.Setting("Line1Number", "");
-
-        public string NetworkOperatorName => Device.Setting("NetworkOperatorName", "");
 
         public void Listen(PhoneStateListener listener, PhoneStateListenerFlags events)
         {

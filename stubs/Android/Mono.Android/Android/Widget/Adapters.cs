@@ -61,7 +61,6 @@ namespace Android.Widget
 
         public virtual void NotifyDataSetChanged() => Changed?.Invoke();
 
-        public virtual void NotifyDataSetInvalidated() => Changed?.Invoke();
     }
 
     public abstract class BaseAdapter<T> : BaseAdapter
@@ -114,25 +113,19 @@ namespace Android.Widget
 
         public int Count => RawAdapter?.Count ?? 0;
 
-        public IOnItemClickListener OnItemClickListener { get; set; }
-
         public event EventHandler<ItemClickEventArgs> ItemClick;
 
         public event EventHandler<ItemSelectedEventArgs> ItemSelected;
 
-        public event EventHandler<NothingSelectedEventArgs> NothingSelected;
-
         internal bool RaiseItemClick(View view, int position, long id)
         {
-            OnItemClickListener?.OnItemClick(this, view, position, id);
             ItemClick?.Invoke(this, new ItemClickEventArgs(this, view, position, id));
-            return ItemClick != null || OnItemClickListener != null;
+            return ItemClick != null;
         }
 
         internal void RaiseItemSelected(View view, int position, long id)
         {
-            if (position < 0) NothingSelected?.Invoke(this, new NothingSelectedEventArgs(this));
-            else ItemSelected?.Invoke(this, new ItemSelectedEventArgs(this, view, position, id));
+            if (position >= 0) ItemSelected?.Invoke(this, new ItemSelectedEventArgs(this, view, position, id));
         }
 
         public interface IOnItemClickListener
@@ -159,13 +152,6 @@ namespace Android.Widget
         public class ItemSelectedEventArgs : ItemClickEventArgs
         {
             public ItemSelectedEventArgs(AdapterView parent, View view, int position, long id) : base(parent, view, position, id) { }
-        }
-
-        public class NothingSelectedEventArgs : EventArgs
-        {
-            public NothingSelectedEventArgs(AdapterView parent) { Parent = parent; }
-
-            public AdapterView Parent { get; }
         }
     }
 

@@ -26,10 +26,6 @@ namespace Android.Widget
             }
         }
 
-        public string Hint { get; set; }
-
-        internal string InputType { get; private set; }
-
         internal Graphics.Color? TextColor { get; private set; }
 
         public event EventHandler<TextChangedEventArgs> TextChanged;
@@ -41,15 +37,11 @@ namespace Android.Widget
         internal override void ApplyAttributes(Func<string, string> attribute)
         {
             if (attribute("text") != null) text = attribute("text");
-            Hint = attribute("hint");
-            InputType = attribute("inputType");
         }
 
         public enum BufferType
         {
-            Normal = 0,
-            Spannable = 1,
-            Editable = 2
+            Normal = 0
         }
     }
 

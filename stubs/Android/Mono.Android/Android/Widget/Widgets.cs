@@ -33,20 +33,9 @@ namespace Android.Widget
         public void SetImageBitmap(Bitmap bm) => Drawable = bm == null ? null : new BitmapDrawable(bm);
     }
 
-    public class ImageButton : ImageView
-    {
-        public ImageButton(Context context) : base(context) { }
-    }
-
     public class ProgressBar : View
     {
         public ProgressBar(Context context) : base(context) { }
-
-        public int Progress { get; set; }
-
-        public int Max { get; set; } = 100;
-
-        public bool Indeterminate { get; set; }
     }
 
     public class LinearLayout : ViewGroup
@@ -55,7 +44,7 @@ namespace Android.Widget
 
         public Orientation Orientation { get; set; }
 
-        public new class LayoutParams : MarginLayoutParams
+        public new class LayoutParams : ViewGroup.LayoutParams
         {
             public LayoutParams(int width, int height) : base(width, height) { }
         }
@@ -64,11 +53,6 @@ namespace Android.Widget
     public class FrameLayout : ViewGroup
     {
         public FrameLayout(Context context) : base(context) { }
-    }
-
-    public class RelativeLayout : ViewGroup
-    {
-        public RelativeLayout(Context context) : base(context) { }
     }
 
     public class ScrollView : FrameLayout

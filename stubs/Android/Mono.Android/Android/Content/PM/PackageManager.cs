@@ -8,10 +8,7 @@ namespace Android.Content.PM
     [Flags]
     public enum PackageInfoFlags
     {
-        Activities = 1,
-        Receivers = 2,
-        Services = 4,
-        MetaData = 128
+        Activities = 1
     }
 
     public enum ScreenOrientation

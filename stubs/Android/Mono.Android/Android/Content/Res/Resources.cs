@@ -54,8 +54,6 @@ namespace Android.Content.Res
             return ids.TryGetValue(defType + "/" + name, out var id) ? id : 0;
         }
 
-        public string GetResourceEntryName(int id) => names.TryGetValue(id, out var n) ? n.Name : throw new NotFoundException(id);
-
         internal string NameOf(int id) => names.TryGetValue(id, out var n) ? n.Name : null;
 
         internal string TypeOf(int id) => names.TryGetValue(id, out var n) ? n.Type : null;
