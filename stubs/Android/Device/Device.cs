@@ -42,12 +42,10 @@ namespace Android.Emulator
         private static readonly List<string> ToastTexts = new List<string>();
         private static readonly List<Exception> Crashes = new List<Exception>();
         private static readonly SortedDictionary<int, Notification> Posted = new SortedDictionary<int, Notification>();
-        private static readonly Dictionary<Type, Service> Services = new Dictionary<Type, Service>();
         private static readonly Dictionary<string, string> Settings = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
         private static MainLooper looper;
         private static Resources resources;
         private static int layoutRequested;
-        private static int startId;
 
         public static Assembly AppAssembly { get; private set; }
 
@@ -64,8 +62,6 @@ namespace Android.Emulator
         public static bool ExternalStorageMounted { get; set; } = true;
 
         internal static string ExternalStoragePath => Path.Combine(DataDirectory, "sdcard");
-
-        internal static string FilesPath => Path.Combine(DataDirectory, "files");
 
         internal static Type MainLauncherType { get; private set; }
 
@@ -98,7 +94,6 @@ namespace Android.Emulator
             Shutdown();
             AppAssembly = app;
             DataDirectory = Path.GetFullPath(dataDirectory);
-            Directory.CreateDirectory(FilesPath);
             Directory.CreateDirectory(ExternalStoragePath);
             LoadSettings();
             var appDirectory = Path.GetDirectoryName(app.Location);
@@ -121,7 +116,7 @@ namespace Android.Emulator
         public static void Shutdown()
         {
             if (looper == null) return;
-            foreach (var alarm in Alarms.Alarms) Alarms.Cancel(alarm.Operation);
+            Alarms.CancelAll();
             looper.Quit();
             looper = null;
             Stack.Clear();
@@ -129,7 +124,6 @@ namespace Android.Emulator
             lock (ToastTexts) ToastTexts.Clear();
             lock (Crashes) Crashes.Clear();
             lock (Posted) Posted.Clear();
-            Services.Clear();
             Settings.Clear();
             SharedPreferences.Forget();
             TreeObserver = new ViewTreeObserver();
@@ -415,11 +409,7 @@ namespace Android.Emulator
             var deliver = activity.RequestCode >= 0 && activity.Caller != null && Stack.Contains(activity.Caller);
             if (wasTop && next != null)
             {
-                if (next.LifeState == ActivityState.Stopped)
-                {
-                    next.PerformRestart();
-                    next.PerformStart(false);
-                }
+                if (next.LifeState == ActivityState.Stopped) next.PerformStart(false);
                 if (deliver && next == activity.Caller) next.DeliverResult(activity.RequestCode, activity.ResultCode, activity.ResultData, activity.ResultTarget);
                 else if (deliver) activity.Caller.DeliverResult(activity.RequestCode, activity.ResultCode, activity.ResultData, activity.ResultTarget);
                 if (next.LifeState != ActivityState.Resumed) next.PerformResume();
@@ -528,25 +518,8 @@ namespace Android.Emulator
                     break;
                 case PendingIntentKind.Service:
                     if (type != null && typeof(Service).IsAssignableFrom(type))
-                        Post(() =>
-                        {
-                            if (!Services.TryGetValue(type, out var service))
-                            {
-                                Services[type] = service = (Service)Activator.CreateInstance(type);
-                                service.OnCreate();
-                            }
-                            service.OnStartCommand(intent, 0, ++startId);
-                        });
+                        Post(() => ((Service)Activator.CreateInstance(type)).Start(intent));
                     break;
-            }
-        }
-
-        internal static void StopService(Service service)
-        {
-            if (Services.TryGetValue(service.GetType(), out var running) && running == service)
-            {
-                Services.Remove(service.GetType());
-                service.OnDestroy();
             }
         }
 

@@ -245,15 +245,11 @@ namespace Android.Emulator
         private static IEnumerable<View> Walk(View view)
         {
             yield return view;
-            var children = view is ViewPager pager
-                ? view.ChildViews.Where(c => c == pager.CurrentPageView || !IsPage(pager, c))
-                : view.ChildViews;
+            var children = view is ViewPager pager ? view.ChildViews.Where(c => c == pager.CurrentPageView) : view.ChildViews;
             foreach (var child in children.ToList())
                 foreach (var descendant in Walk(child))
                     yield return descendant;
         }
-
-        private static bool IsPage(ViewPager pager, View child) => !(child is PagerTitleStrip);
 
         private static View Find(string name, bool toAct)
         {

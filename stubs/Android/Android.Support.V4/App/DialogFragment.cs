@@ -37,20 +37,9 @@ namespace Android.Support.V4.App
             return transaction.Commit();
         }
 
-        public void Dismiss() => DismissInternal();
-
-        public void DismissAllowingStateLoss() => DismissInternal();
-
         public virtual Dialog OnCreateDialog(Bundle savedInstanceState) => new Dialog(Activity);
 
-        public virtual void OnCancel(IDialogInterface dialog) { }
-
-        public virtual void OnDismiss(IDialogInterface dialog)
-        {
-            if (!viewDestroyed) DismissInternal();
-        }
-
-        private void DismissInternal()
+        public void Dismiss()
         {
             if (dismissed) return;
             dismissed = true;
@@ -68,8 +57,10 @@ namespace Android.Support.V4.App
             }
             viewDestroyed = false;
             Dialog = OnCreateDialog(null);
-            Dialog.Canceled = d => OnCancel(d);
-            Dialog.Dismissed = d => OnDismiss(d);
+            Dialog.Dismissed = d =>
+            {
+                if (!viewDestroyed) Dismiss();
+            };
             var view = OnCreateView(LayoutInflater.From(Activity), null, null);
             if (view != null)
             {
@@ -173,7 +164,7 @@ namespace Android.Support.V4.App
             if (fragments.TryGetValue(position, out var existing)) return existing;
             var fragment = GetItem(position);
             fragments[position] = fragment;
-            manager.BeginTransaction().Add(container.Id, fragment).Commit();
+            manager.BeginTransaction().Add(container.Id, fragment, null).Commit();
             return fragment;
         }
 
@@ -195,8 +186,6 @@ namespace Android.Support.V4.App
             this.drawerLayout = drawerLayout;
         }
 
-        public bool DrawerIndicatorEnabled { get; set; } = true;
-
         public void SyncState() { }
 
         public void OnConfigurationChanged(Configuration newConfig) { }
@@ -204,7 +193,7 @@ namespace Android.Support.V4.App
         // The action bar's home button opens and closes the drawer.
         public bool OnOptionsItemSelected(IMenuItem item)
         {
-            if (item == null || item.ItemId != Android.Resource.Id.Home || !DrawerIndicatorEnabled) return false;
+            if (item == null || item.ItemId != Android.Resource.Id.Home) return false;
             var drawer = drawerLayout.FirstDrawer;
             if (drawer == null) return false;
             if (drawerLayout.IsDrawerOpen(drawer)) drawerLayout.CloseDrawer(drawer);
@@ -215,9 +204,5 @@ namespace Android.Support.V4.App
         public virtual void OnDrawerClosed(Views.View drawerView) { }
 
         public virtual void OnDrawerOpened(Views.View drawerView) { }
-
-        public virtual void OnDrawerSlide(Views.View drawerView, float slideOffset) { }
-
-        public virtual void OnDrawerStateChanged(int newState) { }
     }
 }

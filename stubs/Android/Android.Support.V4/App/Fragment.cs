@@ -21,8 +21,6 @@ namespace Android.Support.V4.App
 
         public FragmentActivity Activity { get; private set; }
 
-        public Context Context => Activity;
-
         public Resources Resources => (Activity ?? throw new InvalidOperationException("Fragment " + this + " not attached to Activity")).Resources;
 
         public FragmentManager FragmentManager { get; private set; }
@@ -33,8 +31,6 @@ namespace Android.Support.V4.App
 
         public Fragment TargetFragment { get; private set; }
 
-        public int TargetRequestCode { get; private set; }
-
         public Views.View View { get; private set; }
 
         public string Tag { get; internal set; }
@@ -43,20 +39,12 @@ namespace Android.Support.V4.App
 
         public bool HasOptionsMenu { get; set; }
 
-        public bool IsAdded => Activity != null && InManager;
-
-        public bool IsHidden { get; internal set; }
-
-        public bool IsDetached { get; internal set; }
-
-        public bool IsResumed => State == 4;
-
-        public bool IsVisible => IsAdded && !IsHidden && View != null && View.Visibility == ViewStates.Visible;
-
         // 0 none, 1 created, 2 activity created, 3 started, 4 resumed.
         internal int State { get; private set; }
 
         internal bool InManager { get; set; }
+
+        internal bool IsDetached { get; set; }
 
         internal bool FromLayout { get; set; }
 
@@ -65,7 +53,6 @@ namespace Android.Support.V4.App
         public void SetTargetFragment(Fragment fragment, int requestCode)
         {
             TargetFragment = fragment;
-            TargetRequestCode = requestCode;
         }
 
         public void StartActivity(Intent intent) => Host.StartActivity(intent);
@@ -102,11 +89,7 @@ namespace Android.Support.V4.App
 
         public virtual void OnSaveInstanceState(Bundle outState) { }
 
-        public virtual void OnHiddenChanged(bool hidden) { }
-
         public virtual void OnCreateOptionsMenu(IMenu menu, MenuInflater inflater) { }
-
-        public virtual void OnPrepareOptionsMenu(IMenu menu) { }
 
         public virtual bool OnOptionsItemSelected(IMenuItem item) => false;
 
@@ -196,7 +179,6 @@ namespace Android.Support.V4.App
             if (View == null) return;
             ViewCreated(View);
             container?.AddView(View);
-            if (IsHidden) View.Visibility = ViewStates.Gone;
             OnViewCreated(View, null);
         }
 
@@ -239,11 +221,7 @@ namespace Android.Support.V4.App
             var inflater = MenuInflater;
             SupportFragmentManager.ForEachAdded(f => f.Dispatch(x =>
             {
-                if (x.HasOptionsMenu && !x.IsHidden) x.OnCreateOptionsMenu(menu, inflater);
-            }));
-            SupportFragmentManager.ForEachAdded(f => f.Dispatch(x =>
-            {
-                if (x.HasOptionsMenu && !x.IsHidden) x.OnPrepareOptionsMenu(menu);
+                if (x.HasOptionsMenu) x.OnCreateOptionsMenu(menu, inflater);
             }));
         }
 
@@ -252,7 +230,7 @@ namespace Android.Support.V4.App
             var handled = false;
             SupportFragmentManager.ForEachAdded(f => f.Dispatch(x =>
             {
-                if (!handled && x.HasOptionsMenu && !x.IsHidden) handled = x.OnOptionsItemSelected(item);
+                if (!handled && x.HasOptionsMenu) handled = x.OnOptionsItemSelected(item);
             }));
             return handled;
         }
@@ -272,11 +250,6 @@ namespace Android.Support.V4.App
         protected override void OnSaveInstanceState(Bundle outState)
         {
             SupportFragmentManager.ForEachAdded(f => f.Dispatch(x => x.OnSaveInstanceState(new Bundle())));
-        }
-
-        public override void OnBackPressed()
-        {
-            if (!SupportFragmentManager.PopBackStackImmediate()) base.OnBackPressed();
         }
     }
 }

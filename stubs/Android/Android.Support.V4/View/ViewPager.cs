@@ -1,6 +1,6 @@
 // Stand-in for the support library's Android.Support.V4.View: ViewPager asks its adapter for
 // the current page and the pages either side (as many as OffscreenPageLimit), drops the
-// others, and raises PageScrolled/PageSelected when the page changes.
+// others, and raises PageScrolled when the page changes.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -68,17 +68,13 @@ namespace Android.Support.V4.View
 
         public event EventHandler<PageScrolledEventArgs> PageScrolled;
 
-        public event EventHandler<PageSelectedEventArgs> PageSelected;
-
         public void SetCurrentItem(int item, bool smoothScroll)
         {
             if (adapter == null || adapter.Count == 0) return;
             item = Math.Max(0, Math.Min(item, adapter.Count - 1));
-            var changed = item != current;
             current = item;
             RequestLayout();
             PageScrolled?.Invoke(this, new PageScrolledEventArgs(item, 0, 0));
-            if (changed) PageSelected?.Invoke(this, new PageSelectedEventArgs(item));
         }
 
         // The view of the page on screen.
@@ -136,22 +132,5 @@ namespace Android.Support.V4.View
             public float PositionOffset { get; }
             public int PositionOffsetPixels { get; }
         }
-
-        public class PageSelectedEventArgs : EventArgs
-        {
-            public PageSelectedEventArgs(int position) { Position = position; }
-
-            public int Position { get; }
-        }
-    }
-
-    public class PagerTitleStrip : ViewGroup
-    {
-        public PagerTitleStrip(Context context) : base(context) { }
-    }
-
-    public class PagerTabStrip : PagerTitleStrip
-    {
-        public PagerTabStrip(Context context) : base(context) { }
     }
 }

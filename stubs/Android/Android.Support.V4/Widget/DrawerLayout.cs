@@ -47,10 +47,6 @@ namespace Android.Support.V4.Widget
             void OnDrawerClosed(Android.Views.View drawerView);
 
             void OnDrawerOpened(Android.Views.View drawerView);
-
-            void OnDrawerSlide(Android.Views.View drawerView, float slideOffset);
-
-            void OnDrawerStateChanged(int newState);
         }
 
         public class DrawerOpenedEventArgs : EventArgs

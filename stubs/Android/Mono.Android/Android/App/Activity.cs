@@ -40,11 +40,7 @@ namespace Android.App
 
         public LayoutInflater LayoutInflater => LayoutInflater.From(this);
 
-        public Application Application => Device.Application;
-
         public bool IsFinishing { get; internal set; }
-
-        public bool IsDestroyed => LifeState == ActivityState.Destroyed;
 
         internal ActivityState LifeState { get; set; }
 
@@ -83,8 +79,6 @@ namespace Android.App
 
         public void Finish() => Device.Finish(this);
 
-        public void SetResult(Result resultCode) => SetResult(resultCode, null);
-
         public void SetResult(Result resultCode, Intent data)
         {
             ResultCode = resultCode;
@@ -92,8 +86,6 @@ namespace Android.App
         }
 
         public void StartActivityForResult(Intent intent, int requestCode) => Device.StartActivity(this, intent, requestCode, null);
-
-        public void StartActivityForResult(Type activityType, int requestCode) => StartActivityForResult(new Intent(this, activityType), requestCode);
 
         public void RunOnUiThread(Action action) => Device.RunOnUiThread(action);
 
@@ -111,13 +103,9 @@ namespace Android.App
 
         protected virtual void OnStart() { }
 
-        protected virtual void OnRestart() { }
-
         protected virtual void OnRestoreInstanceState(Bundle savedInstanceState) { }
 
         protected virtual void OnResume() { }
-
-        protected virtual void OnPostResume() { }
 
         protected virtual void OnPause() { }
 
@@ -130,8 +118,6 @@ namespace Android.App
         protected virtual void OnActivityResult(int requestCode, Result resultCode, Intent data) { }
 
         public virtual bool OnCreateOptionsMenu(IMenu menu) => true;
-
-        public virtual bool OnPrepareOptionsMenu(IMenu menu) => true;
 
         public virtual bool OnOptionsItemSelected(IMenuItem item) => false;
 
@@ -163,14 +149,11 @@ namespace Android.App
             if (first) OnPostCreate(null);
         }
 
-        internal void PerformRestart() => OnRestart();
-
         internal void PerformResume()
         {
             LifeState = ActivityState.Resumed;
             OnResume();
             MoveFragments(4);
-            OnPostResume();
             InvalidateOptionsMenu();
         }
 
@@ -201,7 +184,6 @@ namespace Android.App
             var menu = new Menu();
             OnCreateOptionsMenu(menu);
             DispatchCreateOptionsMenu(menu);
-            OnPrepareOptionsMenu(menu);
             OptionsMenu = menu;
             MenuInvalid = false;
             return menu;
@@ -258,7 +240,6 @@ namespace Android.App
         public string Icon { get; set; }
         public string Label { get; set; }
         public bool MainLauncher { get; set; }
-        public string Name { get; set; }
         public bool NoHistory { get; set; }
         public string Theme { get; set; }
         public SoftInput WindowSoftInputMode { get; set; }
@@ -267,25 +248,19 @@ namespace Android.App
     [AttributeUsage(AttributeTargets.Class)]
     public sealed class ApplicationAttribute : Attribute
     {
-        public string Icon { get; set; }
-        public string Label { get; set; }
     }
 
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
     public sealed class IntentFilterAttribute : Attribute
     {
-        public IntentFilterAttribute(string[] actions) { Actions = actions; }
+        public IntentFilterAttribute(string[] actions) { }
 
-        public string[] Actions { get; }
         public string[] Categories { get; set; }
     }
 
     [AttributeUsage(AttributeTargets.Class)]
     public sealed class ServiceAttribute : Attribute
     {
-        public bool Enabled { get; set; }
-        public bool Exported { get; set; }
-        public string Label { get; set; }
         public string Name { get; set; }
     }
 }

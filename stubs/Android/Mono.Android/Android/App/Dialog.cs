@@ -41,35 +41,17 @@ namespace Android.App
 
         internal FrameLayout Decor => decor ?? (decor = new FrameLayout(Context));
 
-        // The DialogFragment that owns this dialog hears when it is cancelled or dismissed.
-        internal Action<Dialog> Canceled { get; set; }
-
+        // The DialogFragment that owns this dialog hears when it is dismissed.
         internal Action<Dialog> Dismissed { get; set; }
-
-        public event EventHandler ShowEvent;
-
-        public event EventHandler CancelEvent;
-
-        public event EventHandler DismissEvent;
 
         public void SetTitle(string title) => Title = title;
 
-        public void SetTitle(int titleId) => Title = Device.Resources.GetString(titleId);
-
         public void SetCancelable(bool flag) => Cancelable = flag;
-
-        public void SetCanceledOnTouchOutside(bool cancel) { }
 
         public void SetContentView(View view)
         {
             Decor.RemoveAllViews();
             Decor.AddView(view);
-        }
-
-        public void SetContentView(int layoutResID)
-        {
-            Decor.RemoveAllViews();
-            LayoutInflater.From(Context).Inflate(layoutResID, Decor, true);
         }
 
         public T FindViewById<T>(int id) where T : View => (T)FindViewById(id);
@@ -87,12 +69,10 @@ namespace Android.App
             IsShowing = true;
             if (!Added) Device.AddDialog(this);
             Added = true;
-            OnStart();
-            ShowEvent?.Invoke(this, EventArgs.Empty);
             Device.RequestLayout();
         }
 
-        public void Hide()
+        internal void Hide()
         {
             IsShowing = false;
             Device.RequestLayout();
@@ -104,23 +84,15 @@ namespace Android.App
             Added = false;
             IsShowing = false;
             Device.RemoveDialog(this);
-            OnStop();
-            DismissEvent?.Invoke(this, EventArgs.Empty);
             Dismissed?.Invoke(this);
         }
 
         public void Cancel()
         {
-            CancelEvent?.Invoke(this, EventArgs.Empty);
-            Canceled?.Invoke(this);
             Dismiss();
         }
 
         protected virtual void OnCreate(Bundle savedInstanceState) { }
-
-        protected virtual void OnStart() { }
-
-        protected virtual void OnStop() { }
 
         internal void EnsureCreated()
         {
@@ -158,7 +130,7 @@ namespace Android.App
 
         public void SetMessage(string message) => Message = message;
 
-        public Button GetButton(int whichButton)
+        internal Button GetButton(int whichButton)
         {
             EnsureCreated();
             return buttonViews.TryGetValue((DialogButtonType)whichButton, out var button) ? button : null;
@@ -192,26 +164,18 @@ namespace Android.App
         internal void PressItem(int index)
         {
             if (Items == null || index < 0 || index >= Items.Length) throw new InvalidOperationException("The dialog has no item " + index + ".");
-            switch (Choice)
+            if (Choice == ChoiceMode.Multiple)
             {
-                case ChoiceMode.Multiple:
-                    CheckedItems[index] = !CheckedItems[index];
-                    MultiChoiceHandler?.Invoke(this, new DialogMultiChoiceClickEventArgs(index, CheckedItems[index]));
-                    break;
-                case ChoiceMode.Single:
-                    CheckedItem = index;
-                    ItemHandler?.Invoke(this, new DialogClickEventArgs(index));
-                    break;
-                default:
-                    ItemHandler?.Invoke(this, new DialogClickEventArgs(index));
-                    Dismiss();
-                    break;
+                CheckedItems[index] = !CheckedItems[index];
+                MultiChoiceHandler?.Invoke(this, new DialogMultiChoiceClickEventArgs(index, CheckedItems[index]));
+                return;
             }
+            CheckedItem = index;
+            ItemHandler?.Invoke(this, new DialogClickEventArgs(index));
         }
 
         internal enum ChoiceMode
         {
-            None,
             Single,
             Multiple
         }
@@ -223,15 +187,9 @@ namespace Android.App
 
             public Builder(Context context) { dialog = new AlertDialog(context); }
 
-            public Context Context => dialog.Context;
-
             public Builder SetTitle(string title) { dialog.SetTitle(title); return this; }
 
-            public Builder SetTitle(int titleId) { dialog.SetTitle(titleId); return this; }
-
             public Builder SetMessage(string message) { dialog.SetMessage(message); return this; }
-
-            public Builder SetMessage(int messageId) { dialog.SetMessage(Device.Resources.GetString(messageId)); return this; }
 
             public Builder SetCancelable(bool cancelable) { this.cancelable = cancelable; return this; }
 
@@ -243,13 +201,7 @@ namespace Android.App
 
             public Builder SetNegativeButton(string text, EventHandler<DialogClickEventArgs> handler) => SetButton(DialogButtonType.Negative, text, handler);
 
-            public Builder SetNegativeButton(int textId, EventHandler<DialogClickEventArgs> handler) => SetButton(DialogButtonType.Negative, Device.Resources.GetString(textId), handler);
-
             public Builder SetNeutralButton(string text, EventHandler<DialogClickEventArgs> handler) => SetButton(DialogButtonType.Neutral, text, handler);
-
-            public Builder SetNeutralButton(int textId, EventHandler<DialogClickEventArgs> handler) => SetButton(DialogButtonType.Neutral, Device.Resources.GetString(textId), handler);
-
-            public Builder SetItems(string[] items, EventHandler<DialogClickEventArgs> handler) => SetItems(items, ChoiceMode.None, -1, handler);
 
             public Builder SetSingleChoiceItems(string[] items, int checkedItem, EventHandler<DialogClickEventArgs> handler) => SetItems(items, ChoiceMode.Single, checkedItem, handler);
 
@@ -265,13 +217,6 @@ namespace Android.App
             {
                 dialog.SetCancelable(cancelable);
                 return dialog;
-            }
-
-            public AlertDialog Show()
-            {
-                var created = Create();
-                created.Show();
-                return created;
             }
 
             private Builder SetButton(DialogButtonType which, string text, EventHandler<DialogClickEventArgs> handler)
@@ -301,22 +246,16 @@ namespace Android.App
 
         public bool Indeterminate { get; set; }
 
-        internal ProgressDialogStyle Style { get; private set; }
-
-        public void SetProgressStyle(ProgressDialogStyle style) => Style = style;
+        public void SetProgressStyle(ProgressDialogStyle style) { }
 
         public void SetProgressNumberFormat(string format) { }
 
-        public static ProgressDialog Show(Context context, string title, string message) => Show(context, title, message, false, false);
-
-        public static ProgressDialog Show(Context context, string title, string message, bool indeterminate) => Show(context, title, message, indeterminate, false);
-
-        public static ProgressDialog Show(Context context, string title, string message, bool indeterminate, bool cancelable)
+        public static ProgressDialog Show(Context context, string title, string message, bool indeterminate)
         {
             var dialog = new ProgressDialog(context) { Indeterminate = indeterminate };
             dialog.SetTitle(title);
             dialog.SetMessage(message);
-            dialog.SetCancelable(cancelable);
+            dialog.SetCancelable(false);
             dialog.Show();
             return dialog;
         }
@@ -326,14 +265,12 @@ namespace Android.App
     {
         public DatePickerDialog(Context context, IOnDateSetListener listener, int year, int monthOfYear, int dayOfMonth) : base(context)
         {
-            DatePicker = new DatePicker(context);
-            DatePicker.UpdateDate(year, monthOfYear, dayOfMonth);
-            CustomView = DatePicker;
-            Buttons[DialogButtonType.Positive] = ("OK", (s, e) => listener?.OnDateSet(DatePicker, DatePicker.Year, DatePicker.Month, DatePicker.DayOfMonth));
+            var picker = new DatePicker(context);
+            picker.UpdateDate(year, monthOfYear, dayOfMonth);
+            CustomView = picker;
+            Buttons[DialogButtonType.Positive] = ("OK", (s, e) => listener?.OnDateSet(picker, picker.Year, picker.Month, picker.DayOfMonth));
             Buttons[DialogButtonType.Negative] = ("Cancel", null);
         }
-
-        public DatePicker DatePicker { get; }
 
         public interface IOnDateSetListener
         {
@@ -343,11 +280,9 @@ namespace Android.App
 
     public class TimePickerDialog : AlertDialog
     {
-        private readonly TimePicker picker;
-
         public TimePickerDialog(Context context, IOnTimeSetListener listener, int hourOfDay, int minute, bool is24HourView) : base(context)
         {
-            picker = new TimePicker(context) { Hour = hourOfDay, Minute = minute };
+            var picker = new TimePicker(context) { Hour = hourOfDay, Minute = minute };
             CustomView = picker;
             Buttons[DialogButtonType.Positive] = ("OK", (s, e) => listener?.OnTimeSet(picker, picker.Hour, picker.Minute));
             Buttons[DialogButtonType.Negative] = ("Cancel", null);

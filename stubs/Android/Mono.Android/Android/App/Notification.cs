@@ -1,7 +1,7 @@
-// Stand-in for Mono.Android's notifications, alarms and background components: the
-// NotificationManager keeps posted notifications on the device (for the console to list and
-// open), PendingIntent wraps an intent to send later, AlarmManager fires its PendingIntent on
-// a timer, and services/receivers named by those intents are created and run as Android does.
+// Stand-in for Mono.Android's notifications, alarms and services: the NotificationManager keeps
+// posted notifications on the device (for the console to list and open), PendingIntent wraps
+// an intent to send later, AlarmManager sends its PendingIntent on a timer, and an
+// IntentService handles each intent it is started with on a worker thread.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -17,7 +17,6 @@ namespace Android.App
     {
         internal string Title { get; private set; }
         internal string Text { get; private set; }
-        internal int Icon { get; private set; }
         internal PendingIntent ContentIntent { get; private set; }
         internal bool AutoCancel { get; private set; }
 
@@ -33,7 +32,7 @@ namespace Android.App
 
             public Builder SetContentText(string text) { notification.Text = text; return this; }
 
-            public Builder SetSmallIcon(int icon) { notification.Icon = icon; return this; }
+            public Builder SetSmallIcon(int icon) => this;
 
             public Builder SetContentIntent(PendingIntent intent) { notification.ContentIntent = intent; return this; }
 
@@ -49,19 +48,13 @@ namespace Android.App
 
         public void Notify(int id, Notification notification) => Device.Notify(id, notification);
 
-        public void Cancel(int id) => Device.CancelNotification(id);
-
         public void CancelAll() => Device.CancelNotification(null);
     }
 
     [Flags]
     public enum PendingIntentFlags
     {
-        Immutable = 0x04000000,
-        UpdateCurrent = 0x08000000,
-        CancelCurrent = 0x10000000,
-        NoCreate = 0x20000000,
-        OneShot = 0x40000000
+        UpdateCurrent = 0x08000000
     }
 
     public sealed class PendingIntent : Java.Lang.Object
@@ -75,50 +68,34 @@ namespace Android.App
             Intent = intent;
         }
 
-        internal PendingIntentKind Kind { get; }
+        private PendingIntentKind Kind { get; }
 
-        internal int RequestCode { get; }
+        private int RequestCode { get; }
 
-        internal Intent Intent { get; private set; }
+        private Intent Intent { get; set; }
 
         public static PendingIntent GetActivity(Context context, int requestCode, Intent intent, PendingIntentFlags flags) => Get(PendingIntentKind.Activity, requestCode, intent, flags);
 
         public static PendingIntent GetBroadcast(Context context, int requestCode, Intent intent, PendingIntentFlags flags) => Get(PendingIntentKind.Broadcast, requestCode, intent, flags);
-
-        public static PendingIntent GetService(Context context, int requestCode, Intent intent, PendingIntentFlags flags) => Get(PendingIntentKind.Service, requestCode, intent, flags);
 
         // Android hands back the same PendingIntent for the same kind, request code and intent (extras aside).
         private static PendingIntent Get(PendingIntentKind kind, int requestCode, Intent intent, PendingIntentFlags flags)
         {
             lock (Created)
             {
-                var existing = Created.FirstOrDefault(p => p.Kind == kind && p.RequestCode == requestCode && Same(p.Intent, intent));
-                if (flags.HasFlag(PendingIntentFlags.NoCreate)) return existing;
-                if (existing != null && flags.HasFlag(PendingIntentFlags.CancelCurrent)) existing.Cancel();
-                else if (existing != null)
-                {
-                    if (flags.HasFlag(PendingIntentFlags.UpdateCurrent)) existing.Intent = new Intent(intent);
-                    return existing;
-                }
-                var created = new PendingIntent(kind, requestCode, new Intent(intent));
-                Created.Add(created);
-                return created;
+                var existing = Created.FirstOrDefault(p => p.Matches(kind, requestCode, intent));
+                if (existing == null) Created.Add(existing = new PendingIntent(kind, requestCode, new Intent(intent)));
+                else if (flags.HasFlag(PendingIntentFlags.UpdateCurrent)) existing.Intent = new Intent(intent);
+                return existing;
             }
         }
 
-        private static bool Same(Intent a, Intent b) =>
-            a.Action == b.Action && a.Component?.Type == b.Component?.Type && a.Data?.ToString() == b.Data?.ToString();
+        private bool Matches(PendingIntentKind kind, int requestCode, Intent intent) =>
+            Kind == kind && RequestCode == requestCode && Intent.Action == intent.Action && Intent.Component?.Type == intent.Component?.Type && Intent.Data?.ToString() == intent.Data?.ToString();
 
-        internal bool Matches(PendingIntent other) => other != null && Kind == other.Kind && RequestCode == other.RequestCode && Same(Intent, other.Intent);
+        internal bool Matches(PendingIntent other) => other != null && Matches(other.Kind, other.RequestCode, other.Intent);
 
-        public void Cancel()
-        {
-            lock (Created) Created.Remove(this);
-        }
-
-        public void Send() => Device.Deliver(new Intent(Intent), Kind);
-
-        public override string ToString() => Kind + " " + Intent;
+        internal void Send() => Device.Deliver(new Intent(Intent), Kind);
     }
 
     public enum AlarmType
@@ -131,20 +108,18 @@ namespace Android.App
 
     public class AlarmManager : Java.Lang.Object
     {
-        public const long IntervalFifteenMinutes = 900000;
-        public const long IntervalHalfHour = 1800000;
-        public const long IntervalHour = 3600000;
-        public const long IntervalDay = 86400000;
-
         private readonly List<Alarm> alarms = new List<Alarm>();
 
         internal AlarmManager() { }
 
-        public void Set(AlarmType type, long triggerAtMillis, PendingIntent operation) => Schedule(type, triggerAtMillis, 0, operation);
-
-        public void SetRepeating(AlarmType type, long triggerAtMillis, long intervalMillis, PendingIntent operation) => Schedule(type, triggerAtMillis, intervalMillis, operation);
-
-        public void SetInexactRepeating(AlarmType type, long triggerAtMillis, long intervalMillis, PendingIntent operation) => Schedule(type, triggerAtMillis, intervalMillis, operation);
+        public void SetRepeating(AlarmType type, long triggerAtMillis, long intervalMillis, PendingIntent operation)
+        {
+            Cancel(operation);
+            var now = type == AlarmType.Rtc || type == AlarmType.RtcWakeup ? DateTimeOffset.UtcNow.ToUnixTimeMilliseconds() : SystemClock.ElapsedRealtime();
+            var alarm = new Alarm { Operation = operation };
+            lock (alarms) alarms.Add(alarm);
+            alarm.Timer = new Timer(_ => Fire(alarm), null, Math.Max(0, triggerAtMillis - now), intervalMillis);
+        }
 
         public void Cancel(PendingIntent operation)
         {
@@ -158,94 +133,53 @@ namespace Android.App
             }
         }
 
-        internal IReadOnlyList<Alarm> Alarms { get { lock (alarms) return alarms.ToList(); } }
-
-        // Fires every alarm now (the device's clock moved on).
+        // Sends every alarm's intent now (the device's clock moved on).
         internal void FireAll()
         {
-            foreach (var alarm in Alarms) Fire(alarm);
+            List<Alarm> all;
+            lock (alarms) all = alarms.ToList();
+            foreach (var alarm in all) Fire(alarm);
         }
 
-        private void Schedule(AlarmType type, long triggerAtMillis, long intervalMillis, PendingIntent operation)
+        internal void CancelAll()
         {
-            Cancel(operation);
-            var now = type == AlarmType.Rtc || type == AlarmType.RtcWakeup ? DateTimeOffset.UtcNow.ToUnixTimeMilliseconds() : SystemClock.ElapsedRealtime();
-            var alarm = new Alarm { Operation = operation, Interval = intervalMillis, Next = DateTime.Now.AddMilliseconds(Math.Max(0, triggerAtMillis - now)) };
-            lock (alarms) alarms.Add(alarm);
-            alarm.Timer = new Timer(_ => Fire(alarm), null, Math.Max(0, triggerAtMillis - now), intervalMillis > 0 ? intervalMillis : Timeout.Infinite);
+            lock (alarms)
+            {
+                foreach (var alarm in alarms) alarm.Timer.Dispose();
+                alarms.Clear();
+            }
         }
 
         private void Fire(Alarm alarm)
         {
             lock (alarms)
-            {
                 if (!alarms.Contains(alarm)) return;
-                if (alarm.Interval == 0)
-                {
-                    alarm.Timer.Dispose();
-                    alarms.Remove(alarm);
-                }
-                else alarm.Next = DateTime.Now.AddMilliseconds(alarm.Interval);
-            }
             Device.Post(alarm.Operation.Send);
         }
 
-        internal sealed class Alarm
+        private sealed class Alarm
         {
             public PendingIntent Operation;
-            public long Interval;
-            public DateTime Next;
             public Timer Timer;
         }
     }
 
-    public enum StartCommandResult
-    {
-        StickyCompatibility = 0,
-        Sticky = 1,
-        NotSticky = 2,
-        RedeliverIntent = 3
-    }
-
-    [Flags]
-    public enum StartCommandFlags
-    {
-        Redelivery = 1,
-        Retry = 2
-    }
-
     public abstract class Service : Context
     {
-        public virtual void OnCreate() { }
-
-        public virtual StartCommandResult OnStartCommand(Intent intent, StartCommandFlags flags, int startId) => StartCommandResult.Sticky;
-
-        public abstract IBinder OnBind(Intent intent);
-
-        public virtual void OnDestroy() { }
-
-        public void StopSelf() => Device.StopService(this);
+        internal abstract void Start(Intent intent);
     }
 
-    // Handles each intent on a worker thread, then stops.
+    // Handles each intent it is started with on a worker thread.
     public abstract class IntentService : Service
     {
-        protected IntentService() { }
-
         protected IntentService(string name) { }
 
-        public override IBinder OnBind(Intent intent) => null;
-
-        public override StartCommandResult OnStartCommand(Intent intent, StartCommandFlags flags, int startId)
-        {
+        internal override void Start(Intent intent) =>
             Task.Run(() =>
             {
                 try { OnHandleIntent(intent); }
                 catch (Exception e) { Device.ReportCrash(e); }
-                finally { Device.Post(StopSelf); }
             });
-            return StartCommandResult.NotSticky;
-        }
 
         protected abstract void OnHandleIntent(Intent intent);
     }

@@ -17,8 +17,6 @@ namespace Android.Views
         IMenuItem GetItem(int index);
 
         int Size();
-
-        void Clear();
     }
 
     public interface IMenuItem
@@ -32,10 +30,6 @@ namespace Android.Views
         bool IsEnabled { get; }
 
         IMenuItem SetVisible(bool visible);
-
-        IMenuItem SetEnabled(bool enabled);
-
-        IMenuItem SetTitle(string title);
     }
 
     internal sealed class Menu : Java.Lang.Object, IMenu
@@ -54,8 +48,6 @@ namespace Android.Views
         public IMenuItem GetItem(int index) => Items[index];
 
         public int Size() => Items.Count;
-
-        public void Clear() => Items.Clear();
     }
 
     internal sealed class MenuItem : Java.Lang.Object, IMenuItem
@@ -68,17 +60,13 @@ namespace Android.Views
 
         public int ItemId { get; }
 
-        public string TitleFormatted { get; private set; }
+        public string TitleFormatted { get; }
 
         public bool IsVisible { get; private set; } = true;
 
-        public bool IsEnabled { get; private set; } = true;
+        public bool IsEnabled { get; internal set; } = true;
 
         public IMenuItem SetVisible(bool visible) { IsVisible = visible; return this; }
-
-        public IMenuItem SetEnabled(bool enabled) { IsEnabled = enabled; return this; }
-
-        public IMenuItem SetTitle(string title) { TitleFormatted = title; return this; }
     }
 
     public class MenuInflater : Java.Lang.Object
@@ -95,7 +83,7 @@ namespace Android.Views
                 var id = (string)e.Attribute(AndroidNs + "id");
                 var item = menu.Add(0, id == null ? 0 : Device.Resources.IdFor(id), 0, Device.Resources.ResolveText((string)e.Attribute(AndroidNs + "title")));
                 if ((string)e.Attribute(AndroidNs + "visible") == "false") item.SetVisible(false);
-                if ((string)e.Attribute(AndroidNs + "enabled") == "false") item.SetEnabled(false);
+                if ((string)e.Attribute(AndroidNs + "enabled") == "false") ((MenuItem)item).IsEnabled = false;
             }
         }
     }

@@ -1,9 +1,8 @@
 // Stand-in for Mono.Android's Android.Webkit: a WebView that records the address it is asked
-// to load and finishes the page (its clients hear the page start, the progress reach 100 and
-// the page finish); nothing is fetched.
+// to load and finishes the page (its chrome client hears the progress reach 100); nothing is
+// fetched.
 using Android.Content;
 using Android.Emulator;
-using Android.Graphics;
 using Android.OS;
 using Android.Views;
 
@@ -11,7 +10,6 @@ namespace Android.Webkit
 {
     public class WebView : ViewGroup
     {
-        private WebViewClient client = new WebViewClient();
         private WebChromeClient chromeClient = new WebChromeClient();
 
         public WebView(Context context) : base(context) { }
@@ -20,19 +18,14 @@ namespace Android.Webkit
 
         public string Url { get; private set; }
 
-        public void SetWebViewClient(WebViewClient client) => this.client = client ?? new WebViewClient();
+        public void SetWebViewClient(WebViewClient client) { }
 
         public void SetWebChromeClient(WebChromeClient client) => chromeClient = client ?? new WebChromeClient();
 
         public void LoadUrl(string url)
         {
             Url = url;
-            Device.Post(() =>
-            {
-                client.OnPageStarted(this, url, null);
-                chromeClient.OnProgressChanged(this, 100);
-                client.OnPageFinished(this, url);
-            });
+            Device.Post(() => chromeClient.OnProgressChanged(this, 100));
         }
 
         public WebBackForwardList SaveState(Bundle outState)
@@ -60,10 +53,6 @@ namespace Android.Webkit
     public class WebViewClient : Java.Lang.Object
     {
         public virtual bool ShouldOverrideUrlLoading(WebView view, string url) => false;
-
-        public virtual void OnPageStarted(WebView view, string url, Bitmap favicon) { }
-
-        public virtual void OnPageFinished(WebView view, string url) { }
     }
 
     public class WebChromeClient : Java.Lang.Object

@@ -14,8 +14,6 @@ namespace Android.Widget
     {
         int Count { get; }
 
-        bool IsEmpty { get; }
-
         int ViewTypeCount { get; }
 
         Java.Lang.Object GetItem(int position);
@@ -42,8 +40,6 @@ namespace Android.Widget
         internal event Action Changed;
 
         public abstract int Count { get; }
-
-        public virtual bool IsEmpty => Count == 0;
 
         public virtual int ViewTypeCount => 1;
 
@@ -265,17 +261,11 @@ namespace Android.Widget
 
         public int SelectedItemPosition { get; private set; } = -1;
 
-        public long SelectedItemId => SelectedItemPosition < 0 ? long.MinValue : adapter.GetItemId(SelectedItemPosition);
-
-        public Java.Lang.Object SelectedItem => SelectedItemPosition < 0 ? null : adapter.GetItem(SelectedItemPosition);
-
         public void SetSelection(int position)
         {
             SelectedItemPosition = position;
             RequestLayout();
         }
-
-        public void SetSelection(int position, bool animate) => SetSelection(position);
 
         internal View ItemView(int position, bool dropDown) => dropDown ? adapter.GetDropDownView(position, null, this) : adapter.GetView(position, null, this);
 

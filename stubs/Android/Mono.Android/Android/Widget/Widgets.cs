@@ -93,20 +93,12 @@ namespace Android.Widget
 
     public class Toast : Java.Lang.Object
     {
-        private Toast(string text, ToastLength duration)
-        {
-            Text = text;
-            Duration = duration;
-        }
+        private readonly string text;
 
-        public string Text { get; }
+        private Toast(string text) { this.text = text; }
 
-        public ToastLength Duration { get; }
+        public static Toast MakeText(Context context, string text, ToastLength duration) => new Toast(text);
 
-        public static Toast MakeText(Context context, string text, ToastLength duration) => new Toast(text, duration);
-
-        public static Toast MakeText(Context context, int resId, ToastLength duration) => new Toast(Device.Resources.GetString(resId), duration);
-
-        public void Show() => Device.AddToast(Text);
+        public void Show() => Device.AddToast(text);
     }
 }

@@ -5,33 +5,7 @@ namespace Java.IO
     {
         public File(string path) { Path = path; }
 
-        public File(File parent, string child) : this(System.IO.Path.Combine(parent.Path, child)) { }
-
-        public File(string parent, string child) : this(System.IO.Path.Combine(parent, child)) { }
-
         public string Path { get; }
-
-        public string AbsolutePath => System.IO.Path.GetFullPath(Path);
-
-        public string Name => System.IO.Path.GetFileName(Path);
-
-        public bool Exists() => System.IO.File.Exists(Path) || System.IO.Directory.Exists(Path);
-
-        public bool IsDirectory => System.IO.Directory.Exists(Path);
-
-        public bool Mkdirs()
-        {
-            if (System.IO.Directory.Exists(Path)) return false;
-            System.IO.Directory.CreateDirectory(Path);
-            return true;
-        }
-
-        public bool Delete()
-        {
-            if (System.IO.File.Exists(Path)) { System.IO.File.Delete(Path); return true; }
-            if (System.IO.Directory.Exists(Path)) { System.IO.Directory.Delete(Path); return true; }
-            return false;
-        }
 
         public override string ToString() => Path;
     }

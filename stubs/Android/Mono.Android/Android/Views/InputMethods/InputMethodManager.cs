@@ -1,4 +1,5 @@
-// Stand-in for Mono.Android's Android.Views.InputMethods: the soft keyboard, shown or hidden.
+// Stand-in for Mono.Android's Android.Views.InputMethods: the soft keyboard (none here: the
+// console types into the fields).
 using System;
 using Android.OS;
 
@@ -23,19 +24,8 @@ namespace Android.Views.InputMethods
     {
         internal InputMethodManager() { }
 
-        public bool IsKeyboardShown { get; private set; }
+        public bool HideSoftInputFromWindow(IBinder windowToken, HideSoftInputFlags flags) => true;
 
-        public bool HideSoftInputFromWindow(IBinder windowToken, HideSoftInputFlags flags)
-        {
-            var shown = IsKeyboardShown;
-            IsKeyboardShown = false;
-            return shown;
-        }
-
-        public bool ShowSoftInput(View view, ShowFlags flags)
-        {
-            IsKeyboardShown = true;
-            return true;
-        }
+        public bool ShowSoftInput(View view, ShowFlags flags) => true;
     }
 }
