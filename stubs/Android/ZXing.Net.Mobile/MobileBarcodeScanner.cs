@@ -36,7 +36,7 @@ namespace ZXing.Mobile
             var pending = new TaskCompletionSource<Result>();
             ZxingActivity.Requests.Enqueue(pending);
             var intent = new Intent(Device.Application, typeof(ZxingActivity)).AddFlags(ActivityFlags.NewTask);
-            intent.PutExtra("TopText", TopText).PutExtra("BottomText", BottomText);
+            intent.PutExtra("TopText", TopText);
             Device.Application.StartActivity(intent);
             return pending.Task;
         }
@@ -52,7 +52,7 @@ namespace ZXing.Mobile
         protected override void OnCreate(Bundle savedInstanceState)
         {
             Requests.TryDequeue(out pending);
-            Title = string.Join(" / ", new[] { Intent.GetStringExtra("TopText"), Intent.GetStringExtra("BottomText") });
+            Title = "Barcode scanner: " + Intent.GetStringExtra("TopText");
         }
 
         internal bool Waiting => pending != null && !pending.Task.IsCompleted;
