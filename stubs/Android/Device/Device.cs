@@ -44,6 +44,7 @@ namespace Android.Emulator
         private static readonly SortedDictionary<int, Notification> Posted = new SortedDictionary<int, Notification>();
         private static readonly Dictionary<string, string> Settings = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
         private static MainLooper looper;
+        private static int busyBeforeStart;
         private static Resources resources;
         private static int layoutRequested;
 
@@ -100,6 +101,7 @@ namespace Android.Emulator
             resources = new Resources(app, Path.Combine(appDirectory, "Resources"));
             ReadManifest(appDirectory);
             MainLauncherType = app.GetTypes().FirstOrDefault(t => typeof(Activity).IsAssignableFrom(t) && t.GetCustomAttribute<ActivityAttribute>()?.MainLauncher == true);
+            busyBeforeStart = BusyWorkerThreads();
             looper = new MainLooper();
             HttpRequests.Start();
             Run(() =>
@@ -234,11 +236,17 @@ namespace Android.Emulator
         private static bool IsQuiet()
         {
             if (looper == null) return true;
-            ThreadPool.GetAvailableThreads(out var available, out _);
-            ThreadPool.GetMaxThreads(out var max, out _);
-            var busy = max - available - (Thread.CurrentThread.IsThreadPoolThread ? 1 : 0);
+            var busy = BusyWorkerThreads() - busyBeforeStart;
             var scans = Run(() => Stack.OfType<ZXing.Mobile.ZxingActivity>().Count(a => a.Waiting));
             return looper.Idle && looper.Operations <= scans && busy <= 0 && ThreadPool.PendingWorkItemCount == 0 && HttpRequests.Active == 0;
+        }
+
+        // Worker threads busy other than the caller's (the host's own, counted before the app starts, aside).
+        private static int BusyWorkerThreads()
+        {
+            ThreadPool.GetAvailableThreads(out var available, out _);
+            ThreadPool.GetMaxThreads(out var max, out _);
+            return max - available - (Thread.CurrentThread.IsThreadPoolThread ? 1 : 0);
         }
 
         internal static void ReportCrash(Exception e)
