@@ -54,16 +54,10 @@ namespace RalviNia.Pda.Sidekick
             public const int job_type_icon_generic = 0x7f020023;
             public const int job_type_icon_install = 0x7f020024;
             public const int job_type_icon_maintenance = 0x7f020025;
-            public const int job_type_icon_other_chargeable = 0x7f020026;
-            public const int job_type_icon_pm = 0x7f020027;
-            public const int job_type_icon_pm_or_fit_fault = 0x7f020028;
-            public const int job_type_icon_r2r = 0x7f020029;
             public const int job_type_icon_remediation_activity = 0x7f02002a;
             public const int job_type_icon_removal = 0x7f02002b;
             public const int job_type_icon_repair = 0x7f02002c;
-            public const int job_type_icon_reposition = 0x7f02002d;
             public const int job_type_icon_site_survey = 0x7f02002e;
-            public const int job_type_icon_work_pac_repair = 0x7f02002f;
             public const int JobList = 0x7f020030;
             public const int Login = 0x7f020031;
             public const int myProfile_icon = 0x7f020032;
