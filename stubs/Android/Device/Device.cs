@@ -101,7 +101,7 @@ namespace Android.Emulator
             resources = new Resources(app, Path.Combine(appDirectory, "Resources"));
             ReadManifest(appDirectory);
             MainLauncherType = app.GetTypes().FirstOrDefault(t => typeof(Activity).IsAssignableFrom(t) && t.GetCustomAttribute<ActivityAttribute>()?.MainLauncher == true);
-            busyBeforeStart = BusyWorkerThreads();
+            busyBeforeStart = Enumerable.Range(0, 10).Min(_ => { Thread.Sleep(10); return BusyWorkerThreads(); });
             looper = new MainLooper();
             HttpRequests.Start();
             Run(() =>
@@ -119,6 +119,8 @@ namespace Android.Emulator
         {
             if (looper == null) return;
             Alarms.CancelAll();
+            // The activities stop and are destroyed, last first, as when the app is closed.
+            Run(() => { foreach (var activity in Stack.AsEnumerable().Reverse().ToList()) TearDown(activity); });
             looper.Quit();
             looper = null;
             Stack.Clear();

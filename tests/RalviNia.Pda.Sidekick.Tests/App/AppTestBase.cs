@@ -60,6 +60,7 @@ namespace RalviNia.Pda.Sidekick.Tests.App
 
         public void Dispose()
         {
+            Device.WaitIdle();
             Device.Shutdown();
         }
     }

@@ -199,6 +199,18 @@ namespace RalviNia.Pda.Sidekick.Core.BL
 
         public static bool Insert(AnswerDTO answer)
         {
+            if (answer.DropDownAnswerIds != null)
+            {
+                // The task's drop down answers are written again, with this question's in place of those it had
+                var dropDownAnswers = AnswerDropDownAnswerDAL.FindByTaskId(answer.TaskId).Where(a => a.QuestionId != answer.QuestionId)
+                    .Concat(answer.DropDownAnswerIds.Select(id => new AnswerDropDownAnswerDTO { TaskId = answer.TaskId, InstanceId = answer.InstanceId, QuestionId = answer.QuestionId, DropDownAnswerId = id }))
+                    .ToList();
+                if (!AnswerDropDownAnswerDAL.DeleteByTask(answer.TaskId) || !AnswerDropDownAnswerDAL.InsertOrUpdate(dropDownAnswers))
+                {
+                    return false;
+                }
+            }
+
             return AnswerDAL.InsertOrUpdate(answer);
         }
 
@@ -357,6 +369,7 @@ namespace RalviNia.Pda.Sidekick.Core.BL
             {
                 return null;
             }
+            result.DropDownAnswerIds = AnswerDropDownAnswerDAL.FindByTaskAndQuestion(taskId, questionId).Select(a => a.DropDownAnswerId).ToList();
             if (!String.IsNullOrEmpty(result.Value))
             {
                 return result;
