@@ -62,6 +62,7 @@ namespace RalviNia.Pda.Sidekick.Tests.App
         {
             Device.WaitIdle();
             Device.Shutdown();
+            Directory.Delete(DataFolder, true);
         }
     }
 }

@@ -11,11 +11,10 @@ namespace RalviNia.Pda.Sidekick.Tests.App
         public LoginTests(ScalarServiceFixture service) : base(service) { }
 
         /// <summary>
-        /// Closes the app's screens, ends it and starts it again on the same data folder, as after a reboot.
+        /// Ends the app and starts it again on the same data folder, as after a reboot.
         /// </summary>
         private void Restart()
         {
-            while (!Device.IsClosed) Device.Run(() => Device.CurrentActivity.Finish());
             Device.Shutdown();
             Device.Start(typeof(Resource).Assembly, DataFolder);
             Assert.True(Device.WaitIdle());

@@ -1,3 +1,4 @@
+using System.IO;
 using System.Text.RegularExpressions;
 using Android.Emulator;
 using RalviNia.Pda.Sidekick.Core.BL;
@@ -70,9 +71,11 @@ namespace RalviNia.Pda.Sidekick.Tests.App
             Assert.Contains("activity LoginActivity", screen);
             Assert.DoesNotContain("notification ", screen);
 
+            var calls = File.ReadAllText(Path.Combine(Service.OutFolder, "calls.log"));
             Device.FireAlarms();
             Assert.True(Device.WaitIdle());
             Assert.Empty(Device.NotificationTexts);
+            Assert.Equal(calls, File.ReadAllText(Path.Combine(Service.OutFolder, "calls.log")));
         }
     }
 }
