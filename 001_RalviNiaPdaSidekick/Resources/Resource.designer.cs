@@ -126,7 +126,6 @@ namespace RalviNia.Pda.Sidekick
             public const int TaskStockList = 0x7f030023;
             public const int TaskStockListItem = 0x7f030024;
             public const int TaskStockQuantitySelection = 0x7f030025;
-            public const int JobDetail = 0x7f030200;
             public const int StockSelection = 0x7f030201;
             public const int TakeSignature = 0x7f030202;
             public const int TaskAbortJob = 0x7f030203;
@@ -138,7 +137,6 @@ namespace RalviNia.Pda.Sidekick
             public const int PatResults = 0x7f030301;
             public const int PatVisual = 0x7f030302;
             public const int QuestionDetail = 0x7f030303;
-            public const int QuestionList = 0x7f030304;
             public const int TaskPager = 0x7f030305;
         }
 
@@ -464,7 +462,6 @@ namespace RalviNia.Pda.Sidekick
             public const int txtVanStockQuantity = 0x7f070089;
             public const int txtVersion = 0x7f07008a;
             public const int btnCaptureSignature = 0x7f070200;
-            public const int btnClearSignature = 0x7f070201;
             public const int btnRotateSignature = 0x7f070202;
             public const int btnSaveSignature = 0x7f070203;
             public const int btnStockSearch = 0x7f070204;

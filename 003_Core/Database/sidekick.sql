@@ -1,6 +1,5 @@
 -- Sidekick's local database: the empty schema GeneralBL.Setup() copies to the device.
--- Column names are those the DALs and transfer objects use (sqlite-net maps a property to the column of
--- its name, or of its [Column] name). Dates are stored as ticks (INTEGER), as every DAL connection writes them.
+-- Dates are stored as ticks (INTEGER), as every DAL connection writes them.
 -- Remake sidekick.db from this file (repository root): rm -f 003_Core/Database/sidekick.db && sqlite3 003_Core/Database/sidekick.db < 003_Core/Database/sidekick.sql
 
 BEGIN TRANSACTION;

@@ -72,8 +72,6 @@ namespace Android.Emulator
 
         internal static ViewTreeObserver TreeObserver { get; private set; } = new ViewTreeObserver();
 
-        internal static View FocusedView { get; set; }
-
         private static InputMethodManager InputMethods { get; set; } = new InputMethodManager();
 
         private static TelephonyManager Telephony { get; set; } = new TelephonyManager();
@@ -137,7 +135,6 @@ namespace Android.Emulator
             Alarms = new AlarmManager();
             Locations = new LocationManager();
             Application = null;
-            FocusedView = null;
             toastsShown = crashesShown = 0;
         }
 
@@ -437,18 +434,12 @@ namespace Android.Emulator
             lock (Dialogs) Dialogs.RemoveAll(d => d.Context == activity);
         }
 
-        // The fragment a <fragment> element names, created in the activity's fragment manager.
-        internal static View InflateFragment(Context context, string className, string id, string tag, ViewGroup parent)
+        // The fragment a <fragment> element names (by its class), created in the activity's fragment manager.
+        internal static View InflateFragment(Context context, string className, ViewGroup parent)
         {
-            var activity = context as FragmentActivity ?? throw new InvalidOperationException("A <fragment> needs a FragmentActivity to inflate into.");
-            var type = AppAssembly?.GetTypes().FirstOrDefault(t => string.Equals(t.FullName, className, StringComparison.OrdinalIgnoreCase))
-                ?? AppAssembly?.GetTypes().FirstOrDefault(t => t.Name == className.Substring(className.LastIndexOf('.') + 1) && typeof(Fragment).IsAssignableFrom(t))
-                ?? throw new InvalidOperationException("Fragment class not found: " + className);
-            var fragmentId = id != null ? Resources.IdFor(id) : parent?.Id ?? 0;
-            var manager = activity.SupportFragmentManager;
-            var fragment = manager.FindFragmentById(fragmentId) ?? (Fragment)Activator.CreateInstance(type);
-            fragment.Id = fragmentId;
-            fragment.Tag = tag;
+            var manager = ((FragmentActivity)context).SupportFragmentManager;
+            var fragment = manager.FindFragmentById(parent.Id) ?? (Fragment)Activator.CreateInstance(AppAssembly.GetType(className, true));
+            fragment.Id = parent.Id;
             return manager.AddFromLayout(fragment, parent);
         }
 

@@ -28,20 +28,6 @@ namespace Android.Emulator
 
         #region State
 
-        public static bool IsRunning => looper != null;
-
-        // True once the app's last activity has finished.
-        public static bool IsClosed => Run(() => Top == null);
-
-        public static Activity CurrentActivity => Run(() => Top);
-
-        public static Dialog CurrentDialog => Run(() => ShownDialogs.LastOrDefault());
-
-        public static IReadOnlyList<string> Toasts
-        {
-            get { lock (ToastTexts) return ToastTexts.ToList(); }
-        }
-
         // Exceptions the app let escape on the main thread (on a phone, a crash).
         public static IReadOnlyList<Exception> Errors
         {
@@ -67,11 +53,7 @@ namespace Android.Emulator
             switch (view)
             {
                 case TextView textView:
-                    return () =>
-                    {
-                        textView.RequestFocus();
-                        textView.Text = text;
-                    };
+                    return () => textView.Text = text;
                 case DatePicker picker:
                     var date = DateTime.ParseExact(text, "yyyy-MM-dd", CultureInfo.InvariantCulture);
                     return () => picker.UpdateDate(date.Year, date.Month - 1, date.Day);
@@ -111,21 +93,17 @@ namespace Android.Emulator
                 case ViewPager pager:
                     if (pager.Adapter == null || position < 0 || position >= pager.Adapter.Count) throw new InvalidOperationException(name + " has no page " + position + ".");
                     return () => pager.SetCurrentItem(position, true);
-                case Spinner spinner:
-                    return SelectAction(spinner, name, position);
                 default:
                     throw new InvalidOperationException(name + " has no items.");
             }
         });
 
         public static void Select(string name, int position) => Act(() =>
-            SelectAction(Find(name, true) as Spinner ?? throw new InvalidOperationException(name + " is not a spinner."), name, position));
-
-        private static Action SelectAction(Spinner spinner, string name, int position)
         {
+            var spinner = Find(name, true) as Spinner ?? throw new InvalidOperationException(name + " is not a spinner.");
             if (position < 0 || position >= spinner.Count) throw new InvalidOperationException(name + " has no item " + position + ".");
             return () => spinner.SetSelection(position);
-        }
+        });
 
         // A finger drawn across the view, from near its top left corner to near its bottom right one.
         public static void Stroke(string name) => Act(() =>
@@ -154,7 +132,7 @@ namespace Android.Emulator
             var menu = top.MenuInvalid || top.OptionsMenu == null ? top.BuildOptionsMenu() : top.OptionsMenu;
             var item = Enumerable.Range(0, menu.Size()).Select(menu.GetItem).FirstOrDefault(i => IdName(i.ItemId) == name)
                 ?? throw new InvalidOperationException("The options menu has no item " + name + ".");
-            if (!item.IsVisible || !item.IsEnabled) throw new InvalidOperationException("The menu item " + name + " is not available.");
+            if (!item.IsVisible) throw new InvalidOperationException("The menu item " + name + " is not available.");
             return () => top.OnMenuItemSelected(0, item);
         });
 
@@ -297,7 +275,7 @@ namespace Android.Emulator
                 var items = new List<string>();
                 if (top.ActionBar.HomeAsUp || top.ActionBar.HomeEnabled) items.Add("home");
                 if (menu != null)
-                    items.AddRange(Enumerable.Range(0, menu.Size()).Select(menu.GetItem).Where(i => i.IsVisible && i.IsEnabled).Select(i => IdName(i.ItemId) + " \"" + i.TitleFormatted + "\""));
+                    items.AddRange(Enumerable.Range(0, menu.Size()).Select(menu.GetItem).Where(i => i.IsVisible).Select(i => IdName(i.ItemId) + " \"" + i.TitleFormatted + "\""));
                 if (items.Any()) sb.AppendLine("menu: " + string.Join(", ", items));
                 Describe(sb, Walk(top.Decor).ToList(), "  ");
                 foreach (var dialog in ShownDialogs) DescribeDialog(sb, dialog);
@@ -357,7 +335,7 @@ namespace Android.Emulator
                         break;
                     case Spinner spinner:
                         for (var i = 0; i < spinner.Count; i++)
-                            sb.Append(indent).Append("  [").Append(i).Append("] ").Append(i == spinner.SelectedItemPosition ? "(x) " : "").AppendLine(Texts(spinner.ItemView(i, true)));
+                            sb.Append(indent).Append("  [").Append(i).Append("] ").Append(i == spinner.SelectedItemPosition ? "(x) " : "").AppendLine(Texts(spinner.DropDownView(i)));
                         break;
                 }
             }

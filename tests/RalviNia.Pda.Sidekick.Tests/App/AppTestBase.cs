@@ -42,11 +42,11 @@ namespace RalviNia.Pda.Sidekick.Tests.App
         }
 
         /// <summary>
-        /// First run: the one-time setup, then the sample engineer's login.
+        /// First run: the one-time setup, then a login (the sample engineer's unless told otherwise).
         /// </summary>
-        protected static string Login(string password = "password1")
+        protected static string Login(string username = "engineer", string password = "password1")
         {
-            return Do("button neutral", "type txtUsername engineer", "type txtPassword " + password, "click btnLogin");
+            return Do("button neutral", "type txtUsername " + username, "type txtPassword " + password, "click btnLogin");
         }
 
         /// <summary>

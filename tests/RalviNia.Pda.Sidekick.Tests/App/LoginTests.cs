@@ -36,7 +36,7 @@ namespace RalviNia.Pda.Sidekick.Tests.App
         [InlineData("engineer", "wrong", "Reason: The username and password did not match..")]
         public void Login_RefusesMissingOrWrongDetails(string username, string password, string message)
         {
-            var screen = Do("button neutral", "type txtUsername " + username, "type txtPassword " + password, "click btnLogin");
+            var screen = Login(username, password);
 
             Assert.Contains("activity LoginActivity", screen);
             Assert.Contains("message \"" + message + "\"", screen);

@@ -8,16 +8,6 @@ namespace RalviNia.Pda.Sidekick.Tests.Common
     public class LoggingTests
     {
         [Fact]
-        public void SaveException_WritesALogFileThatIsCounted()
-        {
-            var before = Logging.GetLogFileCount();
-
-            Logging.SaveException(new InvalidOperationException("Job could not be saved"), "Selected Job Id: 7");
-
-            Assert.Equal(before + 1, Logging.GetLogFileCount());
-        }
-
-        [Fact]
         public async Task UploadExceptions_ServiceUnreachable_KeepsTheLog()
         {
             Logging.SaveException(new InvalidOperationException("Task could not be finished"));

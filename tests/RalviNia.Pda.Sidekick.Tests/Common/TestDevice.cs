@@ -23,15 +23,23 @@ namespace RalviNia.Pda.Sidekick.Tests.Common
         }
 
         /// <summary>
-        /// Points the app's Scalar service setting at a port on this machine where nothing listens.
+        /// The address of a port on this machine where nothing listens.
         /// </summary>
-        internal static void UseUnreachableService()
+        internal static string FreeUrl()
         {
             var listener = new TcpListener(IPAddress.Loopback, 0);
             listener.Start();
             var port = ((IPEndPoint)listener.LocalEndpoint).Port;
             listener.Stop();
-            Environment.SetEnvironmentVariable("SCALAR_SERVICE_URL", $"http://{IPAddress.Loopback}:{port}");
+            return $"http://{IPAddress.Loopback}:{port}";
+        }
+
+        /// <summary>
+        /// Points the app's Scalar service setting at a port on this machine where nothing listens.
+        /// </summary>
+        internal static void UseUnreachableService()
+        {
+            Environment.SetEnvironmentVariable("SCALAR_SERVICE_URL", FreeUrl());
         }
     }
 }

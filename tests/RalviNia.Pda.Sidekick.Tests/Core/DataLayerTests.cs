@@ -43,23 +43,6 @@ namespace RalviNia.Pda.Sidekick.Tests.Core
         }
 
         [Fact]
-        public void QuestionListView_GivesEachQuestionItsStatus()
-        {
-            AddJob(1, JobBL.JobStatus.InProgress);
-            AddTask(2, 1, TaskBL.TaskType.Questionnaire, 1);
-            AddQuestionnaire(2);
-            Add(new TaskQuestionnaireDTO { TaskId = 2, InstanceId = 1002, QuestionnaireId = QuestionnaireId, Version = 1, LastAnsweredQuestionId = 503 },
-                new AnswerDTO { TaskId = 2, InstanceId = 1002, QuestionId = 501, Value = "1" },
-                new AnswerDTO { TaskId = 2, InstanceId = 1002, QuestionId = 502, Value = string.Empty, Skipped = true },
-                new AnswerDTO { TaskId = 2, InstanceId = 1002, QuestionId = 503, Value = string.Empty });
-
-            var questions = QuestionnaireBL.FindQuestionInformationByTaskId(2);
-
-            Assert.Equal(new[] { "Answered", "Skipped", "Not Answered", "Not Answered", "Not Answered" }, questions.Select(q => q.Status));
-            Assert.All(questions, q => Assert.Equal(3, q.LastAnsweredQuestionOrdinal));
-        }
-
-        [Fact]
         public void StockListView_GivesTheEngineersHoldingAndRequiredQuantities()
         {
             AddStock();

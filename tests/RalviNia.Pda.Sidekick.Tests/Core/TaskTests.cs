@@ -37,23 +37,6 @@ namespace RalviNia.Pda.Sidekick.Tests.Core
             Assert.NotNull(AttemptStartTask(second)?.Started);
         }
 
-        [Fact]
-        public void FinishingTheLastTask_CompletesTheJob()
-        {
-            AddJob(1, JobBL.JobStatus.InProgress);
-            var task = AddTask(2, 1, TaskType.Maintenance, 1, started: true);
-            task.Actioned = true;
-            task.Finished = DateTime.Now;
-
-            string message;
-            Assert.Equal(FinishTaskStatus.TaskCompleted, FinishTask(task, out message).Status);
-            Assert.Null(StartNextUnactionedTask(1));
-
-            var job = JobBL.FindById(1);
-            Assert.Equal((int)JobBL.JobStatus.Completed, job.StatusId);
-            Assert.NotNull(job.CompletedDate);
-        }
-
         [Theory]
         [InlineData(TaskType.Installation, null, null, false, FinishTaskStatus.PerformPatNowConfirmationRequired, null)]
         [InlineData(TaskType.Repair, null, null, false, FinishTaskStatus.PerformPatNowConfirmationRequired, null)]

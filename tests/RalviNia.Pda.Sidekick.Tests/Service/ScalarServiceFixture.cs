@@ -2,12 +2,11 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
-using System.Net;
-using System.Net.Sockets;
 using System.Threading;
 using System.Threading.Tasks;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.Hosting;
+using RalviNia.Pda.Sidekick.Tests.Common;
 using ScalarService;
 
 namespace RalviNia.Pda.Sidekick.Tests.Service
@@ -23,10 +22,7 @@ namespace RalviNia.Pda.Sidekick.Tests.Service
 
         public ScalarServiceFixture()
         {
-            var listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            Url = $"http://{IPAddress.Loopback}:{((IPEndPoint)listener.LocalEndpoint).Port}";
-            listener.Stop();
+            Url = TestDevice.FreeUrl();
             OutFolder = Directory.CreateTempSubdirectory("scalar-service-").FullName;
 
             // The server's Program builds its host and runs it until stopped; the host is caught as it is built.

@@ -41,7 +41,7 @@ namespace RalviNia.Pda.Sidekick.Core.BL
         /// <returns>True indicates success, false indiciates failure</returns>
         public static bool UploadDatabase(EventHandler<ActionProgressEventArgs> update,
                                           string username, string hashedPassword,
-                                          int userId, int startingByte = 0)
+                                          int userId, int startingByte)
         {
             try
             {

@@ -42,13 +42,9 @@ namespace Android.Support.V4.App
         // 0 none, 1 created, 2 activity created, 3 started, 4 resumed.
         internal int State { get; private set; }
 
-        internal bool InManager { get; set; }
-
         internal bool IsDetached { get; set; }
 
         internal bool FromLayout { get; set; }
-
-        internal FragmentManager ChildManager => child;
 
         public void SetTargetFragment(Fragment fragment, int requestCode)
         {

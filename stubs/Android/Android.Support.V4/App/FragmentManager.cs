@@ -86,7 +86,6 @@ namespace Android.Support.V4.App
         private void Add(Fragment fragment)
         {
             if (added.Contains(fragment)) throw new InvalidOperationException("Fragment already added: " + fragment);
-            fragment.InManager = true;
             if (!active.Contains(fragment)) active.Add(fragment);
             added.Add(fragment);
         }
@@ -95,7 +94,6 @@ namespace Android.Support.V4.App
         {
             added.Remove(fragment);
             active.Remove(fragment);
-            fragment.InManager = false;
             fragment.MoveTo(0, this);
         }
 

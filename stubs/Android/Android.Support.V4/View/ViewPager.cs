@@ -74,7 +74,7 @@ namespace Android.Support.V4.View
             item = Math.Max(0, Math.Min(item, adapter.Count - 1));
             current = item;
             RequestLayout();
-            PageScrolled?.Invoke(this, new PageScrolledEventArgs(item, 0, 0));
+            PageScrolled?.Invoke(this, new PageScrolledEventArgs());
         }
 
         // The view of the page on screen.
@@ -121,16 +121,6 @@ namespace Android.Support.V4.View
 
         public class PageScrolledEventArgs : EventArgs
         {
-            public PageScrolledEventArgs(int position, float positionOffset, int positionOffsetPixels)
-            {
-                Position = position;
-                PositionOffset = positionOffset;
-                PositionOffsetPixels = positionOffsetPixels;
-            }
-
-            public int Position { get; }
-            public float PositionOffset { get; }
-            public int PositionOffsetPixels { get; }
         }
     }
 }

@@ -32,14 +32,14 @@ namespace Android.Support.V4.Widget
         {
             if (!open.Add(drawerView)) return;
             listener?.OnDrawerOpened(drawerView);
-            DrawerOpened?.Invoke(this, new DrawerOpenedEventArgs(drawerView));
+            DrawerOpened?.Invoke(this, new DrawerOpenedEventArgs());
         }
 
         public void CloseDrawer(Android.Views.View drawerView)
         {
             if (!open.Remove(drawerView)) return;
             listener?.OnDrawerClosed(drawerView);
-            DrawerClosed?.Invoke(this, new DrawerClosedEventArgs(drawerView));
+            DrawerClosed?.Invoke(this, new DrawerClosedEventArgs());
         }
 
         public interface IDrawerListener
@@ -51,16 +51,10 @@ namespace Android.Support.V4.Widget
 
         public class DrawerOpenedEventArgs : EventArgs
         {
-            public DrawerOpenedEventArgs(Android.Views.View drawerView) { DrawerView = drawerView; }
-
-            public Android.Views.View DrawerView { get; }
         }
 
         public class DrawerClosedEventArgs : EventArgs
         {
-            public DrawerClosedEventArgs(Android.Views.View drawerView) { DrawerView = drawerView; }
-
-            public Android.Views.View DrawerView { get; }
         }
     }
 }

@@ -17,7 +17,7 @@ namespace RalviNia.Pda.Sidekick.Screens
         {
             base.OnCreate(bundle);
 
-            SetContentView(Resource.Layout.JobDetail);
+            SetContentView(Resource.Layout.TaskPager);
 
             var jobId = Intent.GetIntExtra("JobId", 0);
             var job = JobBL.FindById(jobId);

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Linq;
 using Android.App;
 using Android.Content;
 using Android.OS;
@@ -25,10 +24,8 @@ namespace RalviNia.Pda.Sidekick.Screens
         private int ClientId { get; set; }
         private int UserId { get; set; }
         private string SearchText { get; set; }
-        private List<StockBL.StockFilter> Filters { get; set; }
         private Spinner FilterSpinner { get; set; }
         private ListView StockList { get; set; }
-        private TextView EmptyMessage { get; set; }
 
         #endregion
 
@@ -43,19 +40,17 @@ namespace RalviNia.Pda.Sidekick.Screens
             ClientId = Intent.GetIntExtra("ClientId", 0);
             UserId = Intent.GetIntExtra("UserId", 0);
             SearchText = string.Empty;
-            Filters = Enum.GetValues(typeof(StockBL.StockFilter)).Cast<StockBL.StockFilter>().ToList();
 
-            var adapter = new ArrayAdapter<string>(this, Android.Resource.Layout.SimpleSpinnerItem, Filters.Select(f => f.ToString()).ToList());
+            var adapter = new ArrayAdapter<string>(this, Android.Resource.Layout.SimpleSpinnerItem, Enum.GetNames(typeof(StockBL.StockFilter)));
             adapter.SetDropDownViewResource(Android.Resource.Layout.SimpleSpinnerDropDownItem);
 
             FilterSpinner = FindViewById<Spinner>(Resource.Id.spnStockFilter);
             FilterSpinner.Adapter = adapter;
-            FilterSpinner.SetSelection(Filters.IndexOf((StockBL.StockFilter)Intent.GetIntExtra("FilterCriteriaSelected", 0)));
+            FilterSpinner.SetSelection(Intent.GetIntExtra("FilterCriteriaSelected", 0));
             FilterSpinner.ItemSelected += (sender, args) => RefreshStock();
 
             StockList = FindViewById<ListView>(Resource.Id.lstStock);
             StockList.ItemClick += StockList_ItemClick;
-            EmptyMessage = FindViewById<TextView>(Android.Resource.Id.Empty);
 
             FindViewById<Button>(Resource.Id.btnStockSearch).Click += (sender, args) =>
                 StockSelectionSearchDialog.CreateInstance(SearchText).Show(SupportFragmentManager, "stockSearchDialog");
@@ -100,9 +95,7 @@ namespace RalviNia.Pda.Sidekick.Screens
 
         private void RefreshStock()
         {
-            var stock = FindStock(Filters[FilterSpinner.SelectedItemPosition]);
-            StockList.Adapter = new StockSelectionAdapter(this, stock);
-            EmptyMessage.Visibility = stock.Any() ? ViewStates.Gone : ViewStates.Visible;
+            StockList.Adapter = new StockSelectionAdapter(this, FindStock((StockBL.StockFilter)FilterSpinner.SelectedItemPosition));
         }
 
         private List<StockListDTO> FindStock(StockBL.StockFilter filter)

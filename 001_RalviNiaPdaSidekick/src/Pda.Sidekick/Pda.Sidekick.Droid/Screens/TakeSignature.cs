@@ -42,7 +42,6 @@ namespace RalviNia.Pda.Sidekick.Screens
             SignaturePad = FindViewById<ImageView>(Resource.Id.imgSignaturePad);
             SignaturePad.Touch += SignaturePad_Touch;
 
-            FindViewById<Button>(Resource.Id.btnClearSignature).Click += (sender, args) => ClearSignature();
             FindViewById<Button>(Resource.Id.btnRotateSignature).Click += btnRotateSignature_Click;
             FindViewById<Button>(Resource.Id.btnSaveSignature).Click += btnSaveSignature_Click;
 
@@ -89,7 +88,8 @@ namespace RalviNia.Pda.Sidekick.Screens
             var orientation = (PreferenceManager.GetSignatureOrientation(this) + 1) % 4;
             PreferenceManager.SaveSignatureOrientation(this, orientation);
 
-            ClearSignature();
+            SignaturePad.SetImageBitmap(null);
+            Signature = null;
             RequestedOrientation = DeviceOrientation(orientation);
         }
 
@@ -116,12 +116,6 @@ namespace RalviNia.Pda.Sidekick.Screens
         #endregion
 
         #region Private Methods
-
-        private void ClearSignature()
-        {
-            SignaturePad.SetImageBitmap(null);
-            Signature = null;
-        }
 
         private static Android.Content.PM.ScreenOrientation DeviceOrientation(int orientation)
         {

@@ -22,11 +22,6 @@ namespace RalviNia.Pda.Sidekick.Screens.Fragments
             TaskId = Arguments.GetInt("SelectedTaskId");
         }
 
-        public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
-        {
-            return inflater.Inflate(Resource.Layout.QuestionList, container, false);
-        }
-
         public override void OnResume()
         {
             base.OnResume();

@@ -43,12 +43,7 @@ namespace RalviNia.Pda.Sidekick.Common
 		/// </summary>
 		public static void ReadWriteStream(Stream readStream, Stream writeStream)
 		{
-			var buffer = new byte[32768];
-			int bytesRead;
-			while ((bytesRead = readStream.Read(buffer, 0, buffer.Length)) > 0)
-			{
-				writeStream.Write(buffer, 0, bytesRead);
-			}
+			readStream.CopyTo(writeStream);
 		}
 
 		/// <summary>

@@ -119,7 +119,7 @@ namespace RalviNia.Pda.Sidekick.Core.BL
 
         public static bool InsertOrUpdate(PatTestDTO patTest) { return PatTestDAL.InsertOrUpdate(patTest); }
 
-        public static bool DeleteTaskFileById(int taskFileId, int? questionId = null)
+        public static bool DeleteTaskFileById(int taskFileId, int? questionId)
         {
             try
             {

@@ -1,4 +1,3 @@
-using System;
 using RalviNia.Pda.Sidekick.Common.TransferObjects;
 
 namespace RalviNia.Pda.Sidekick.Core.BL.Common
@@ -6,7 +5,7 @@ namespace RalviNia.Pda.Sidekick.Core.BL.Common
     /// <summary>
     /// The results of a PAT test: the step before the test, the four test results, the power issues and the paperwork.
     /// </summary>
-    public class PatTestResults
+    public class PatTestResults : PatTestData
     {
         /// <summary>
         /// The step before the test, in the order of TaskBL.GetPatRequirementReasons.
@@ -22,20 +21,6 @@ namespace RalviNia.Pda.Sidekick.Core.BL.Common
             NoPaperWork,
             OtherWithComment
         }
-
-        public string UnitCode { get; set; }
-        public Requirements PreStepRequirement { get; set; }
-        public DateTime? ExpiryDate { get; set; }
-        public bool? VisualResult { get; set; }
-        public bool? EarthResult { get; set; }
-        public bool? BreakResult { get; set; }
-        public bool? FlashResult { get; set; }
-        public bool SocketNoAccessIssue { get; set; }
-        public bool SocketFailedIssue { get; set; }
-        public bool PowerNoAccessIssue { get; set; }
-        public bool CantRemoveHeaderIssue { get; set; }
-        public bool OtherCommentIssue { get; set; }
-        public bool PaperworkCompleted { get; set; }
 
         public bool AnyIssues
         {

@@ -14,15 +14,13 @@ namespace Android.App
     public enum Result
     {
         Canceled = 0,
-        Ok = -1,
-        FirstUser = 1
+        Ok = -1
     }
 
     public class Activity : Context
     {
         private FrameLayout decor;
         private ActionBar actionBar;
-        private Window window;
 
         public Activity() { }
 
@@ -33,8 +31,6 @@ namespace Android.App
         public Content.PM.ScreenOrientation RequestedOrientation { get; set; } = Content.PM.ScreenOrientation.Unspecified;
 
         public ActionBar ActionBar => actionBar ?? (actionBar = new ActionBar());
-
-        public Window Window => window ?? (window = new Window());
 
         public MenuInflater MenuInflater => new MenuInflater(this);
 
@@ -65,12 +61,6 @@ namespace Android.App
         {
             Decor.RemoveAllViews();
             LayoutInflater.Inflate(layoutResID, Decor, true);
-        }
-
-        public void SetContentView(View view)
-        {
-            Decor.RemoveAllViews();
-            Decor.AddView(view);
         }
 
         public T FindViewById<T>(int id) where T : View => (T)FindViewById(id);
@@ -211,13 +201,11 @@ namespace Android.App
 
         internal bool HomeEnabled { get; private set; }
 
-        internal string Icon { get; private set; }
-
         public void SetDisplayHomeAsUpEnabled(bool showHomeAsUp) => HomeAsUp = showHomeAsUp;
 
         public void SetHomeButtonEnabled(bool enabled) => HomeEnabled = enabled;
 
-        public void SetIcon(int resId) => Icon = Device.Resources.NameOf(resId);
+        public void SetIcon(int resId) { }
     }
 
     public class Application : Context

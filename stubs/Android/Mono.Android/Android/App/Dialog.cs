@@ -15,7 +15,6 @@ namespace Android.App
 {
     public enum ProgressDialogStyle
     {
-        Spinner = 0,
         Horizontal = 1
     }
 
@@ -138,7 +137,7 @@ namespace Android.App
 
         protected override void OnCreate(Bundle savedInstanceState)
         {
-            var panel = new LinearLayout(Context) { Orientation = Orientation.Vertical };
+            var panel = new LinearLayout(Context);
             if (CustomView != null) panel.AddView(CustomView);
             foreach (var button in Buttons)
             {

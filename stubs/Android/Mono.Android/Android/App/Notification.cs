@@ -102,8 +102,7 @@ namespace Android.App
     {
         RtcWakeup = 0,
         Rtc = 1,
-        ElapsedRealtimeWakeup = 2,
-        ElapsedRealtime = 3
+        ElapsedRealtimeWakeup = 2
     }
 
     public class AlarmManager : Java.Lang.Object

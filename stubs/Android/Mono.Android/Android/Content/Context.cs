@@ -56,8 +56,6 @@ namespace Android.Content
 
     public class ActivityNotFoundException : Exception
     {
-        public ActivityNotFoundException() { }
-
         public ActivityNotFoundException(string message) : base(message) { }
     }
 
@@ -74,9 +72,6 @@ namespace Android.Content
 
     public interface IDialogInterface
     {
-        void Cancel();
-
-        void Dismiss();
     }
 
     public class DialogClickEventArgs : EventArgs

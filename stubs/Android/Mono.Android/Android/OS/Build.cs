@@ -6,8 +6,6 @@ namespace Android.OS
     /// </summary>
     public enum BuildVersionCodes
     {
-        Kitkat = 19,
-        Lollipop = 21,
         M = 23
     }
 

@@ -17,7 +17,6 @@ namespace Android.Telephony
     [Flags]
     public enum PhoneStateListenerFlags
     {
-        None = 0,
         CallStateChanged = 32
     }
 

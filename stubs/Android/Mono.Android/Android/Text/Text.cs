@@ -1,27 +1,11 @@
 // Stand-in for Mono.Android's Android.Text: text-change event data, the clock format, and
-// the password transformation a layout may name.
+// the password transformation (its namespace imported by the app's files).
 using System;
-using System.Collections.Generic;
 
 namespace Android.Text
 {
     public class TextChangedEventArgs : EventArgs
     {
-        public TextChangedEventArgs(IEnumerable<char> text, int start, int beforeCount, int afterCount)
-        {
-            Text = text;
-            Start = start;
-            BeforeCount = beforeCount;
-            AfterCount = afterCount;
-        }
-
-        public IEnumerable<char> Text { get; }
-
-        public int Start { get; }
-
-        public int BeforeCount { get; }
-
-        public int AfterCount { get; }
     }
 }
 

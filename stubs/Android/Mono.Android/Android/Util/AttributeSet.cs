@@ -1,14 +1,8 @@
-// Stand-in for Mono.Android's Android.Util: the attributes a layout gives a view it creates.
+// Stand-in for Mono.Android's Android.Util: the attribute set of a view (the app's files import
+// the namespace; no layout hands one over here).
 namespace Android.Util
 {
     public interface IAttributeSet
     {
-        int AttributeCount { get; }
-
-        string GetAttributeName(int index);
-
-        string GetAttributeValue(int index);
-
-        string GetAttributeValue(string namespaceUri, string name);
     }
 }

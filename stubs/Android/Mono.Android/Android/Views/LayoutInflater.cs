@@ -3,9 +3,7 @@
 // android:id), creates the fragment a <fragment> element names, and builds the platform's
 // own list and spinner rows.
 using System;
-using System.Collections.Concurrent;
 using System.Linq;
-using System.Reflection;
 using System.Xml.Linq;
 using Android.Content;
 using Android.Emulator;
@@ -16,7 +14,6 @@ namespace Android.Views
     public class LayoutInflater : Java.Lang.Object
     {
         private static readonly XNamespace AndroidNs = "http://schemas.android.com/apk/res/android";
-        private static readonly ConcurrentDictionary<string, Type> Types = new ConcurrentDictionary<string, Type>();
 
         private LayoutInflater(Context context) { Context = context; }
 
@@ -52,51 +49,26 @@ namespace Android.Views
         {
             string Attr(string name) => (string)element.Attribute(AndroidNs + name);
 
-            switch (element.Name.LocalName)
-            {
-                case "include":
-                    var included = Build(XDocument.Load(Device.Resources.FindFile("layout", Device.Resources.IdFor((string)element.Attribute("layout")))).Root, parent);
-                    if (Attr("id") != null) included.Id = Device.Resources.IdFor(Attr("id"));
-                    return included;
-                case "fragment":
-                    return Device.InflateFragment(Context, Attr("name") ?? (string)element.Attribute("class"), Attr("id"), Attr("tag"), parent);
-            }
+            if (element.Name.LocalName == "fragment")
+                return Device.InflateFragment(Context, (string)element.Attribute("class"), parent);
 
-            var view = Create(element.Name.LocalName, element.HasElements);
+            var view = Create(element.Name.LocalName);
             if (Attr("id") != null) view.Id = Device.Resources.IdFor(Attr("id"));
-            switch (Attr("visibility"))
-            {
-                case "gone": view.Visibility = ViewStates.Gone; break;
-                case "invisible": view.Visibility = ViewStates.Invisible; break;
-            }
-            if (Attr("enabled") == "false") view.Enabled = false;
             view.LayoutGravity = Attr("layout_gravity");
             view.ApplyAttributes(name => Device.Resources.ResolveText(Attr(name)));
 
             if (view is ViewGroup group)
-                foreach (var child in element.Elements().Where(e => e.Name.LocalName != "requestFocus"))
+                foreach (var child in element.Elements())
                     group.AddView(Build(child, group));
             return view;
         }
 
-        // A tag names a platform view by its simple name or an app view by its full name.
-        private View Create(string tag, bool hasChildren)
+        // A tag names a platform view by its simple name or its full name ("android.support.v4.view.ViewPager").
+        private View Create(string tag)
         {
-            var type = Types.GetOrAdd(tag, t =>
-            {
-                var simple = t.Substring(t.LastIndexOf('.') + 1);
-                var views = AppDomain.CurrentDomain.GetAssemblies().Where(a => !a.IsDynamic)
-                    .SelectMany(a => { try { return a.GetTypes(); } catch (ReflectionTypeLoadException e) { return e.Types.Where(x => x != null).ToArray(); } })
-                    .Where(x => typeof(View).IsAssignableFrom(x) && !x.IsAbstract).ToList();
-                return views.FirstOrDefault(x => string.Equals(x.FullName, t, StringComparison.OrdinalIgnoreCase))
-                    ?? views.FirstOrDefault(x => x.Assembly == typeof(View).Assembly && x.Name == simple)
-                    ?? views.FirstOrDefault(x => x.Name == simple);
-            }) ?? (hasChildren ? typeof(FrameLayout) : typeof(View));
-
-            var withAttributes = type.GetConstructor(new[] { typeof(Context), typeof(Util.IAttributeSet) });
-            return withAttributes != null
-                ? (View)withAttributes.Invoke(new object[] { Context, null })
-                : (View)Activator.CreateInstance(type, Context);
+            var simple = tag.Substring(tag.LastIndexOf('.') + 1);
+            var type = typeof(View).Assembly.GetTypes().First(t => typeof(View).IsAssignableFrom(t) && t.Name == simple);
+            return (View)Activator.CreateInstance(type, Context);
         }
     }
 }

@@ -27,8 +27,6 @@ namespace Android.Views
 
         bool IsVisible { get; }
 
-        bool IsEnabled { get; }
-
         IMenuItem SetVisible(bool visible);
     }
 
@@ -64,8 +62,6 @@ namespace Android.Views
 
         public bool IsVisible { get; private set; } = true;
 
-        public bool IsEnabled { get; internal set; } = true;
-
         public IMenuItem SetVisible(bool visible) { IsVisible = visible; return this; }
     }
 
@@ -80,10 +76,7 @@ namespace Android.Views
             var root = XDocument.Load(Device.Resources.FindFile("menu", menuRes)).Root;
             foreach (var e in root.Descendants().Where(e => e.Name.LocalName == "item"))
             {
-                var id = (string)e.Attribute(AndroidNs + "id");
-                var item = menu.Add(0, id == null ? 0 : Device.Resources.IdFor(id), 0, Device.Resources.ResolveText((string)e.Attribute(AndroidNs + "title")));
-                if ((string)e.Attribute(AndroidNs + "visible") == "false") item.SetVisible(false);
-                if ((string)e.Attribute(AndroidNs + "enabled") == "false") ((MenuItem)item).IsEnabled = false;
+                menu.Add(0, Device.Resources.IdFor((string)e.Attribute(AndroidNs + "id")), 0, Device.Resources.ResolveText((string)e.Attribute(AndroidNs + "title")));
             }
         }
     }

@@ -13,38 +13,26 @@ namespace Android.Views
     public enum ViewStates
     {
         Visible = 0,
-        Invisible = 4,
         Gone = 8
     }
 
     [Flags]
     public enum GravityFlags
     {
-        NoGravity = 0,
-        Left = 3,
-        Right = 5,
-        Start = 8388611,
-        End = 8388613
+        Start = 8388611
     }
 
     [Flags]
     public enum SoftInput
     {
-        StateUnspecified = 0,
-        StateHidden = 2,
-        StateAlwaysHidden = 3,
-        StateVisible = 4,
-        StateAlwaysVisible = 5,
-        AdjustResize = 16,
-        AdjustPan = 32
+        StateVisible = 4
     }
 
     public enum MotionEventActions
     {
         Down = 0,
         Up = 1,
-        Move = 2,
-        Cancel = 3
+        Move = 2
     }
 
     public sealed class MotionEvent : Java.Lang.Object
@@ -76,9 +64,7 @@ namespace Android.Views
         private readonly List<IOnLayoutChangeListener> layoutListeners = new List<IOnLayoutChangeListener>();
         private ViewStates visibility;
 
-        public View(Context context) { Context = context; }
-
-        public Context Context { get; }
+        public View(Context context) { }
 
         public virtual int Id { get; set; }
 
@@ -100,12 +86,11 @@ namespace Android.Views
 
         public int Height { get; internal set; }
 
-        public bool IsFocused => Device.FocusedView == this;
-
         public IBinder WindowToken => Token;
 
         public ViewTreeObserver ViewTreeObserver => Device.TreeObserver;
 
+        // The background set last (a drawable's name or a colour), for the tests to read.
         internal string BackgroundName { get; private set; }
 
         internal string LayoutGravity { get; set; }
@@ -141,11 +126,7 @@ namespace Android.Views
 
         internal virtual View FindViewTraversal(int id) => Id == id ? this : null;
 
-        public bool RequestFocus()
-        {
-            Device.FocusedView = this;
-            return true;
-        }
+        public bool RequestFocus() => true;
 
         public void SetBackgroundResource(int resid) => BackgroundName = Device.Resources.NameOf(resid);
 
@@ -218,12 +199,6 @@ namespace Android.Views
             RequestLayout();
         }
 
-        public void AddView(View child, LayoutParams parameters)
-        {
-            child.LayoutParameters = parameters;
-            AddView(child);
-        }
-
         public virtual void RemoveView(View view)
         {
             if (children.Remove(view)) view.Parent = null;
@@ -260,15 +235,7 @@ namespace Android.Views
             public const int MatchParent = -1;
             public const int WrapContent = -2;
 
-            public LayoutParams(int width, int height)
-            {
-                Width = width;
-                Height = height;
-            }
-
-            public int Width { get; set; }
-
-            public int Height { get; set; }
+            public LayoutParams(int width, int height) { }
         }
     }
 
@@ -308,8 +275,6 @@ namespace Android.Views
     {
         internal Window() { }
 
-        public SoftInput SoftInputMode { get; private set; }
-
-        public void SetSoftInputMode(SoftInput mode) => SoftInputMode = mode;
+        public void SetSoftInputMode(SoftInput mode) { }
     }
 }

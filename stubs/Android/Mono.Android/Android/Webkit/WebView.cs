@@ -52,7 +52,6 @@ namespace Android.Webkit
 
     public class WebViewClient : Java.Lang.Object
     {
-        public virtual bool ShouldOverrideUrlLoading(WebView view, string url) => false;
     }
 
     public class WebChromeClient : Java.Lang.Object

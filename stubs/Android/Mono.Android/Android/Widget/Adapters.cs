@@ -1,6 +1,6 @@
 // Stand-in for Mono.Android's adapters and adapter views: ListView and Spinner ask their
-// adapter for item views as Android does (during the layout pass, again after the data
-// changes), keep their selection, and raise ItemClick / ItemSelected.
+// adapter for item views as Android does (during the layout pass, again after the adapter
+// or the header views change), keep their selection, and raise ItemClick / ItemSelected.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -14,13 +14,7 @@ namespace Android.Widget
     {
         int Count { get; }
 
-        int ViewTypeCount { get; }
-
-        Java.Lang.Object GetItem(int position);
-
         long GetItemId(int position);
-
-        int GetItemViewType(int position);
 
         View GetView(int position, View convertView, ViewGroup parent);
     }
@@ -37,13 +31,9 @@ namespace Android.Widget
 
     public abstract class BaseAdapter : Java.Lang.Object, IListAdapter, ISpinnerAdapter
     {
-        internal event Action Changed;
-
         public abstract int Count { get; }
 
         public virtual int ViewTypeCount => 1;
-
-        public abstract Java.Lang.Object GetItem(int position);
 
         public abstract long GetItemId(int position);
 
@@ -54,16 +44,11 @@ namespace Android.Widget
         public virtual View GetDropDownView(int position, View convertView, ViewGroup parent) => GetView(position, convertView, parent);
 
         public virtual bool IsEnabled(int position) => true;
-
-        public virtual void NotifyDataSetChanged() => Changed?.Invoke();
-
     }
 
     public abstract class BaseAdapter<T> : BaseAdapter
     {
         public abstract T this[int position] { get; }
-
-        public override Java.Lang.Object GetItem(int position) => this[position] as Java.Lang.Object;
     }
 
     public class ArrayAdapter<T> : BaseAdapter<T>
@@ -113,15 +98,15 @@ namespace Android.Widget
 
         public event EventHandler<ItemSelectedEventArgs> ItemSelected;
 
-        internal bool RaiseItemClick(View view, int position, long id)
+        internal bool RaiseItemClick(int position, long id)
         {
-            ItemClick?.Invoke(this, new ItemClickEventArgs(this, view, position, id));
+            ItemClick?.Invoke(this, new ItemClickEventArgs(position, id));
             return ItemClick != null;
         }
 
-        internal void RaiseItemSelected(View view, int position, long id)
+        internal void RaiseItemSelected(int position, long id)
         {
-            if (position >= 0) ItemSelected?.Invoke(this, new ItemSelectedEventArgs(this, view, position, id));
+            if (position >= 0) ItemSelected?.Invoke(this, new ItemSelectedEventArgs(position, id));
         }
 
         public interface IOnItemClickListener
@@ -131,23 +116,19 @@ namespace Android.Widget
 
         public class ItemClickEventArgs : EventArgs
         {
-            public ItemClickEventArgs(AdapterView parent, View view, int position, long id)
+            public ItemClickEventArgs(int position, long id)
             {
-                Parent = parent;
-                View = view;
                 Position = position;
                 Id = id;
             }
 
-            public AdapterView Parent { get; }
-            public View View { get; }
             public int Position { get; }
             public long Id { get; }
         }
 
         public class ItemSelectedEventArgs : ItemClickEventArgs
         {
-            public ItemSelectedEventArgs(AdapterView parent, View view, int position, long id) : base(parent, view, position, id) { }
+            public ItemSelectedEventArgs(int position, long id) : base(position, id) { }
         }
     }
 
@@ -165,31 +146,23 @@ namespace Android.Widget
             get => adapter;
             set
             {
-                if (adapter is BaseAdapter oldAdapter) oldAdapter.Changed -= DataChanged;
                 adapter = value;
-                if (adapter is BaseAdapter newAdapter) newAdapter.Changed += DataChanged;
                 DataChanged();
             }
         }
 
         internal override IAdapter RawAdapter => adapter;
 
-        public int HeaderViewsCount => headers.Count;
-
         public int FirstVisiblePosition { get; private set; }
 
         // The ListFragment that shows this list hears its item clicks.
         internal Action<View, int, long> ListItemClick { get; set; }
-
-        public void AddHeaderView(View v) => AddHeaderView(v, null, true);
 
         public void AddHeaderView(View v, Java.Lang.Object data, bool isSelectable)
         {
             headers.Add((v, isSelectable));
             DataChanged();
         }
-
-        public void SetSelection(int position) => SetSelectionFromTop(position, 0);
 
         public void SetSelectionFromTop(int position, int y)
         {
@@ -225,7 +198,7 @@ namespace Android.Widget
 
         public bool PerformItemClick(View view, int position, long id)
         {
-            var handled = RaiseItemClick(view, position, id);
+            var handled = RaiseItemClick(position, id);
             ListItemClick?.Invoke(view, position, id);
             return handled || ListItemClick != null;
         }
@@ -267,13 +240,7 @@ namespace Android.Widget
             RequestLayout();
         }
 
-        internal View ItemView(int position, bool dropDown) => dropDown ? adapter.GetDropDownView(position, null, this) : adapter.GetView(position, null, this);
-
-        internal override void ApplyAttributes(Func<string, string> attribute)
-        {
-            var entries = attribute("entries");
-            if (entries != null) Adapter = new ArrayAdapter<string>(Context, Android.Resource.Layout.SimpleSpinnerItem, Device.Resources.GetStringArray(Device.Resources.IdFor(entries)));
-        }
+        internal View DropDownView(int position) => adapter.GetDropDownView(position, null, this);
 
         // Android tells the listener about the selection once the spinner is laid out, and again after each change.
         internal override void Layout(int width, int height)
@@ -281,7 +248,7 @@ namespace Android.Widget
             base.Layout(width, height);
             if (reported == SelectedItemPosition) return;
             reported = SelectedItemPosition;
-            RaiseItemSelected(reported < 0 ? null : ItemView(reported, false), reported, reported < 0 ? long.MinValue : adapter.GetItemId(reported));
+            RaiseItemSelected(reported, reported < 0 ? long.MinValue : adapter.GetItemId(reported));
         }
     }
 }

@@ -20,19 +20,16 @@ namespace Android.Widget
             get => text;
             set
             {
-                var before = text;
                 text = value ?? string.Empty;
-                TextChanged?.Invoke(this, new TextChangedEventArgs(text, 0, before.Length, text.Length));
+                TextChanged?.Invoke(this, new TextChangedEventArgs());
             }
         }
-
-        internal Graphics.Color? TextColor { get; private set; }
 
         public event EventHandler<TextChangedEventArgs> TextChanged;
 
         public void SetText(string text, BufferType type) => Text = text;
 
-        public void SetTextColor(Graphics.Color color) => TextColor = color;
+        public void SetTextColor(Graphics.Color color) { }
 
         internal override void ApplyAttributes(Func<string, string> attribute)
         {
@@ -75,7 +72,7 @@ namespace Android.Widget
             {
                 if (isChecked == value) return;
                 isChecked = value;
-                CheckedChange?.Invoke(this, new CheckedChangeEventArgs(value));
+                CheckedChange?.Invoke(this, new CheckedChangeEventArgs());
                 if (value && Parent is RadioGroup group) group.ChildChecked(this);
             }
         }
@@ -90,17 +87,8 @@ namespace Android.Widget
             return base.PerformClick();
         }
 
-        internal override void ApplyAttributes(Func<string, string> attribute)
-        {
-            base.ApplyAttributes(attribute);
-            isChecked = attribute("checked") == "true";
-        }
-
         public class CheckedChangeEventArgs : EventArgs
         {
-            public CheckedChangeEventArgs(bool isChecked) { IsChecked = isChecked; }
-
-            public bool IsChecked { get; }
         }
     }
 
@@ -127,42 +115,16 @@ namespace Android.Widget
 
         public event EventHandler<CheckedChangeEventArgs> CheckedChange;
 
-        public void Check(int id)
-        {
-            if (id == -1) ClearCheck();
-            else if (FindViewById(id) is RadioButton button) button.Checked = true;
-        }
-
-        public void ClearCheck()
-        {
-            foreach (var button in ChildViews.OfType<RadioButton>().ToArray()) button.Checked = false;
-            SetChecked(-1);
-        }
-
-        public override void AddView(View child, int index)
-        {
-            base.AddView(child, index);
-            if (child is RadioButton button && button.Checked) ChildChecked(button);
-        }
-
         internal void ChildChecked(CompoundButton button)
         {
             foreach (var other in ChildViews.OfType<RadioButton>().Where(b => b != button).ToArray()) other.Checked = false;
-            SetChecked(button.Id);
-        }
-
-        private void SetChecked(int id)
-        {
-            if (CheckedRadioButtonId == id) return;
-            CheckedRadioButtonId = id;
-            CheckedChange?.Invoke(this, new CheckedChangeEventArgs(id));
+            if (CheckedRadioButtonId == button.Id) return;
+            CheckedRadioButtonId = button.Id;
+            CheckedChange?.Invoke(this, new CheckedChangeEventArgs());
         }
 
         public class CheckedChangeEventArgs : EventArgs
         {
-            public CheckedChangeEventArgs(int checkedId) { CheckedId = checkedId; }
-
-            public int CheckedId { get; }
         }
     }
 }

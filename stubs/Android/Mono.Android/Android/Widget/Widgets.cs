@@ -12,14 +12,12 @@ namespace Android.Widget
 {
     public enum Orientation
     {
-        Horizontal = 0,
         Vertical = 1
     }
 
     public enum ToastLength
     {
-        Short = 0,
-        Long = 1
+        Short = 0
     }
 
     public class ImageView : View

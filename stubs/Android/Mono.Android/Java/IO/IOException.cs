@@ -3,8 +3,5 @@ namespace Java.IO
 {
     public class IOException : System.Exception
     {
-        public IOException() { }
-
-        public IOException(string message) : base(message) { }
     }
 }

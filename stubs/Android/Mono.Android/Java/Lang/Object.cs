@@ -27,7 +27,6 @@ namespace Java.Lang
 
     public interface ICharSequence
     {
-        int Length();
     }
 
     public sealed class String : Object, ICharSequence
@@ -35,8 +34,6 @@ namespace Java.Lang
         private readonly string value;
 
         public String(string value) { this.value = value ?? string.Empty; }
-
-        public int Length() => value.Length;
 
         public override string ToString() => value;
     }

@@ -153,16 +153,6 @@ namespace RalviNia.Pda.Sidekick.Screens.Tasks
         #region Protected Methods
 
         /// <summary>
-        /// Reads the task and its job again, and whether the task can be modified.
-        /// </summary>
-        protected void LoadTask()
-        {
-            SelectedTask = TaskBL.FindById(SelectedTaskId);
-            SelectedJob = JobBL.FindById(SelectedTask.JobId);
-            CanModify = TaskBL.CanModify(SelectedTask, SelectedJob);
-        }
-
-        /// <summary>
         /// Shows the task's stock list in the given container of the screen's layout.
         /// </summary>
         protected void ShowStockList(int containerViewId)
@@ -215,6 +205,16 @@ namespace RalviNia.Pda.Sidekick.Screens.Tasks
         #endregion
 
         #region Private Methods
+
+        /// <summary>
+        /// Reads the task and its job again, and whether the task can be modified.
+        /// </summary>
+        private void LoadTask()
+        {
+            SelectedTask = TaskBL.FindById(SelectedTaskId);
+            SelectedJob = JobBL.FindById(SelectedTask.JobId);
+            CanModify = TaskBL.CanModify(SelectedTask, SelectedJob);
+        }
 
         private void SaveComments(Intent data)
         {

@@ -22,8 +22,6 @@ namespace Android.Content.PM
 
     public class PackageInfo : Java.Lang.Object
     {
-        public string PackageName { get; internal set; }
-
         public string VersionName { get; internal set; }
 
         public int VersionCode { get; internal set; }
@@ -36,7 +34,7 @@ namespace Android.Content.PM
         public PackageInfo GetPackageInfo(string packageName, PackageInfoFlags flags)
         {
             if (packageName != Device.PackageName) throw new NameNotFoundException(packageName);
-            return new PackageInfo { PackageName = packageName, VersionName = Device.VersionName, VersionCode = Device.VersionCode };
+            return new PackageInfo { VersionName = Device.VersionName, VersionCode = Device.VersionCode };
         }
 
         public Intent GetLaunchIntentForPackage(string packageName)
@@ -47,8 +45,6 @@ namespace Android.Content.PM
 
         public class NameNotFoundException : Exception
         {
-            public NameNotFoundException() { }
-
             public NameNotFoundException(string name) : base(name) { }
         }
     }

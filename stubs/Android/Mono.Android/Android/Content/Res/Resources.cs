@@ -1,6 +1,6 @@
-// Stand-in for Mono.Android's Android.Content.Res.Resources: strings, string arrays and
-// identifiers read from the app's Resources/ folder (copied beside the app's assembly),
-// with ids and names paired through the app's generated Resource class.
+// Stand-in for Mono.Android's Android.Content.Res.Resources: strings and identifiers read from
+// the app's Resources/ folder (copied beside the app's assembly), with ids and names paired
+// through the app's generated Resource class.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -13,11 +13,9 @@ namespace Android.Content.Res
 {
     public class Resources : Java.Lang.Object
     {
-        private readonly Dictionary<int, (string Type, string Name)> names = new Dictionary<int, (string, string)>();
+        private readonly Dictionary<int, string> names = new Dictionary<int, string>();
         private readonly Dictionary<string, int> ids = new Dictionary<string, int>();
         private readonly Dictionary<string, string> strings = new Dictionary<string, string>();
-        private readonly Dictionary<string, string[]> arrays = new Dictionary<string, string[]>();
-        private int nextId = 0x7f7f0000;
 
         internal Resources(Assembly app, string directory)
         {
@@ -29,21 +27,14 @@ namespace Android.Content.Res
             if (!System.IO.Directory.Exists(values)) return;
             foreach (var file in System.IO.Directory.GetFiles(values, "*.xml"))
             {
-                foreach (var e in XDocument.Load(file).Root.Elements())
-                {
-                    var name = (string)e.Attribute("name");
-                    if (e.Name.LocalName == "string") strings[name] = Unescape(e.Value);
-                    else if (e.Name.LocalName == "string-array" || e.Name.LocalName == "array")
-                        arrays[name] = e.Elements("item").Select(i => ResolveText(Unescape(i.Value))).ToArray();
-                }
+                foreach (var e in XDocument.Load(file).Root.Elements("string"))
+                    strings[(string)e.Attribute("name")] = Unescape(e.Value);
             }
         }
 
         internal string Directory { get; }
 
-        public string GetString(int id) => ResolveText(strings.TryGetValue(Name(id, "string"), out var s) ? s : throw new NotFoundException(id));
-
-        public string[] GetStringArray(int id) => arrays.TryGetValue(Name(id, "array"), out var a) ? a : throw new NotFoundException(id);
+        public string GetString(int id) => ResolveText(strings.TryGetValue(Name(id), out var s) ? s : throw new NotFoundException(id));
 
         public int GetIdentifier(string name, string defType, string defPackage)
         {
@@ -54,21 +45,10 @@ namespace Android.Content.Res
             return ids.TryGetValue(defType + "/" + name, out var id) ? id : 0;
         }
 
-        internal string NameOf(int id) => names.TryGetValue(id, out var n) ? n.Name : null;
+        internal string NameOf(int id) => names.TryGetValue(id, out var name) ? name : null;
 
-        internal string TypeOf(int id) => names.TryGetValue(id, out var n) ? n.Type : null;
-
-        // Id for "@+id/x", "@id/x", "@android:id/x", "@string/x" …; ids not in the Resource class get one of their own.
-        internal int IdFor(string reference)
-        {
-            var key = reference.TrimStart('@').Replace("+", "");
-            if (ids.TryGetValue(key, out var id)) return id;
-            var file = ids.Keys.FirstOrDefault(k => !k.StartsWith("id/") && string.Equals(k, key, StringComparison.OrdinalIgnoreCase));
-            if (file != null) return ids[file];
-            var slash = key.IndexOf('/');
-            Add(key.Substring(0, slash), key.Substring(slash + 1), ++nextId);
-            return nextId;
-        }
+        // Id for "@+id/x", "@id/x", "@android:id/x".
+        internal int IdFor(string reference) => ids[reference.TrimStart('@').Replace("+", "")];
 
         // Text of an attribute: "@string/x" read from values, anything else as written.
         internal string ResolveText(string text)
@@ -79,7 +59,7 @@ namespace Android.Content.Res
 
         internal string FindFile(string folder, int id)
         {
-            var name = Name(id, folder);
+            var name = Name(id);
             var dir = Path.Combine(Directory, folder);
             var file = System.IO.Directory.Exists(dir)
                 ? System.IO.Directory.GetFiles(dir).FirstOrDefault(f => string.Equals(Path.GetFileNameWithoutExtension(f), name, StringComparison.OrdinalIgnoreCase))
@@ -87,11 +67,7 @@ namespace Android.Content.Res
             return file ?? throw new NotFoundException(id, folder + "/" + name);
         }
 
-        private string Name(int id, string type)
-        {
-            if (!names.TryGetValue(id, out var n)) throw new NotFoundException(id);
-            return n.Name;
-        }
+        private string Name(int id) => NameOf(id) ?? throw new NotFoundException(id);
 
         private void AddIds(Type resource, string prefix)
         {
@@ -101,15 +77,11 @@ namespace Android.Content.Res
                 foreach (var field in nested.GetFields(BindingFlags.Public | BindingFlags.Static).Where(f => f.FieldType == typeof(int)))
                 {
                     var name = prefix.Length == 0 ? field.Name : SnakeCase(field.Name);
-                    Add(prefix + type, name, (int)field.GetValue(null));
+                    var id = (int)field.GetValue(null);
+                    ids[prefix + type + "/" + name] = id;
+                    names[id] = name;
                 }
             }
-        }
-
-        private void Add(string type, string name, int id)
-        {
-            ids[type + "/" + name] = id;
-            names[id] = (type.Replace("android:", ""), name);
         }
 
         private static string SnakeCase(string name)

@@ -1,4 +1,0 @@
-// Namespace of Common's utilities; it holds no types.
-namespace RalviNia.Pda.Sidekick.Common.Utilities
-{
-}
