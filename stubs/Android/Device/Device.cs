@@ -248,9 +248,11 @@ namespace Android.Emulator
             return max - available - (Thread.CurrentThread.IsThreadPoolThread ? 1 : 0);
         }
 
+        // An exception the app let escape: the runtime's unhandled-exception event is raised, as on a phone.
         internal static void ReportCrash(Exception e)
         {
             lock (Crashes) Crashes.Add(e);
+            ExceptionHandling.RaiseAppDomainUnhandledExceptionEvent(e);
         }
 
         private sealed class MainLooper : SynchronizationContext

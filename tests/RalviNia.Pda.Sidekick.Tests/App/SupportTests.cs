@@ -3,6 +3,7 @@ using System.IO;
 using Android.Emulator;
 using Android.Telephony;
 using RalviNia.Pda.Sidekick.Common;
+using RalviNia.Pda.Sidekick.Common.TransferObjects;
 using RalviNia.Pda.Sidekick.Core.BL;
 using RalviNia.Pda.Sidekick.Tests.Service;
 using Xunit;
@@ -55,7 +56,9 @@ namespace RalviNia.Pda.Sidekick.Tests.App
         public void Support_ClearsTheDatabaseAfterTwoConfirmations()
         {
             LoginAndDownload();
-            Do("item main_menu_nav_drawer_list_view 5");
+            TaskBL.InsertOrUpdate(new TaskFileDTO { TaskId = 5002, FileName = "a.jpg" });
+            TaskBL.InsertOrUpdate(new TaskFileDTO { TaskId = 5002, FileName = "b.jpg", Uploaded = true });
+            Assert.Contains("\"Files awaiting upload: 1\"", Do("item main_menu_nav_drawer_list_view 5"));
 
             Do("click mainmenu_support_btnClearDatabase", "button negative");
             Assert.Equal(4, JobBL.GetJobCountByUserId(1));
@@ -65,6 +68,7 @@ namespace RalviNia.Pda.Sidekick.Tests.App
             screen = Do("button positive");
             Assert.Contains("activity LoginActivity", screen);
             Assert.Equal(0, JobBL.GetJobCountByUserId(1));
+            Assert.Contains("\"Files awaiting upload: 0\"", Do("type txtUsername engineer", "type txtPassword password1", "click btnLogin", "item main_menu_nav_drawer_list_view 3"));
         }
 
         [Fact]

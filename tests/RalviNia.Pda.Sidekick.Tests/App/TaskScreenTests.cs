@@ -77,6 +77,7 @@ namespace RalviNia.Pda.Sidekick.Tests.App
             OpenTask(1);
             Do("click btnNewPhoto", "photo " + PhotoFile, "type editTextPhotoComment AB123456", "click btnSavePhoto");
             Assert.Contains("toast \"Saved\"", Do("menu menu_attach_photo", "photo " + PhotoFile));
+            Assert.Equal(2, TaskBL.FindTaskFilesbyTaskId(5002).Select(f => f.LocalPath).Distinct().Count());
 
             Assert.Contains("txtImageCount TextView \"1 / 2\"", Do("menu menu_task_photos"));
             Assert.Contains("textViewTag TextView \"Asset tag\"", Do("item pager 1", "menu menu_add", "type txtComments Asset tag", "button positive"));

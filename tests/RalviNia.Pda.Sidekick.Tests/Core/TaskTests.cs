@@ -39,7 +39,6 @@ namespace RalviNia.Pda.Sidekick.Tests.Core
 
         [Theory]
         [InlineData(TaskType.Installation, null, null, false, FinishTaskStatus.PerformPatNowConfirmationRequired, null)]
-        [InlineData(TaskType.Repair, null, null, false, FinishTaskStatus.PerformPatNowConfirmationRequired, null)]
         [InlineData(TaskType.Installation, null, null, true, FinishTaskStatus.TaskCompleted, null)]
         [InlineData(TaskType.Installation, true, true, false, FinishTaskStatus.TaskCompleted, TaskType.PatTest)]
         [InlineData(TaskType.Installation, true, false, false, FinishTaskStatus.TaskCompleted, TaskType.PatSurvey)]

@@ -159,8 +159,7 @@ namespace RalviNia.Pda.Sidekick.Common
             catch (Exception ex)
             {
                 Logging.SaveException(ex);
-                DatabaseUploadResult = false;
-                ManagedDatabaseUploadCompleted();
+                DatabaseUploadInProgress = false;
             }
         }
 
@@ -194,8 +193,7 @@ namespace RalviNia.Pda.Sidekick.Common
             catch (Exception ex)
             {
                 Logging.SaveException(ex);
-                LogFileUploadResult = false;
-                ManagedLogFileUploadCompleted();
+                LogFileUploadInProgress = false;
             }
         }
 
@@ -221,8 +219,7 @@ namespace RalviNia.Pda.Sidekick.Common
             catch (Exception ex)
             {
                 Logging.SaveException(ex);
-                FileDownloadResult = false;
-                ManagedFileDownloadCompleted();
+                FileDownloadInProgress = false;
             }
         }
 

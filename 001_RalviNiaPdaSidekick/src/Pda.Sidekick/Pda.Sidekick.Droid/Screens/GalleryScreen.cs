@@ -45,8 +45,8 @@ namespace RalviNia.Pda.Sidekick.Screens
             QuestionId = Intent.GetIntExtra(IntentKeys.QuestionId, 0);
             CanEdit = Intent.GetBooleanExtra(IntentKeys.CanEdit, false);
 
-            GalleryMode = (selectedTaskId == 0) ? GallaryAdapter.Mode.Job : QuestionId != 0 ? GallaryAdapter.Mode.Question : GallaryAdapter.Mode.Task;
-            AssociatedId = GalleryMode == GallaryAdapter.Mode.Job ? selectedJobId : selectedTaskId;
+            GalleryMode = (selectedTaskId == 0) ? GallaryAdapter.Mode.Job : GallaryAdapter.Mode.Task;
+            AssociatedId = GalleryMode == GallaryAdapter.Mode.Task ? selectedTaskId : selectedJobId;
 
             Pager = FindViewById<ViewPager>(Resource.Id.pager);
             Adapter = new GallaryAdapter(SupportFragmentManager);
@@ -157,7 +157,7 @@ namespace RalviNia.Pda.Sidekick.Screens
         private void RefreshPager()
         {
             Pager.Adapter = null;
-            Adapter.Populate(GalleryMode, AssociatedId, QuestionId); // zero is all questions
+            Adapter.Populate(GalleryMode, AssociatedId, 0); // zero is all questions
             Pager.Adapter = Adapter;
             Pager.SetCurrentItem(CurrentItemIndex, false);
             SetImageIndicator();

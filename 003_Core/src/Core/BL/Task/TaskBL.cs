@@ -675,6 +675,12 @@ namespace RalviNia.Pda.Sidekick.Core.BL
         public static bool Insert(string filePath, TaskFileDTO taskFile, bool deleteAfterSave)
         {
             string targetPath = GetTargetFilePath(taskFile.TaskId, taskFile.FileName);
+            string name = Path.GetFileNameWithoutExtension(taskFile.FileName);
+            for (int counter = 1; File.Exists(targetPath); counter++)
+            {
+                taskFile.FileName = string.Format("{0}-{1}{2}", name, counter, Path.GetExtension(targetPath));
+                targetPath = GetTargetFilePath(taskFile.TaskId, taskFile.FileName);
+            }
             Directory.CreateDirectory(Path.GetDirectoryName(targetPath));
             File.Copy(filePath, targetPath, true);
 
@@ -699,11 +705,11 @@ namespace RalviNia.Pda.Sidekick.Core.BL
         }
 
         /// <summary>
-        /// The number of task files kept on the device.
+        /// The number of task files that await upload.
         /// </summary>
         public static int GetFileDirectoryCount()
         {
-            return Directory.CreateDirectory(TaskFileDirectory).GetFiles("*", SearchOption.AllDirectories).Length;
+            return TaskFileDAL.CountNotUploaded();
         }
 
         private static string TaskFileDirectory

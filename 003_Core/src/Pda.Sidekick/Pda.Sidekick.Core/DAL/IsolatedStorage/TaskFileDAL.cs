@@ -311,6 +311,22 @@ namespace RalviNia.Pda.Sidekick.Core.DAL
             }
         }
 
+        public static Int32 CountNotUploaded()
+        {
+            try
+            {
+                using (var conn = new SQLiteConnection(IO.DatabaseFilePath, false))
+                {
+                    return conn.Table<TaskFileDTO>().Count(tf => !tf.Uploaded);
+                }
+            }
+            catch (SQLiteException x)
+            {
+                Logging.SaveException(x);
+                return -1;
+            }
+        }
+
         public static Int32 GetTotalByteCount()
         {
             try

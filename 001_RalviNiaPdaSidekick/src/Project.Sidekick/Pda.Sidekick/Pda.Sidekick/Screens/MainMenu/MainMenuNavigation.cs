@@ -41,7 +41,6 @@ namespace RalviNia.Pda.Sidekick.Screens.MainMenu
             {
                 StartActivity(IntentFactory.LoginScreen(this));
                 Finish();
-                return;
             }
 
             SetContentView(Resource.Layout.MainMenuNavigation);
@@ -177,7 +176,7 @@ namespace RalviNia.Pda.Sidekick.Screens.MainMenu
         {
             DialogManager.DisplayYesNoAlert(this, Resources.GetString(Resource.String.are_you_sure), Resources.GetString(Resource.String.lbl_confirm_logout), (sender, args) =>
                 {
-                    Logout();
+                    base.OnBackPressed();
                 });
         }
 
