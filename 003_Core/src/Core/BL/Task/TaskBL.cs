@@ -669,8 +669,8 @@ namespace RalviNia.Pda.Sidekick.Core.BL
         }
 
         /// <summary>
-        /// Saves a file taken for a task: copies it into the task's folder, keeps its content with the task file
-        /// and deletes the original if asked.
+        /// Saves a file taken for a task: copies it into the task's folder under a name no other file there has,
+        /// keeps its content with the task file and deletes the original if asked.
         /// </summary>
         public static bool Insert(string filePath, TaskFileDTO taskFile, bool deleteAfterSave)
         {
