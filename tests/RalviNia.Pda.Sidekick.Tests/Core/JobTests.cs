@@ -75,6 +75,18 @@ namespace RalviNia.Pda.Sidekick.Tests.Core
         }
 
         [Fact]
+        public void Delete_RemovesTheJobWithItsTasks()
+        {
+            AddJob(1, JobStatus.Downloaded);
+            AddTask(2, 1, TaskBL.TaskType.Maintenance, 1);
+
+            Assert.True(Delete(1));
+
+            Assert.Null(FindById(1));
+            Assert.Empty(TaskBL.FindByJobId(1));
+        }
+
+        [Fact]
         public void ResetJob_PutsTheJobBackAsDownloaded_AndUndoesItsTasks()
         {
             var job = AddJob(1, JobStatus.Aborted);

@@ -5,6 +5,7 @@ using RalviNia.Pda.Sidekick.Common;
 using RalviNia.Pda.Sidekick.Common.TransferObjects;
 using RalviNia.Pda.Sidekick.Core.BL;
 using RalviNia.Pda.Sidekick.Core.BL.Enums;
+using RalviNia.Pda.Sidekick.Core.DAL;
 using RalviNia.Pda.Sidekick.Tests.Common;
 using Xunit;
 
@@ -36,6 +37,8 @@ namespace RalviNia.Pda.Sidekick.Tests.Core
 
             Assert.Equal(path, visited);
             Assert.Equal(path.Reverse(), back);
+            // Creating the blank answers again keeps the answers given
+            Assert.True(QuestionnaireBL.CreateAnswers(2));
             Assert.Equal(Enumerable.Range(501, 5).Except(path), QuestionnaireBL.FindAnswerByJob(1).Where(a => a.Skipped).Select(a => a.QuestionId));
             Assert.True(QuestionnaireBL.IsQuestionnaireComplete(2));
         }
@@ -56,6 +59,15 @@ namespace RalviNia.Pda.Sidekick.Tests.Core
             Assert.Equal(expected, QuestionnaireBL.IsAnswerValid(new PublishedQuestionDTO { AnswerTypeId = (int)type, DropDownTypeId = 3 }, answer));
         }
 
+        [Fact]
+        public void DecodeValues_TakesTheOptionsMissingFromAnAnswerAsNotSelected()
+        {
+            Add(new DropDownAnswerDTO { Id = 1, DropDownTypeId = 3, Text = "Red" }, new DropDownAnswerDTO { Id = 2, DropDownTypeId = 3, Text = "Blue" });
+
+            Assert.Equal(new[] { 1 }, QuestionnaireBL.DecodeValues(3, "1"));
+            Assert.Empty(QuestionnaireBL.DecodeValues(3, ""));
+        }
+
         [Theory]
         [InlineData("", "secret", UserAuthenticationResults.MissingUsername)]
         [InlineData("bob", "", UserAuthenticationResults.MissingPassword)]
@@ -72,6 +84,17 @@ namespace RalviNia.Pda.Sidekick.Tests.Core
             Assert.Equal(expected, result.Result);
             Assert.Equal(expected == UserAuthenticationResults.Success, result.User?.Id == UserId);
             Assert.Equal(expected == UserAuthenticationResults.Success, UserBL.FindById(UserId).LastLogin > lastLogin);
+        }
+
+        [Fact]
+        public void SaveUserLocation_Offline_KeepsTheLocationForTheNextUpload()
+        {
+            TestDevice.UseUnreachableService();
+            Add(new UserDTO { Id = UserId, Username = "bob", Password = Security.Hash("secret").ToLower() });
+
+            Assert.True(UserBL.SaveUserLocation(UserId, new GeoLocationResult { Latitude = 53.8, Longitude = -1.5 }, GeoLocationResult.LocationTypes.JobStart));
+
+            Assert.Single(UserLocationDAL.FindByUserId(UserId));
         }
 
         [Fact]

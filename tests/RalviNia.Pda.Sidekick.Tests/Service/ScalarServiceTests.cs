@@ -1,8 +1,10 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.ServiceModel.Description;
 using RalviNia.Pda.Sidekick.Common.TransferObjects;
 using RalviNia.Pda.Sidekick.Core.BL;
+using RalviNia.Pda.Sidekick.Core.Service;
 using RalviNia.Pda.Sidekick.Tests.Core;
 using Xunit;
 using static RalviNia.Pda.Sidekick.Core.BL.DataSyncronisationBL;
@@ -39,6 +41,21 @@ namespace RalviNia.Pda.Sidekick.Tests.Service
             Assert.Equal((int)JobBL.JobStatus.Uploaded, JobBL.FindById(1002).StatusId);
             Assert.Contains(File.ReadLines(Path.Combine(_server.OutFolder, "jobs.jsonl")), line => line.Contains("\"Id\":1002,"));
             Assert.Equal(photo, File.ReadAllBytes(Directory.GetFiles(Path.Combine(_server.OutFolder, "taskfiles"), "1002_5006_*").Single()));
+        }
+
+        [Fact]
+        public void WebMethods_SendTheAsmxSoapActions()
+        {
+            Assert.All(ContractDescription.GetContract(typeof(IScalar)).Operations, o => Assert.Equal("http://tempuri.org/" + o.Name, o.Messages[0].Action));
+        }
+
+        [Fact]
+        public void DownloadData_ReportsADownloadWithoutItsClientInformationAsFailed()
+        {
+            UserBL.Authenticate("engineer", "password1");
+            Add(new ProjectDTO { Id = 30, ClientId = 3, Code = "P30" });
+
+            Assert.False(DownloadData(null, EngineerId));
         }
     }
 }

@@ -102,7 +102,7 @@ namespace RalviNia.Pda.Sidekick.Core.BL
 
         public static bool Delete(int jobId)
         {
-            return JobDAL.Delete(new List<int> {jobId});
+            return Delete(new List<int> {jobId});
         }
 
         public static ServiceLevelResult CurrentServiceLevel(JobListDTO job)

@@ -118,7 +118,7 @@ namespace RalviNia.Pda.Sidekick.Core.DAL
         {
             var search = new List<int> { taskId };
 
-            return FindByTaskId(search).SingleOrDefault();
+            return FindByTaskId(search)?.SingleOrDefault();
         }
 
         public static List<TaskQuestionnaireDTO> FindByTaskId(List<int> taskIds)

@@ -120,7 +120,7 @@ namespace RalviNia.Pda.Sidekick.Core.DAL
                                     INNER JOIN TaskQuestionnaire tq ON t.Id = tq.TaskId
                                     INNER JOIN PublishedQuestion pq ON tq.QuestionnaireId = pq.QuestionnaireId AND tq.Version = pq.Version
                                     INNER JOIN Answer a ON tq.TaskId = a.TaskId AND tq.InstanceId = a.InstanceId AND pq.QuestionId = a.QuestionId
-                                    INNER JOIN AnswerDropDownAnswer adda ON a.TaskId = adda.TaskId AND a.QuestionId = adda.QuestionId
+                                    INNER JOIN AnswerDropDownAnswer adda ON a.TaskId = adda.TaskId AND a.InstanceId = adda.InstanceId AND a.QuestionId = adda.QuestionId
                                     WHERE j.Id = ?
                                     ORDER BY pq.Ordinal", jobId).ToList();
             });

@@ -239,7 +239,7 @@ namespace RalviNia.Pda.Sidekick.Core.BL
                     {
                         return false;
                     }
-                    if (!answerValue.Contains(","))
+                    if (!answerValue.Contains(",") && answerValue != "0" && answerValue != "1")
                     {
                         return false;
                     }
@@ -331,7 +331,7 @@ namespace RalviNia.Pda.Sidekick.Core.BL
 
             string[] answers = answer.Split(',');
 
-            return possibleValues.Select((dda, i) => new { DropDownAnswer = dda, Checked = answers[i] == "1" })
+            return possibleValues.Select((dda, i) => new { DropDownAnswer = dda, Checked = i < answers.Length && answers[i] == "1" })
                                  .Where(dda => dda.Checked)
                                  .Select(dda => dda.DropDownAnswer.Id)
                                  .ToList();

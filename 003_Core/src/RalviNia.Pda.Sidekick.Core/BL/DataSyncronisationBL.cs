@@ -351,9 +351,10 @@ namespace RalviNia.Pda.Sidekick.Core.BL
 
 				FireUpdate(update, DownloadProgress.Complete, 1.00);
 			}
-			catch (IncompletedDownloadException)
+			catch (IncompletedDownloadException ex)
 			{
 				FireUpdate(update, DownloadProgress.Repairing, 0.00);
+				Logging.SaveException(ex, ex.IncompletedDownloadSection);
 				if (savePendingJobs)
 				{
 					var savedJobIds = JobBL.FindByUserId(userId).Where(j => j.StatusId == 3).Select(j => j.Id).ToList();
@@ -362,6 +363,8 @@ namespace RalviNia.Pda.Sidekick.Core.BL
 				}
 
 				FireUpdate(update, DownloadProgress.Complete, 1.00);
+
+				return false;
 			}
 			catch (Exception ex)
 			{

@@ -84,7 +84,7 @@ namespace RalviNia.Pda.Sidekick.Core.DAL
 
         public static ItlOutletDTO FindByOutletId(int outletId)
         {
-            return FindByOutletId(new int[] { outletId }).SingleOrDefault();
+            return FindByOutletId(new int[] { outletId })?.SingleOrDefault();
         }
 
         public static List<ItlOutletDTO> FindByOutletId(IEnumerable<int> outletIds)

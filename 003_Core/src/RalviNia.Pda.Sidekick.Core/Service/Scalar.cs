@@ -15,6 +15,7 @@ namespace RalviNia.Pda.Sidekick.Core.Service
     {
         private ChannelFactory<IScalar> _factory;
         private string _factoryUrl;
+        private IWebProxy _factoryProxy;
 
         public IWebProxy Proxy { get; set; }
 
@@ -26,7 +27,7 @@ namespace RalviNia.Pda.Sidekick.Core.Service
         {
             get
             {
-                if (_factory == null || _factoryUrl != Url)
+                if (_factory == null || _factoryUrl != Url || _factoryProxy != Proxy)
                 {
                     Dispose();
 
@@ -43,6 +44,7 @@ namespace RalviNia.Pda.Sidekick.Core.Service
 
                     _factory = new ChannelFactory<IScalar>(binding, new EndpointAddress(Url));
                     _factoryUrl = Url;
+                    _factoryProxy = Proxy;
                 }
 
                 return _factory;

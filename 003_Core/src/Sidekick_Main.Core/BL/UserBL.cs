@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Net;
 using RalviNia.Pda.Sidekick.Common;
 using RalviNia.Pda.Sidekick.Common.TransferObjects;
 using RalviNia.Pda.Sidekick.Core.BL.Enums;
@@ -350,9 +351,18 @@ namespace RalviNia.Pda.Sidekick.Core.BL
             var locationHistories = UserLocationDAL.FindByUserId(userId);
 
             var user = FindById(userId);
-            var successfulUpload = DAL.Service.UploadLocationHistory(user.Username, user.Password,
-                locationHistories.Select(TypeConverter.DtoToPda).ToList());
-            if (successfulUpload) UserLocationDAL.Delete(userId);
+            if (user == null) return true;
+
+            try
+            {
+                var successfulUpload = DAL.Service.UploadLocationHistory(user.Username, user.Password,
+                    locationHistories.Select(TypeConverter.DtoToPda).ToList());
+                if (successfulUpload) UserLocationDAL.Delete(userId);
+            }
+            catch (WebException)
+            {
+                // Offline: the history stays saved for the next upload
+            }
 
             return true;
         }

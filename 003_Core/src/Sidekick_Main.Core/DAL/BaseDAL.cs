@@ -99,7 +99,7 @@ namespace RalviNia.Pda.Sidekick.Core.DAL
 
         protected static string IdListToParameterList(IEnumerable<int> ids)
         {
-            return ids.Select(ParamName).Aggregate((c, n) => string.Format("{0}, {1}", c, n));
+            return string.Join(", ", ids.Select(ParamName));
         }
 
         private static string ParamName(int id)

@@ -98,7 +98,7 @@ namespace RalviNia.Pda.Sidekick.Core.DAL
         /// <returns>The stock item object.</returns>
         public static StockDTO FindById(int stockId)
         {
-            return FindById(new[] { stockId }).SingleOrDefault();
+            return FindById(new[] { stockId })?.SingleOrDefault();
         }
 
         /// <summary>

@@ -78,6 +78,8 @@ namespace RalviNia.Pda.Sidekick.Common
 					return true;
 				}
 
+				// A log file that cannot be read yet is kept for the next upload
+				logFiles = logFiles.Where(f => Serialisation.Deserialize<ExceptionDTO>(File.ReadAllText(f)) != null).ToArray();
 				var exceptions = logFiles.Select(f => Serialisation.Deserialize<ExceptionDTO>(File.ReadAllText(f))).Where(e => e != null).ToList();
 				exceptions.ForEach(e => e.ApplicationId = applicationId);
 

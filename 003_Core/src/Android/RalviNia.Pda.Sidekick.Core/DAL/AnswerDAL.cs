@@ -146,7 +146,7 @@ namespace RalviNia.Pda.Sidekick.Core.DAL
             {
                 using (SQLiteConnection conn = new SQLiteConnection(IO.DatabaseFilePath, false))
                 {
-                    conn.Execute(@" INSERT OR REPLACE
+                    conn.Execute(@" INSERT OR IGNORE
                                         INTO Answer (TaskId, 
                                                         InstanceId,
                                                         QuestionId,

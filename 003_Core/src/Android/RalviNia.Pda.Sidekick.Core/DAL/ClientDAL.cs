@@ -105,7 +105,7 @@ namespace RalviNia.Pda.Sidekick.Core.DAL
         /// <returns>the client or null</returns>
         public static ClientDTO FindByTaskId(Int32 taskId)
         {
-            return FindByTaskId(new[] { taskId }).SingleOrDefault();
+            return FindByTaskId(new[] { taskId })?.SingleOrDefault();
         }
 
         /// <summary>Finds the clients by a Task</summary>
@@ -141,7 +141,7 @@ namespace RalviNia.Pda.Sidekick.Core.DAL
         /// <returns>the client or null</returns>
         public static ClientDTO FindById(Int32 clientId)
         {
-            return FindById(new[] { clientId }).SingleOrDefault();
+            return FindById(new[] { clientId })?.SingleOrDefault();
         }
 
         /// <summary>Finds the clients by their IDs</summary>

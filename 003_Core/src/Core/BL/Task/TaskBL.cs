@@ -779,7 +779,7 @@ namespace RalviNia.Pda.Sidekick.Core.BL
 
                 return new FinishTaskResult()
                 {
-                    Status = FinishTaskStatus.AbortingJobAbort
+                    Status = FinishTaskStatus.ValidationFail
                 };
             }
 

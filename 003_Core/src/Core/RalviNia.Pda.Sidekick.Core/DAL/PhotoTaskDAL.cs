@@ -96,7 +96,7 @@ namespace RalviNia.Pda.Sidekick.Core.DAL
 
 		public static PhotoTaskDTO FindById(int taskId)
 		{
-			return FindById(new List<int>() { taskId }).SingleOrDefault();
+			return FindById(new List<int>() { taskId })?.SingleOrDefault();
 		}
 
 		public static List<PhotoTaskDTO> FindById(List<int> taskIds)

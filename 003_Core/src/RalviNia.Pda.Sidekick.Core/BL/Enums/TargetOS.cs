@@ -5,8 +5,8 @@ namespace RalviNia.Pda.Sidekick.Core.BL.Enums
     [Flags]
     public enum TargetOS
     {
-        Android = 0,
-        WindowsPhone = 1,
-        iOS = 2
+        Android = 1,
+        WindowsPhone = 2,
+        iOS = 4
     }
 }

@@ -165,7 +165,7 @@ namespace RalviNia.Pda.Sidekick.Core.DAL
             {
                 using (var conn = new SQLiteConnection(IO.DatabaseFilePath, false))
                 {
-                    var min = conn.Table<TaskDTO>().Min(t => t.Id);
+                    var min = conn.Table<TaskDTO>().Min(t => (Int32?)t.Id) ?? 0;
                     return min;
                 }
             }
@@ -205,7 +205,7 @@ namespace RalviNia.Pda.Sidekick.Core.DAL
 
         public static TaskDTO FindById(Int32 taskId)
         {
-            return FindById(new Int32[] { taskId }).SingleOrDefault();
+            return FindById(new Int32[] { taskId })?.SingleOrDefault();
         }
 
         public static List<TaskDTO> FindByJobId(List<Int32> jobIds)

@@ -251,7 +251,7 @@ namespace RalviNia.Pda.Sidekick.Core.DAL
             {
                 using (var conn = new SQLiteConnection(IO.DatabaseFilePath, false))
                 {
-                    return conn.Table<TaskFileDTO>().Single(tf => tf.Id == taskFileId).TaskId;
+                    return conn.Table<TaskFileDTO>().SingleOrDefault(tf => tf.Id == taskFileId)?.TaskId ?? -1;
                 }
             }
             catch (SQLiteException x)
