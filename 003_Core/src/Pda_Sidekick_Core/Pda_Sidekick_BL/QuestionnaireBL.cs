@@ -179,7 +179,7 @@ namespace RalviNia.Pda.Sidekick.Core.BL
         {
             List<int> taskIds = new List<int>();
             taskIds.Add(taskId);
-            return FindInstanceByTaskId(taskIds).SingleOrDefault();
+            return FindInstanceByTaskId(taskIds)?.SingleOrDefault();
         }
 
         public static List<TaskQuestionnaireDTO> FindInstanceByTaskId(List<int> taskIds)
