@@ -80,8 +80,8 @@ namespace RalviNia.Pda.Sidekick.Adapters
 
         public override void NotifyDataSetChanged()
         {
-            base.NotifyDataSetChanged();
             RefreshTaskFileIds();
+            base.NotifyDataSetChanged();
         }
 
         private void RefreshTaskFileIds()

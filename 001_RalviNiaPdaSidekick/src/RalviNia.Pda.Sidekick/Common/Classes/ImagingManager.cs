@@ -214,6 +214,10 @@ namespace RalviNia.Pda.Sidekick.Common
                 using (var rotatedImage = RotateBitmap(sourceImage, degrees))
                 {
                     sourceImage.Recycle();
+                    if (rotatedImage == null)
+                    {
+                        return false;
+                    }
 
                     using (var output = new FileStream(fileName, FileMode.Truncate))
                     {
@@ -275,7 +279,7 @@ namespace RalviNia.Pda.Sidekick.Common
         {
             try
             {
-                using (var outputBitmap = LoadAndResizeBitmap(fileName, targetWidth, targetHeight, true))
+                using (var outputBitmap = LoadAndResizeBitmap(fileName, targetWidth, targetHeight, true) ?? throw new ApplicationException("Unable to load photo."))
                 using (var output = new FileStream(fileName, FileMode.Truncate))
                 {
                     var success = outputBitmap.Compress(Bitmap.CompressFormat.Jpeg, CompressionQuality, output);
