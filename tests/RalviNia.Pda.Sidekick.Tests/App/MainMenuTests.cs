@@ -72,6 +72,17 @@ namespace RalviNia.Pda.Sidekick.Tests.App
         }
 
         [Fact]
+        public void Download_WhenTheServiceCannotBeReached_SaysItFailed()
+        {
+            Login();
+            Environment.SetEnvironmentVariable("SCALAR_SERVICE_URL", Service.Url + "/offline");
+
+            var screen = Do("menu action_download");
+            Assert.Contains("toast \"Job download failed\"", screen);
+            Assert.DoesNotContain("ProgressDialog", screen);
+        }
+
+        [Fact]
         public void JobList_ShowsServiceLevelColoursAndSortsByRequiredDate()
         {
             LoginAndDownload();

@@ -75,7 +75,7 @@ namespace RalviNia.Pda.Sidekick.Common
             {
                 Logging.SaveException(ex);
                 JobDownloadResult = false;
-                JobDownloadInProgress = false;
+                ManagedDownloadCompleted();
             }
         }
 
