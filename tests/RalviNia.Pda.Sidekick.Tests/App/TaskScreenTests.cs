@@ -1,3 +1,4 @@
+using System.IO;
 using System.Linq;
 using RalviNia.Pda.Sidekick.Core.BL;
 using RalviNia.Pda.Sidekick.Tests.Service;
@@ -86,6 +87,19 @@ namespace RalviNia.Pda.Sidekick.Tests.App
             Assert.Contains("activity TaskMaintenance", Do("back", "click btnDone"));
             Assert.Equal("Asset tag", TaskBL.FindTaskFilesbyTaskId(5002).Single().EngineerComments);
             Assert.True(TaskBL.FindById(5002).Actioned);
+        }
+
+        [Fact]
+        public void Photos_NotSaved_AreDeletedWhenDiscarded()
+        {
+            OpenJob(1001);
+            OpenTask(1);
+            var camera = Path.Combine(DataFolder, "sdcard", "Pictures", "MediaPickerSample");
+            Do("click btnNewPhoto", "photo " + PhotoFile, "click btnNewPhoto", "button positive", "photo " + PhotoFile);
+            Assert.Single(Directory.GetFiles(camera));
+
+            Do("click btnDone", "button positive");
+            Assert.Empty(Directory.GetFiles(camera));
         }
 
         [Fact]

@@ -147,7 +147,7 @@ namespace RalviNia.Pda.Sidekick.Screens.Fragments
                     Project = ProjectBL.FindByTaskId(SelectedTaskId);
                 }
 
-                var savePhotoResult = ImagingManager.SavePhoto(new SavePhotoRequest(
+                var savePhotoResult = await Task.Run(() => ImagingManager.SavePhoto(new SavePhotoRequest(
                     taskId: SelectedTaskId,
                     filePath: PhotoFilePath,
                     width: Project.PhotoWidth,
@@ -159,7 +159,7 @@ namespace RalviNia.Pda.Sidekick.Screens.Fragments
                     DeleteAfterSave = true,
                     PhotoRotation = PhotoRotation,
                     QuestionId = QuestionId
-                });
+                }));
 
                 if (savePhotoResult && File.Exists(PhotoFilePath))
                 {
@@ -167,8 +167,9 @@ namespace RalviNia.Pda.Sidekick.Screens.Fragments
                 }
                 return savePhotoResult;
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                Logging.SaveException(ex);
                 return false;
             }
         }
@@ -186,7 +187,7 @@ namespace RalviNia.Pda.Sidekick.Screens.Fragments
             {
                 DialogManager.DisplayYesNoAlert(Activity, Resources.GetString(Resource.String.confirm),
                     Resources.GetString(Resource.String.msgPhotoNoSaveDelete),
-                    (o, args) => TakePhoto());
+                    (o, args) => { File.Delete(PhotoFilePath); PhotoFilePath = string.Empty; TakePhoto(); });
                 return;
             }
             TakePhoto();
@@ -282,7 +283,7 @@ namespace RalviNia.Pda.Sidekick.Screens.Fragments
             {
                 DialogManager.DisplayYesNoAlert(Activity, Resources.GetString(Resource.String.confirm),
                     Resources.GetString(Resource.String.msgPhotoNoSaveDelete),
-                    (o, args) => ParentActivity.OnFinish());
+                    (o, args) => { File.Delete(PhotoFilePath); PhotoFilePath = string.Empty; ParentActivity.OnFinish(); });
                 return;
             }
             ParentActivity.OnFinish();
