@@ -110,7 +110,7 @@ namespace RalviNia.Pda.Sidekick.Common
             {
                 Logging.SaveException(ex);
                 JobUploadResult = DataSyncronisationBL.UploadResult.Fail;
-                JobUploadInProgress = false;
+                ManagedUploadCompleted();
             }
         }
 
