@@ -25,6 +25,15 @@ namespace RalviNia.Pda.Sidekick.Tests.App
         }
 
         [Fact]
+        public void JobDetail_OfAJobWhoseClientIsGone_ShowsAnError()
+        {
+            LoginAndDownload();
+            ClientBL.DeleteClientById(ProjectBL.FindById(JobBL.FindById(1001).ProjectId).ClientId);
+
+            Assert.Contains("message \"An error occurred\"", Do("item listJobs 0", "click btnDetails"));
+        }
+
+        [Fact]
         public void Job_AfterItsLastTask_IsCompleteAndUploadsWithItsFiles()
         {
             OpenJob(1003);

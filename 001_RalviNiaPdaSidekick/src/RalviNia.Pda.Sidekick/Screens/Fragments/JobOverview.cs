@@ -46,15 +46,15 @@ namespace RalviNia.Pda.Sidekick.Screens.Fragments
 
             var job = JobBL.FindById(JobId);
             if (job == null)
-                throw new ApplicationException("Job was null when trying to populate job information!");
+                return ShowError(view, new ApplicationException("Job was null when trying to populate job information!"));
 
             var project = ProjectBL.FindById(job.ProjectId);
             if (project == null)
-                throw new ApplicationException("Project was null when trying to populate job information!");
+                return ShowError(view, new ApplicationException("Project was null when trying to populate job information!"));
 
             var client = ClientBL.FindById(project.ClientId);
             if (client == null)
-                throw new ApplicationException("Client was null when trying to populate job information!");
+                return ShowError(view, new ApplicationException("Client was null when trying to populate job information!"));
 
             photosTakenView.Text = TaskBL.FindTaskFileIdsByJobId(JobId, TaskBL.TaskFileType.Image).Count.ToString();
             jobTypeView.Text = ((JobBL.JobType)job.TypeId).ToString();
@@ -72,6 +72,16 @@ namespace RalviNia.Pda.Sidekick.Screens.Fragments
                 StartActivity(IntentFactory.MakePhoneCall(project.ProjectManagerPhoneNumber));
             };
 
+            return view;
+        }
+
+        /// <summary>
+        /// A record of the job is missing: logs it and tells the user, leaving the overview empty.
+        /// </summary>
+        private View ShowError(View view, Exception e)
+        {
+            Logging.SaveException(e, new string[] { JobId.ToString() });
+            DialogManager.DisplayNeutralAlert(Activity, Resources.GetString(Resource.String.error), Resources.GetString(Resource.String.genericError));
             return view;
         }
 
