@@ -85,6 +85,18 @@ namespace RalviNia.Pda.Sidekick.Tests.App
         }
 
         [Fact]
+        public void Support_OnceLeft_NoLongerReopensWhenACallEnds()
+        {
+            OpenSupport();
+            Do("menu home", "item main_menu_nav_drawer_list_view 2");
+
+            Device.SetCallState(CallState.Offhook);
+            Device.SetCallState(CallState.Idle);
+
+            Assert.Contains("activity MainMenuNavigation \"Notifications\"", Do("screen"));
+        }
+
+        [Fact]
         public void Support_DownloadsAndOpensTheHelpDocument()
         {
             OpenSupport();

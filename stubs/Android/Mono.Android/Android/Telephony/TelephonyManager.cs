@@ -17,6 +17,7 @@ namespace Android.Telephony
     [Flags]
     public enum PhoneStateListenerFlags
     {
+        None = 0,
         CallStateChanged = 32
     }
 

@@ -23,6 +23,7 @@ namespace RalviNia.Pda.Sidekick.Screens.MainMenu
 		private TextView DataSizeSummary { get; set; }
 		private TextView MemoryCardStatus { get; set; }
 		private TextView DirectoryCount { get; set; }
+		private PhoneCallListener PhoneListener { get; set; }
 
 		public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
 		{
@@ -32,6 +33,7 @@ namespace RalviNia.Pda.Sidekick.Screens.MainMenu
 			var tmpManager = (TelephonyManager)Activity.GetSystemService(Context.TelephonyService);
 			tmpManager.Listen(phoneListener, PhoneStateListenerFlags.CallStateChanged);
 			phoneListener.HangUp += phoneListener_HangUp;
+			PhoneListener = phoneListener;
 
 			var btnUploadDatabase = view.FindViewById<Button>(Resource.Id.mainmenu_support_btnUploadDatabase);
 			var btnUploadLogFiles = view.FindViewById<Button>(Resource.Id.mainmenu_support_btnUploadLogFiles);
@@ -245,6 +247,13 @@ namespace RalviNia.Pda.Sidekick.Screens.MainMenu
 				if (UploadProgressDialog != null)
 					UploadProgressDialog.Dismiss();
 			}
+		}
+
+		public override void OnDestroyView()
+		{
+			base.OnDestroyView();
+
+			((TelephonyManager)Activity.GetSystemService(Context.TelephonyService)).Listen(PhoneListener, PhoneStateListenerFlags.None);
 		}
 
 		private void UploadProgress(object sender, ActionProgressEventArgs e)
