@@ -39,7 +39,7 @@ namespace RalviNia.Pda.Sidekick.Screens.Answers
         private void Select_Click(object sender, EventArgs e)
         {
             var dateDisplayFragment = new DatePickerFragment(this, CurrentlySelectedDate() ?? DateTime.Today);
-            dateDisplayFragment.Show(Activity.SupportFragmentManager, "datePicker");
+            dateDisplayFragment.Show(FragmentManager, "datePicker");
         }
         
         private void Answer_TextChanged(object sender, TextChangedEventArgs e)

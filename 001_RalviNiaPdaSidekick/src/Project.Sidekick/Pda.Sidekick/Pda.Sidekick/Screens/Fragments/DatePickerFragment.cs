@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using Android.App;
 using Android.OS;
 using Android.Content;
@@ -10,8 +11,8 @@ namespace RalviNia.Pda.Sidekick.Screens.Fragments
 {
     public class DatePickerFragment : DialogFragment, DatePickerDialog.IOnDateSetListener
     {
-        private DatePickerDialog.IOnDateSetListener Parent { get; set; }
-        private DateTime DefaultDate { get; set; }
+        private DatePickerDialog.IOnDateSetListener Parent { get { return (DatePickerDialog.IOnDateSetListener)TargetFragment; } }
+        private DateTime DefaultDate { get { return DateTime.ParseExact(Arguments.GetString("DefaultDate"), "yyyy-MM-dd", CultureInfo.InvariantCulture); } }
 
         public DatePickerFragment()
         {
@@ -20,8 +21,9 @@ namespace RalviNia.Pda.Sidekick.Screens.Fragments
 
         public DatePickerFragment(DatePickerDialog.IOnDateSetListener parent, DateTime defaultDate)
         {
-            Parent = parent;
-            DefaultDate = defaultDate;
+            SetTargetFragment((Fragment)parent, 0);
+            Arguments = new Bundle();
+            Arguments.PutString("DefaultDate", defaultDate.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture));
         }
 
         public override Dialog OnCreateDialog(Bundle savedInstanceState)

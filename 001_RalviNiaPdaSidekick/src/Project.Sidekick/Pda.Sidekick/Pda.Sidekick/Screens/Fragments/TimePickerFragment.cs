@@ -9,9 +9,9 @@ namespace RalviNia.Pda.Sidekick.Screens.Fragments
 {
     public class TimePickerFragment : DialogFragment, TimePickerDialog.IOnTimeSetListener
     {
-        private TimePickerDialog.IOnTimeSetListener Parent { get; set; }
-        private int SelectedHour { get; set; }
-        private int SelectedMin { get; set; }
+        private TimePickerDialog.IOnTimeSetListener Parent { get { return (TimePickerDialog.IOnTimeSetListener)TargetFragment; } }
+        private int SelectedHour { get { return Arguments.GetInt("SelectedHour"); } }
+        private int SelectedMin { get { return Arguments.GetInt("SelectedMin"); } }
 
         public TimePickerFragment()
         {
@@ -20,9 +20,10 @@ namespace RalviNia.Pda.Sidekick.Screens.Fragments
 
         public TimePickerFragment(TimePickerDialog.IOnTimeSetListener parent, int selectedHour, int selectedMinute)
         {
-            Parent = parent;
-            SelectedHour = selectedHour;
-            SelectedMin = selectedMinute;
+            SetTargetFragment((Fragment)parent, 0);
+            Arguments = new Bundle();
+            Arguments.PutInt("SelectedHour", selectedHour);
+            Arguments.PutInt("SelectedMin", selectedMinute);
         }
 
         public override Dialog OnCreateDialog(Bundle savedInstanceState)
