@@ -88,6 +88,7 @@ namespace RalviNia.Pda.Sidekick.Screens.Answers
 
             Activity.RunOnUiThread(() =>
             {               
+                NoBarcode.Checked = false;
                 AnswerView.Text = string.IsNullOrEmpty(AnswerView.Text) ? result.Text : $"{AnswerView.Text}, {result.Text}";
 
                 if (this.AnswerActivity != null)

@@ -66,7 +66,7 @@ namespace RalviNia.Pda.Sidekick.Screens.Answers
 
         public void OnDateSet(DatePicker view, int year, int monthOfYear, int dayOfMonth)
         {            
-            AnswerView.Text = new DateTime(year, monthOfYear + 1, dayOfMonth).ToString("dd/MM/yyyy");
+            AnswerView.Text = new DateTime(year, monthOfYear + 1, dayOfMonth).ToString("dd/MM/yyyy", CultureInfo.InvariantCulture);
         }
 
         private DateTime? CurrentlySelectedDate()

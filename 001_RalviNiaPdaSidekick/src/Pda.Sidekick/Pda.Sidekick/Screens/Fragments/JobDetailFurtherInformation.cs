@@ -48,7 +48,7 @@ namespace RalviNia.Pda.Sidekick.Screens.Fragments
                 var itlOutlet = OutletBL.FindItlOutletById(job.OutletId);
                 if (itlOutlet == null)
                 {
-                    throw new ApplicationException("Itl outlet was null when trying to populate further information!");
+                    Common.Logging.SaveException(new ApplicationException("Itl outlet was null when trying to populate further information!"), new string[] { jobId.ToString() });
                 }
 
                 var outlet = OutletBL.FindById(job.OutletId);

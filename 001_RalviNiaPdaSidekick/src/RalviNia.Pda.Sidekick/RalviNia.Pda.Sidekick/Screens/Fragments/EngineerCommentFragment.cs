@@ -46,6 +46,7 @@ namespace RalviNia.Pda.Sidekick.Screens.Fragments
             base.OnCreate(savedInstanceState);
             this.AssociatedId = savedInstanceState == null ? this.AssociatedId : savedInstanceState.GetInt("AssociatedId", this.AssociatedId);
             this.Mode = (CommentsMode)(savedInstanceState == null ? (int)this.Mode : savedInstanceState.GetInt("Mode", (int)this.Mode));
+            this.DisplayAbortTaskNotice = savedInstanceState == null ? this.DisplayAbortTaskNotice : savedInstanceState.GetBoolean("DisplayAbortTaskNotice", this.DisplayAbortTaskNotice);
         }
 
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
@@ -69,6 +70,7 @@ namespace RalviNia.Pda.Sidekick.Screens.Fragments
             base.OnSaveInstanceState(p0);
             p0.PutInt("AssociatedId", this.AssociatedId);
             p0.PutInt("Mode", (int)this.Mode);
+            p0.PutBoolean("DisplayAbortTaskNotice", this.DisplayAbortTaskNotice);
         }
     }
 }
