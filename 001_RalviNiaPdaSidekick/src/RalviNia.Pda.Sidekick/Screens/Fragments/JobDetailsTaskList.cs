@@ -38,12 +38,21 @@ namespace RalviNia.Pda.Sidekick.Screens.Fragments
             }).ContinueWith((t) =>
             {
                 ListAdapter = null;
-                ListAdapter = new TaskListAdapter(Activity, taskList);
+                if (t.IsFaulted)
+                    DialogManager.DisplayNeutralAlert(Activity, Resources.GetString(Resource.String.error), Resources.GetString(Resource.String.genericError));
+                else
+                    ListAdapter = new TaskListAdapter(Activity, taskList);
                 ListView.SetSelectionFromTop(FirstVisiblePosition, 0);
 
                 ActivityProgress.Visibility = ViewStates.Gone;
                 ListView.Visibility = ViewStates.Visible;
             }, TaskScheduler.FromCurrentSynchronizationContext());
+        }
+
+        public override void OnPause()
+        {
+            base.OnPause();
+            FirstVisiblePosition = ListView.FirstVisiblePosition;
         }
 
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)

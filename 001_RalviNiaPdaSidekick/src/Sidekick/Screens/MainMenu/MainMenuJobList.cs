@@ -462,6 +462,7 @@ namespace RalviNia.Pda.Sidekick.Screens.MainMenu
 
                         if (filterSelectionFragment != null)
                             filtertransaction.Remove(filterSelectionFragment);
+                        filtertransaction.Commit();
 
                         //Filter out selected stuff
                         FilterSelectionItems = jobFilterSelectionDialog.FilterSelectionItems;

@@ -41,6 +41,7 @@ namespace RalviNia.Pda.Sidekick.Screens.MainMenu
             {
                 StartActivity(IntentFactory.LoginScreen(this));
                 Finish();
+                return;
             }
 
             SetContentView(Resource.Layout.MainMenuNavigation);
