@@ -189,12 +189,14 @@ namespace RalviNia.Pda.Sidekick.Screens.MainMenu
 
         private void DrawerDrawerClosed(object sender, DrawerLayout.DrawerClosedEventArgs e)
         {
+            DrawerToggle.OnDrawerClosed(NavigationList);
             SetTitle(FragmentTitle);
             InvalidateOptionsMenu();
         }
 
         private void DrawerDrawerOpened(object sender, DrawerLayout.DrawerOpenedEventArgs e)
         {
+            DrawerToggle.OnDrawerOpened(NavigationList);
             SetTitle(FragmentTitle);
             InvalidateOptionsMenu();
         }
