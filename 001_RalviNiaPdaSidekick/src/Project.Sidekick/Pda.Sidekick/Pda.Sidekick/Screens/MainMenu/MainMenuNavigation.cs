@@ -41,6 +41,7 @@ namespace RalviNia.Pda.Sidekick.Screens.MainMenu
             {
                 StartActivity(IntentFactory.LoginScreen(this));
                 Finish();
+                return;
             }
 
             SetContentView(Resource.Layout.MainMenuNavigation);
@@ -188,12 +189,14 @@ namespace RalviNia.Pda.Sidekick.Screens.MainMenu
 
         private void DrawerDrawerClosed(object sender, DrawerLayout.DrawerClosedEventArgs e)
         {
+            DrawerToggle.OnDrawerClosed(NavigationList);
             SetTitle(FragmentTitle);
             InvalidateOptionsMenu();
         }
 
         private void DrawerDrawerOpened(object sender, DrawerLayout.DrawerOpenedEventArgs e)
         {
+            DrawerToggle.OnDrawerOpened(NavigationList);
             SetTitle(FragmentTitle);
             InvalidateOptionsMenu();
         }
