@@ -8,6 +8,7 @@ using Android.Views;
 using Android.Widget;
 using RalviNia.Pda.Sidekick.Common;
 using RalviNia.Pda.Sidekick.Core.BL;
+using RalviNia.Pda.Sidekick.Tests.Common;
 using RalviNia.Pda.Sidekick.Tests.Service;
 using Xunit;
 
@@ -75,7 +76,7 @@ namespace RalviNia.Pda.Sidekick.Tests.App
         public void Download_WhenTheServiceCannotBeReached_SaysItFailed()
         {
             Login();
-            Environment.SetEnvironmentVariable("SCALAR_SERVICE_URL", Service.Url + "/offline");
+            TestDevice.UseUnreachableService();
 
             var screen = Do("menu action_download");
             Assert.Contains("toast \"Job download failed\"", screen);
