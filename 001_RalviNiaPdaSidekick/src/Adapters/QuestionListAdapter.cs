@@ -6,7 +6,7 @@ namespace RalviNia.Pda.Sidekick.Adapters
     using Android.Views;
     using Android.Widget;
 
-    using Adaptors.ViewHolders;
+    using Adapters.ViewHolders;
 
     using RalviNia.Pda.Sidekick.Common;
     using RalviNia.Pda.Sidekick.Common.TransferObjects;

@@ -6,7 +6,7 @@ namespace RalviNia.Pda.Sidekick.Adapters
     using Android.Views;
     using Android.Widget;
 
-    using RalviNia.Pda.Sidekick.Adaptors.ViewHolders;
+    using RalviNia.Pda.Sidekick.Adapters.ViewHolders;
     using RalviNia.Pda.Sidekick.Common;
     using RalviNia.Pda.Sidekick.Common.TransferObjects;
     using RalviNia.Pda.Sidekick.Core.BL;

@@ -1,4 +1,4 @@
-namespace RalviNia.Pda.Sidekick.Adaptors
+namespace RalviNia.Pda.Sidekick.Adapters
 {
     using System;
     using System.Collections.Generic;
@@ -9,7 +9,7 @@ namespace RalviNia.Pda.Sidekick.Adaptors
     using Android.Views;
     using Android.Widget;
 
-    using RalviNia.Pda.Sidekick.Adaptors.ViewHolders;
+    using RalviNia.Pda.Sidekick.Adapters.ViewHolders;
     using RalviNia.Pda.Sidekick.Common;
     using RalviNia.Pda.Sidekick.Common.TransferObjects;
     using RalviNia.Pda.Sidekick.Core.BL;

@@ -1,4 +1,4 @@
-namespace RalviNia.Pda.Sidekick.Adaptors.ViewHolders
+namespace RalviNia.Pda.Sidekick.Adapters.ViewHolders
 {
     using Android.Views;
     using Android.Widget;

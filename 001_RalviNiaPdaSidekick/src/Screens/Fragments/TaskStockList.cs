@@ -5,7 +5,7 @@ using Android.OS;
 using Android.Views;
 using Android.Widget;
 using Android.Content;
-using RalviNia.Pda.Sidekick.Adaptors;
+using RalviNia.Pda.Sidekick.Adapters;
 using RalviNia.Pda.Sidekick.Common;
 using RalviNia.Pda.Sidekick.Common.TransferObjects;
 using RalviNia.Pda.Sidekick.Core.BL;

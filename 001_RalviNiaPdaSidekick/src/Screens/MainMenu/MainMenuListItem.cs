@@ -1,5 +1,5 @@
 using Android.Views;
-using RalviNia.Pda.Sidekick.Adaptors.ViewHolders;
+using RalviNia.Pda.Sidekick.Adapters.ViewHolders;
 
 namespace RalviNia.Pda.Sidekick.Screens.MainMenu
 {
