@@ -7,9 +7,9 @@ namespace RalviNia.Pda.Sidekick.Common.Attributes
     {
         public string Abbreviation;
 
-        public AbbreviationAttribute(string abbreviationAbbreviation)
+        public AbbreviationAttribute(string abbreviation)
         {
-            Abbreviation = abbreviationAbbreviation;
+            Abbreviation = abbreviation;
         }
     }
 }
