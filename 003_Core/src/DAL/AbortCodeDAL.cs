@@ -34,9 +34,9 @@ namespace RalviNia.Pda.Sidekick.Core.DAL
             }
         }
 
-        public static bool DeleteByClientId(int taskId)
+        public static bool DeleteByClientId(int clientId)
         {
-            return DeleteByClientId(new[] {taskId});
+            return DeleteByClientId(new[] {clientId});
         }
 
         public static bool DeleteByClientId(IEnumerable<int> clientIds)

@@ -51,12 +51,12 @@ namespace RalviNia.Pda.Sidekick.Core.DAL
 		/// Deletes repair types by client id.
 		/// </summary>
 		/// <returns><c>true</c>, if by client identifier was deleted, <c>false</c> otherwise.</returns>
-		/// <param name="taskId">Client identifier.</param>
-		public static bool DeleteByClientId(int taskId)
+		/// <param name="clientId">Client identifier.</param>
+		public static bool DeleteByClientId(int clientId)
 		{
-			var taskIds = new [] {taskId};
+			var clientIds = new [] {clientId};
 
-			return DeleteByClientId(taskIds);
+			return DeleteByClientId(clientIds);
 		}
 
 		/// <summary>

@@ -36,11 +36,11 @@ namespace RalviNia.Pda.Sidekick.Core.DAL
         /// <summary>
         /// Deletes all of the stock categories that are bound to the given client id.
         /// </summary>
-        /// <param name="taskId">A client id to delete all of the stock categories for.</param>
+        /// <param name="clientId">A client id to delete all of the stock categories for.</param>
         /// <returns>A boolean flag to indicate whether the deletion has succeeded.</returns>
-        public static bool DeleteByClientId(int taskId)
+        public static bool DeleteByClientId(int clientId)
         {
-            return DeleteByClientId(new List<int> {taskId});
+            return DeleteByClientId(new List<int> {clientId});
         }
 
         /// <summary>

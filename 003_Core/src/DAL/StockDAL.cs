@@ -37,11 +37,11 @@ namespace RalviNia.Pda.Sidekick.Core.DAL
         /// <summary>
         /// Deletes all of the stock for the clients with the given id's.
         /// </summary>
-        /// <param name="taskId">The client id to delete the stock for.</param>
+        /// <param name="clientId">The client id to delete the stock for.</param>
         /// <returns>A boolean flag to indicate whether the deletion succeeded.</returns>
-        public static bool DeleteByClientId(int taskId)
+        public static bool DeleteByClientId(int clientId)
         {
-            return DeleteByClientId(new List<int> {taskId});
+            return DeleteByClientId(new List<int> {clientId});
         }
 
         /// <summary>
