@@ -89,7 +89,7 @@ namespace RalviNia.Pda.Sidekick.Core.DAL
             }
         }
 
-        public static List<OutletDTO> FindByUserId(int id)
+        public static List<OutletDTO> FindByUserId(int userId)
         {
             try
             {
@@ -107,7 +107,7 @@ namespace RalviNia.Pda.Sidekick.Core.DAL
                                                o.ClientId
                                        FROM Outlet o
                                        INNER JOIN Job j ON o.Id = j.OutletId
-                                       WHERE j.AssignedToUserId = ?", id);
+                                       WHERE j.AssignedToUserId = ?", userId);
                 }
             }
             catch (SQLiteException ex)

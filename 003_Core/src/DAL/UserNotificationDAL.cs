@@ -51,7 +51,7 @@ namespace RalviNia.Pda.Sidekick.Core.DAL
                 using (SQLiteConnection conn = new SQLiteConnection(IO.DatabaseFilePath, false))
                 {
                     conn.BeginTransaction();
-                    notifications.ForEach(ac => conn.Update(ac));
+                    notifications.ForEach(n => conn.Update(n));
                     conn.Commit();
                 }
                 return true;
@@ -63,18 +63,18 @@ namespace RalviNia.Pda.Sidekick.Core.DAL
             }
         }
 
-        public static bool DeleteByUserId(int taskId)
+        public static bool DeleteByUserId(int userId)
         {
-            return DeleteByUserId(new int[] { taskId });
+            return DeleteByUserId(new int[] { userId });
         }
 
-        public static bool DeleteByUserId(IEnumerable<int> clientIds)
+        public static bool DeleteByUserId(IEnumerable<int> userIds)
         {
             try
             {
                 string query = string.Format(@"DELETE
                                                FROM  UserNotification
-                                               WHERE UserId IN ({0})", IdListToParameterList(clientIds));
+                                               WHERE UserId IN ({0})", IdListToParameterList(userIds));
 
                 using (SQLiteConnection conn = new SQLiteConnection(IO.DatabaseFilePath, false))
                 {
