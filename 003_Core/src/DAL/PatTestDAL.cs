@@ -10,14 +10,14 @@ namespace RalviNia.Pda.Sidekick.Core.DAL
 	{
 		#region Write Methods
 
-		public static bool InsertOrUpdate(PatTestDTO project)
+		public static bool InsertOrUpdate(PatTestDTO patTest)
 		{
 			List<PatTestDTO> list = new List<PatTestDTO>();
-			list.Add(project);
+			list.Add(patTest);
 			return InsertOrUpdate(list);
 		}
 
-		public static bool InsertOrUpdate(List<PatTestDTO> projects)
+		public static bool InsertOrUpdate(List<PatTestDTO> patTests)
 		{
 			try
 			{
@@ -25,9 +25,9 @@ namespace RalviNia.Pda.Sidekick.Core.DAL
 				{
 					conn.BeginTransaction();
 
-					projects.ForEach(p =>
+					patTests.ForEach(pt =>
 					{
-						conn.InsertOrReplace(p);
+						conn.InsertOrReplace(pt);
 					});
 
 					conn.Commit();

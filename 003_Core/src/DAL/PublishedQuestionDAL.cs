@@ -10,13 +10,13 @@ namespace RalviNia.Pda.Sidekick.Core.DAL
         /// <summary>
         /// Adds or updates a published question
         /// </summary>
-        /// <param name="publishedQuestionnaire">PublishedQuestionDTO object</param>
+        /// <param name="publishedQuestion">PublishedQuestionDTO object</param>
         /// <returns>Bool updated question succesfully</returns>
-        public static bool InsertOrUpdate(PublishedQuestionDTO publishedQuestionnaire)
+        public static bool InsertOrUpdate(PublishedQuestionDTO publishedQuestion)
         {
-            List<PublishedQuestionDTO> publishedQuestionnaires = new List<PublishedQuestionDTO>();
-            publishedQuestionnaires.Add(publishedQuestionnaire);
-            return InsertOrUpdate(publishedQuestionnaires);
+            List<PublishedQuestionDTO> publishedQuestions = new List<PublishedQuestionDTO>();
+            publishedQuestions.Add(publishedQuestion);
+            return InsertOrUpdate(publishedQuestions);
         }
 
 

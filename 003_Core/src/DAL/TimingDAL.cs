@@ -7,10 +7,10 @@ namespace RalviNia.Pda.Sidekick.Core.DAL
 {
     public class TimingDAL : BaseDAL
     {
-        public static bool InsertOrUpdate(TimingDTO user)
+        public static bool InsertOrUpdate(TimingDTO timing)
         {
-            var users = new List<TimingDTO> { user };
-            return InsertOrUpdate(users);
+            var timings = new List<TimingDTO> { timing };
+            return InsertOrUpdate(timings);
         }
 
         public static bool InsertOrUpdate(List<TimingDTO> timings)

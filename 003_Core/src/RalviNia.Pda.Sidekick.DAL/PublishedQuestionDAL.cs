@@ -11,10 +11,10 @@ namespace RalviNia.Pda.Sidekick.DAL
     public class PublishedQuestionDAL : BaseDAL
     {
         #region Write Methods
-        public static bool InsertOrUpdate(PublishedQuestionDTO publishedQuestionnaire)
+        public static bool InsertOrUpdate(PublishedQuestionDTO publishedQuestion)
         {
             List<PublishedQuestionDTO> list = new List<PublishedQuestionDTO>();
-            list.Add(publishedQuestionnaire);
+            list.Add(publishedQuestion);
             return InsertOrUpdate(list);
         }
 
