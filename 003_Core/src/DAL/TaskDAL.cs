@@ -23,12 +23,12 @@ namespace RalviNia.Pda.Sidekick.Core.DAL
             try
             {
                 var parameterList = IdListToParameterList(ids);
-                var task = string.Format(@"DELETE
+                var sql = string.Format(@"DELETE
                                             FROM  Task
                                             WHERE Id IN ({0})", parameterList);
                 using (var conn = new SQLiteConnection(IO.DatabaseFilePath, false))
                 {
-                    conn.Execute(task);
+                    conn.Execute(sql);
                 }
                 return true;
             }
@@ -50,12 +50,12 @@ namespace RalviNia.Pda.Sidekick.Core.DAL
             try
             {
                 var parameterList = IdListToParameterList(jobIds);
-                var task = string.Format(@"DELETE
+                var sql = string.Format(@"DELETE
                                             FROM  Task
                                             WHERE JobId IN ({0})", parameterList);
                 using (var conn = new SQLiteConnection(IO.DatabaseFilePath, false))
                 {
-                    conn.Execute(task);
+                    conn.Execute(sql);
                 }
                 return true;
             }
@@ -91,12 +91,12 @@ namespace RalviNia.Pda.Sidekick.Core.DAL
         {
             try
             {
-                var task = string.Format(@"UPDATE  Task
+                var sql = string.Format(@"UPDATE  Task
                                        SET     Id = {0}
                                        WHERE   Id = {1}", newTaskId, oldTaskId);
                 using (var conn = new SQLiteConnection(IO.DatabaseFilePath, false))
                 {
-                    conn.Execute(task);
+                    conn.Execute(sql);
                 }
                 return true;
             }

@@ -98,12 +98,12 @@ namespace RalviNia.Pda.Sidekick.Core.DAL
             {
                 using (var conn = new SQLite.SQLiteConnection(RalviNia.Pda.Sidekick.Common.IO.DatabaseFilePath))
                 {
-                    var tmp = conn.Query<PairValue<int, int>>(@"SELECT  DISTINCT
+                    var pairs = conn.Query<PairValue<int, int>>(@"SELECT  DISTINCT
                                                QuestionnaireId AS Key,                                                               
                                                Version AS Value
                                        FROM    TaskQuestionnaire").ToList();
 
-                    return tmp.Select(v => new KeyValuePair<int, int>(v.Key, v.Value)).ToList();
+                    return pairs.Select(v => new KeyValuePair<int, int>(v.Key, v.Value)).ToList();
                 }
             }
             catch (SQLite.SQLiteException e)

@@ -204,14 +204,14 @@ namespace RalviNia.Pda.Sidekick.Core.DAL
             {
                 using (var conn = new SQLite.SQLiteConnection(RalviNia.Pda.Sidekick.Common.IO.DatabaseFilePath))
                 {
-                    var tmp =
+                    var values =
                         conn.Query<SingleGenericValue<int>>(@" SELECT  DISTINCT StockId AS Value
                                         FROM    TaskStock ts
                                         WHERE   NOT EXISTS (SELECT  'x'
                                                             FROM    Stock s
                                                             WHERE   s.Id = ts.StockId)");
 
-                    return tmp.Select(v => v.Value).ToList();
+                    return values.Select(v => v.Value).ToList();
                 }
             }
             catch (SQLite.SQLiteException e)
