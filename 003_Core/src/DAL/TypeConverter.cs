@@ -23,8 +23,8 @@ namespace RalviNia.Pda.Sidekick.Core.DAL
                               Reference = data.JobRef,
                               RequiredDate = data.RequiredDate,
                               ScheduledDate = data.ScheduledDate,
-                              ServiceLevelTypeId = data.SlaTypeId ?? 1,
-                              StatusId = System.Math.Max(data.JobStatusId, 3),
+                              ServiceLevelTypeId = data.SlaTypeId ?? (int)JobBL.ServiceLevel.RequiredBy,
+                              StatusId = System.Math.Max(data.JobStatusId, (int)JobBL.JobStatus.Downloaded),
                               TypeId = data.JobTypeId,
                               EstimatedMinutes = data.EstimatedMinutes
                           };
@@ -386,7 +386,7 @@ namespace RalviNia.Pda.Sidekick.Core.DAL
                 {
                     switch (task.TypeId)
                     {
-                        case 9:
+                        case (int)TaskBL.TaskType.Signature:
                             var signatureData = Serialisation.Deserialize<SignatureData>(task.XmlFromPda);
                             newTask.SignatureData = new SignatureDataUploadPDA
                                                         {
@@ -394,13 +394,13 @@ namespace RalviNia.Pda.Sidekick.Core.DAL
                                                             Role = signatureData.Role
                                                         };
                             break;
-                        case 2:
+                        case (int)TaskBL.TaskType.PatTest:
                             var pattestData = TaskBL.FindPatTestByTaskId(task.Id);
 
                             newTask.PatResultData = PopulatePatIssues(pattestData);
 
                             break;
-                        case 14:
+                        case (int)TaskBL.TaskType.JobAbort:
                             var abortData = Serialisation.Deserialize<AbortCodeInfo>(task.XmlFromPda);
                             newTask.AbortCodeInfo = new AbortCodeInfoUploadPDA
                                                         {
@@ -408,14 +408,14 @@ namespace RalviNia.Pda.Sidekick.Core.DAL
                                                         };
                             jobPdaUpload.AbortCodeId = abortData.Id;
                             break;
-                        case 5:
+                        case (int)TaskBL.TaskType.Repair:
                             var repairTypeData = Serialisation.Deserialize<RepairTypeData>(task.XmlFromPda);
                             newTask.RepairTypeData = new RepairTypeDataUploadPDA
                                                          {
                                                              RepairTypeId = repairTypeData.RepairTypeId
                                                          };
                             break;
-                        case 7:
+                        case (int)TaskBL.TaskType.PatSurvey:
 
                             var patSurveyData = Serialisation.Deserialize<PatSurveyData>(task.XmlFromPda);
                             newTask.PatSurveyData = new PatSurveyDataUploadPDA
