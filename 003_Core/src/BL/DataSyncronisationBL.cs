@@ -116,9 +116,9 @@ namespace RalviNia.Pda.Sidekick.Core.BL
 				//Getting statuses which we don't want to clear when local data is pruned
 				var untouchableStatus = new[]
 				{
-					4,
-					5,
-					6
+					(int) JobBL.JobStatus.InProgress,
+					(int) JobBL.JobStatus.Completed,
+					(int) JobBL.JobStatus.Aborted
 				};
 				var jobSummary = JobBL.GetJobSummary(userId);
 				var untouchableJobIds = jobSummary.Where(j => untouchableStatus.Contains(j.Value)).Select(j => j.Key).ToList();
@@ -127,7 +127,7 @@ namespace RalviNia.Pda.Sidekick.Core.BL
 				//Download job data
 				FireUpdate(update, DownloadProgress.DownloadingJobs, 0.08);
 				JobPDA[] jobInformation = Service.GetReleasedJobs(user.Username, user.Password);
-				var unassignedJobIds = jobSummary.Where(j => j.Value == 4).Where(j => !jobInformation.Select(ji => ji.JobId).Contains(j.Key)).Select(j => j.Key).ToList();
+				var unassignedJobIds = jobSummary.Where(j => j.Value == (int) JobBL.JobStatus.InProgress).Where(j => !jobInformation.Select(ji => ji.JobId).Contains(j.Key)).Select(j => j.Key).ToList();
 				if (unassignedJobIds.Count > 0)
 				{
 					if (!JobBL.Delete(unassignedJobIds))
@@ -357,7 +357,7 @@ namespace RalviNia.Pda.Sidekick.Core.BL
 				Logging.SaveException(ex, ex.IncompletedDownloadSection);
 				if (savePendingJobs)
 				{
-					var savedJobIds = JobBL.FindByUserId(userId).Where(j => j.StatusId == 3).Select(j => j.Id).ToList();
+					var savedJobIds = JobBL.FindByUserId(userId).Where(j => j.StatusId == (int) JobBL.JobStatus.Downloaded).Select(j => j.Id).ToList();
 					JobBL.Delete(savedJobIds);
 					CleanUpDatabase(userId);
 				}
@@ -374,7 +374,7 @@ namespace RalviNia.Pda.Sidekick.Core.BL
 				//IF Saving jobs, and an error occurs, we need to delete any saved jobs and prune
 				if (savePendingJobs)
 				{
-					var savedJobIds = JobBL.FindByUserId(userId).Where(j => j.StatusId == 3).Select(j => j.Id).ToList();
+					var savedJobIds = JobBL.FindByUserId(userId).Where(j => j.StatusId == (int) JobBL.JobStatus.Downloaded).Select(j => j.Id).ToList();
 					JobBL.Delete(savedJobIds);
 					CleanUpDatabase(userId);
 				}
@@ -654,7 +654,7 @@ namespace RalviNia.Pda.Sidekick.Core.BL
 				throw new ApplicationException("Job could not be uploaded");
 			}
 
-			completedJob.StatusId = 99;
+			completedJob.StatusId = (int) JobBL.JobStatus.Uploaded;
 			if (!JobBL.InsertOrUpdate(completedJob))
 			{
 				throw new ApplicationException("Job could not be updated after upload");
@@ -793,8 +793,8 @@ namespace RalviNia.Pda.Sidekick.Core.BL
 				{
 					int[] canDeleteStatuses = new[]
 					{
-						3,
-						99
+						(int) JobBL.JobStatus.Downloaded,
+						(int) JobBL.JobStatus.Uploaded
 					};
 					var jobsToDelete2 = jobsToDelete.Where(j => canDeleteStatuses.Contains(j.StatusId)).ToList();
 
@@ -807,7 +807,7 @@ namespace RalviNia.Pda.Sidekick.Core.BL
 						var jobInfo = Service.DownloadJobs(user.Username, user.Password, jobsNotToDelete.Select(j => j.Id).ToArray());
 						if (jobInfo != null)
 						{
-							var idsToDelete = jobInfo.Where(j => j.JobStatusId != 3).Select(j => j.JobId);
+							var idsToDelete = jobInfo.Where(j => j.JobStatusId != (int) JobBL.JobStatus.Downloaded).Select(j => j.JobId);
 							jobsToDelete2.AddRange(jobsToDelete.Where(j => idsToDelete.Contains(j.Id)));
 						}
 					}
@@ -999,7 +999,7 @@ namespace RalviNia.Pda.Sidekick.Core.BL
 			try
 			{
 				Dictionary<int, int> jobsStatuses = JobBL.GetJobSummary();
-				if (jobsStatuses.Any() && jobsStatuses.Any(js => js.Value != 3))
+				if (jobsStatuses.Any() && jobsStatuses.Any(js => js.Value != (int) JobBL.JobStatus.Downloaded))
 				{
 					return CanUpdateSoftwareResult.JobsStarted;
 				}
