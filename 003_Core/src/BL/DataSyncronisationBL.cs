@@ -966,7 +966,7 @@ namespace RalviNia.Pda.Sidekick.Core.BL
 			try
 			{
 				var user = UserBL.FindById(userId);
-				var current = Service.DownloadLatestVersionInfo(user.Username, user.Password, 16);
+				var current = Service.DownloadLatestVersionInfo(user.Username, user.Password, GeneralBL.ApplicationId);
 				if (current == null)
 				{
 					return false;

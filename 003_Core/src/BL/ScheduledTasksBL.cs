@@ -33,7 +33,7 @@ namespace RalviNia.Pda.Sidekick.Core.BL
 
                 CurrentStep = "Upload Exceptions";
                 if (TimerCounter % 3 == 0)
-                    Logging.UploadExceptions(user.Username,user.Password, 16);
+                    Logging.UploadExceptions(user.Username,user.Password, GeneralBL.ApplicationId);
 
                 CurrentStep = "Sync Server Time";
                 if (TimerCounter % 1 == 0 && DataSyncronisationBL.SyncServerTime(userId) == Enums.SyncServerTimeResult.IncorrectTime)
