@@ -147,14 +147,14 @@ namespace RalviNia.Pda.Sidekick.Core.BL
             TimerCounter = 0;
         }
 
-        private static UserNotificationDTO CreateNotification(int userId, NotificationTypes notificationTypesType, string notificationValue)
+        private static UserNotificationDTO CreateNotification(int userId, NotificationTypes notificationType, string notificationValue)
         {
             return new UserNotificationDTO()
                 {
                     DateCreated = DateTime.Now,
                     DateLastReminded = DateTime.Now,
                     HasBeenAcknowledged = false,
-                    NotificationTypeId = (int)notificationTypesType,
+                    NotificationTypeId = (int)notificationType,
                     UserId = userId,
                     NotificationValue = notificationValue
                 };
