@@ -796,7 +796,7 @@ namespace RalviNia.Pda.Sidekick.Core.BL
 						(int) JobBL.JobStatus.Downloaded,
 						(int) JobBL.JobStatus.Uploaded
 					};
-					var jobsToDelete2 = jobsToDelete.Where(j => canDeleteStatuses.Contains(j.StatusId)).ToList();
+					var deletableJobs = jobsToDelete.Where(j => canDeleteStatuses.Contains(j.StatusId)).ToList();
 
 					//Only pull information if certain jobs cannot be deleted
 					List<JobDTO> jobsNotToDelete = jobsToDelete.Where(j => !canDeleteStatuses.Contains(j.StatusId)).ToList();
@@ -808,13 +808,13 @@ namespace RalviNia.Pda.Sidekick.Core.BL
 						if (jobInfo != null)
 						{
 							var idsToDelete = jobInfo.Where(j => j.JobStatusId != (int) JobBL.JobStatus.Downloaded).Select(j => j.JobId);
-							jobsToDelete2.AddRange(jobsToDelete.Where(j => idsToDelete.Contains(j.Id)));
+							deletableJobs.AddRange(jobsToDelete.Where(j => idsToDelete.Contains(j.Id)));
 						}
 					}
 
-					if (jobsToDelete2.Any())
+					if (deletableJobs.Any())
 					{
-						if (!JobBL.Delete(jobsToDelete2.Select(j => j.Id).ToList()))
+						if (!JobBL.Delete(deletableJobs.Select(j => j.Id).ToList()))
 						{
 							throw new ApplicationException("Unable to delete jobs.");
 						}
