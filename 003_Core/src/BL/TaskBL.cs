@@ -159,22 +159,22 @@ namespace RalviNia.Pda.Sidekick.Core.BL
             }
         }
 
-        public static bool DeleteByJob(int id)
+        public static bool DeleteByJob(int jobId)
         {
-            List<int> jobId = new List<int>();
-            jobId.Add(id);
+            List<int> jobIds = new List<int>();
+            jobIds.Add(jobId);
 
-            return DeleteByJob(jobId);
+            return DeleteByJob(jobIds);
         }
 
-        public static bool DeleteByJob(List<int> id)
+        public static bool DeleteByJob(List<int> jobIds)
         {
-            if (id == null || !id.Any())
+            if (jobIds == null || !jobIds.Any())
             {
                 return true;
             }
 
-            List<int> taskIds = TaskDAL.FindByJobId(id).Select(t => t.Id).ToList();
+            List<int> taskIds = TaskDAL.FindByJobId(jobIds).Select(t => t.Id).ToList();
 
             if (!taskIds.Any())
             {
@@ -229,7 +229,7 @@ namespace RalviNia.Pda.Sidekick.Core.BL
                 }
             }
 
-            return TaskDAL.DeleteByJob(id);
+            return TaskDAL.DeleteByJob(jobIds);
         }
 
         public static bool ResetByJob(int jobId)
