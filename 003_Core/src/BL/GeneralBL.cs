@@ -24,7 +24,7 @@ namespace RalviNia.Pda.Sidekick.Core.BL
                 using (var dbOnDisk = new FileStream(IO.DatabaseFilePath, FileMode.Create))
                 {
                     // Read the contents of the database file stored in resources and write to the 
-                    // location where AndroidDatabase will be expecting it to be.
+                    // location where SQLite will be expecting it to be.
                     IO.ReadWriteStream(dbFromResource, dbOnDisk);
                 }
             }
