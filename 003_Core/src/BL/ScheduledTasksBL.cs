@@ -33,7 +33,7 @@ namespace RalviNia.Pda.Sidekick.Core.BL
 
                 CurrentStep = "Upload Exceptions";
                 if (TimerCounter % 3 == 0)
-                    Logging.UploadExceptions(user.Username,user.Password, 16);
+                    Logging.UploadExceptions(user.Username,user.Password, GeneralBL.ApplicationId);
 
                 CurrentStep = "Sync Server Time";
                 if (TimerCounter % 1 == 0 && DataSyncronisationBL.SyncServerTime(userId) == Enums.SyncServerTimeResult.IncorrectTime)
@@ -147,14 +147,14 @@ namespace RalviNia.Pda.Sidekick.Core.BL
             TimerCounter = 0;
         }
 
-        private static UserNotificationDTO CreateNotification(int userId, NotificationTypes notificationTypesType, string notificationValue)
+        private static UserNotificationDTO CreateNotification(int userId, NotificationTypes notificationType, string notificationValue)
         {
             return new UserNotificationDTO()
                 {
                     DateCreated = DateTime.Now,
                     DateLastReminded = DateTime.Now,
                     HasBeenAcknowledged = false,
-                    NotificationTypeId = (int)notificationTypesType,
+                    NotificationTypeId = (int)notificationType,
                     UserId = userId,
                     NotificationValue = notificationValue
                 };
