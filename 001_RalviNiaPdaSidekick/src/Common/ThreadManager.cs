@@ -138,9 +138,9 @@ namespace RalviNia.Pda.Sidekick.Common
 
         public static void StartNotificationTask(Context context)
         {
-            var intent = new Android.OS.Bundle();
+            var extras = new Android.OS.Bundle();
             var userId = PreferenceManager.GetLoggedInUserId(context);
-            ScheduledTask = new ralvinia.pda.sidekick.ScheduledBroadcaster(context, intent, 10, userId);
+            ScheduledTask = new ralvinia.pda.sidekick.ScheduledBroadcaster(context, extras, 10, userId);
         }
 
         public static async Task StartUploadDatabase(int userId, string username, string hashedPassword)
