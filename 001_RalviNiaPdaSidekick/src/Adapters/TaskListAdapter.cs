@@ -93,33 +93,33 @@ namespace RalviNia.Pda.Sidekick.Adapters
         {
             switch (taskTypeId)
             {
-                case 1:
+                case (int)TaskBL.TaskType.Maintenance:
                     return Resource.Drawable.task_24;
-                case 2:
+                case (int)TaskBL.TaskType.PatTest:
                     return Resource.Drawable.task_26;
-                case 3:
+                case (int)TaskBL.TaskType.Refurbishment:
                     return Resource.Drawable.task_29;
-                case 4:
+                case (int)TaskBL.TaskType.Installation:
                     return Resource.Drawable.task_23;
-                case 5:
+                case (int)TaskBL.TaskType.Repair:
                     return Resource.Drawable.task_30;
-                case 6:
+                case (int)TaskBL.TaskType.TakePhotos:
                     return Resource.Drawable.task_27;
-                case 7:
+                case (int)TaskBL.TaskType.PatSurvey:
                     return Resource.Drawable.task_25;
-                case 8:
+                case (int)TaskBL.TaskType.DeliverItems:
                     return Resource.Drawable.task_22;
-                case 9:
+                case (int)TaskBL.TaskType.Signature:
                     return Resource.Drawable.task_31;
-                case 10:
+                case (int)TaskBL.TaskType.Branding:
                     return Resource.Drawable.task_20;
-                case 11:
+                case (int)TaskBL.TaskType.StoreDev:
                     return Resource.Drawable.task_32;
-                case 12:
+                case (int)TaskBL.TaskType.Questionnaire:
                     return Resource.Drawable.task_28;
-                case 13:
+                case (int)TaskBL.TaskType.Uplift:
                     return Resource.Drawable.task_33;
-                case 14:
+                case (int)TaskBL.TaskType.JobAbort:
                     return Resource.Drawable.task_19;
                 default:
                     return Resource.Drawable.task_21;
