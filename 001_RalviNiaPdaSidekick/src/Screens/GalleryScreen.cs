@@ -68,8 +68,7 @@ namespace RalviNia.Pda.Sidekick.Screens
 
         public override bool OnOptionsItemSelected(IMenuItem item)
         {
-            int itemId = item.ItemId;
-            if (itemId == Android.Resource.Id.Home)
+            if (item.ItemId == Android.Resource.Id.Home)
             {
                 Finish();
                 return true;
