@@ -32,7 +32,7 @@ namespace RalviNia.Pda.Sidekick.Screens
 
             // Login button click event
             var loginBtn = FindViewById<Button>(Resource.Id.btnLogin);
-            loginBtn.Click += ThreadedTest;
+            loginBtn.Click += btnLogin_Click;
 
             // Display software version
             FindViewById<TextView>(Resource.Id.txtVersion).Text = string.Format("{0}: {1}", Resources.GetString(Resource.String.version), PackageManager.GetPackageInfo(PackageName, 0).VersionName);
@@ -83,7 +83,7 @@ namespace RalviNia.Pda.Sidekick.Screens
 
         #region Misc Methods
 
-        private async void ThreadedTest(object sender, EventArgs e)
+        private async void btnLogin_Click(object sender, EventArgs e)
         {
             // Spin up progress dialog
             var progress = ProgressDialog.Show(this, "", Resources.GetString(Resource.String.authenticating), true);
