@@ -18,10 +18,10 @@ namespace RalviNia.Pda.Sidekick.Adapters
     {
         #region Constructors and Destructors
 
-        public JobListAdapter(Activity context, IList<JobListDTO> tasks, int selectedJobId)
+        public JobListAdapter(Activity context, IList<JobListDTO> jobs, int selectedJobId)
         {
             Context = context;
-            Jobs = tasks;
+            Jobs = jobs;
             SelectedJobId = selectedJobId;
         }
         #endregion

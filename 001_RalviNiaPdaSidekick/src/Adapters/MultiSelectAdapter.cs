@@ -16,16 +16,16 @@ namespace RalviNia.Pda.Sidekick.Adapters
 
         protected Activity Context { get; set; }
 
-        protected IList<DropDownAnswerDTO> Jobs { get; set; }
+        protected IList<DropDownAnswerDTO> Answers { get; set; }
 
         #endregion
 
         #region Constructors and Destructors
 
-        public MultiSelectAdapter(Activity context, IList<DropDownAnswerDTO> tasks)
+        public MultiSelectAdapter(Activity context, IList<DropDownAnswerDTO> answers)
         {
             Context = context;
-            Jobs = tasks;
+            Answers = answers;
         }
 
         #endregion
@@ -36,7 +36,7 @@ namespace RalviNia.Pda.Sidekick.Adapters
         {
             get
             {
-                return Jobs.Count;
+                return Answers.Count;
             }
         }
 
@@ -44,18 +44,18 @@ namespace RalviNia.Pda.Sidekick.Adapters
         {
             get
             {
-                return Jobs[position];
+                return Answers[position];
             }
         }
 
         public override long GetItemId(int position)
         {
-            return Jobs[position].Id;
+            return Answers[position].Id;
         }
 
         public override View GetView(int position, View convertView, ViewGroup parent)
         {
-            var item = Jobs[position];
+            var item = Answers[position];
 
             var view = convertView
                        ?? Context.LayoutInflater.Inflate(Android.Resource.Layout.SimpleListItemMultipleChoice, parent, false);

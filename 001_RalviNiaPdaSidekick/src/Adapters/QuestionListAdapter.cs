@@ -18,16 +18,16 @@ namespace RalviNia.Pda.Sidekick.Adapters
 
         protected Activity Context { get; set; }
 
-        protected IList<QuestionListDTO> Tasks { get; set; }
+        protected IList<QuestionListDTO> Questions { get; set; }
 
         #endregion
 
         #region Constructors and Destructors
 
-        public QuestionListAdapter(Activity context, IList<QuestionListDTO> tasks)
+        public QuestionListAdapter(Activity context, IList<QuestionListDTO> questions)
         {
             Context = context;
-            Tasks = tasks;
+            Questions = questions;
         }
 
         #endregion
@@ -38,7 +38,7 @@ namespace RalviNia.Pda.Sidekick.Adapters
         {
             get
             {
-                return Tasks.Count;
+                return Questions.Count;
             }
         }
 
@@ -46,18 +46,18 @@ namespace RalviNia.Pda.Sidekick.Adapters
         {
             get
             {
-                return Tasks[position];
+                return Questions[position];
             }
         }
 
         public override long GetItemId(int position)
         {
-            return Tasks[position].QuestionId;
+            return Questions[position].QuestionId;
         }
 
         public override View GetView(int position, View convertView, ViewGroup parent)
         {
-            var item = Tasks[position];
+            var item = Questions[position];
 
             var view = convertView;
             QuestionListItemViewHolder viewHolder;

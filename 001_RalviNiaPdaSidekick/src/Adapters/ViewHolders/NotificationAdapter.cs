@@ -16,16 +16,16 @@ namespace RalviNia.Pda.Sidekick.Adapters.ViewHolders
 
         private Activity Context { get; set; }
 
-        private IList<UserNotificationDTO> Jobs { get; set; }
+        private IList<UserNotificationDTO> Notifications { get; set; }
 
         #endregion
 
         #region Constructors and Destructors
 
-        public NotificationAdapter(Activity context, IList<UserNotificationDTO> tasks)
+        public NotificationAdapter(Activity context, IList<UserNotificationDTO> notifications)
         {
             Context = context;
-            Jobs = tasks;
+            Notifications = notifications;
         }
 
         #endregion
@@ -36,7 +36,7 @@ namespace RalviNia.Pda.Sidekick.Adapters.ViewHolders
         {
             get
             {
-                return Jobs.Count;
+                return Notifications.Count;
             }
         }
 
@@ -44,18 +44,18 @@ namespace RalviNia.Pda.Sidekick.Adapters.ViewHolders
         {
             get
             {
-                return Jobs[position];
+                return Notifications[position];
             }
         }
 
         public override long GetItemId(int position)
         {
-            return Jobs[position].Id;
+            return Notifications[position].Id;
         }
 
         public override View GetView(int position, View convertView, ViewGroup parent)
         {
-            var item = Jobs[position];
+            var item = Notifications[position];
 
             var view = convertView;
             NotificationListItemViewHolder viewHolder;
