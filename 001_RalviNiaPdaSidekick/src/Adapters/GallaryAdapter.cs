@@ -51,7 +51,7 @@ namespace RalviNia.Pda.Sidekick.Adapters
 
         public override Java.Lang.ICharSequence GetPageTitleFormatted(int position)
         {
-            return new Java.Lang.String((string.Empty));
+            return new Java.Lang.String(string.Empty);
         }
 
         public override int Count => TaskFileIds?.Count ?? 0;

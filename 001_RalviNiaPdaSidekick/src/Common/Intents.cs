@@ -221,7 +221,7 @@ namespace RalviNia.Pda.Sidekick.Common
         public static Intent MakePhoneCall(string phoneNumber)
         {
             var uri = string.Format("tel:{0}", phoneNumber);
-            return new Intent("android.intent.action.DIAL", Android.Net.Uri.Parse((uri)));
+            return new Intent("android.intent.action.DIAL", Android.Net.Uri.Parse(uri));
         }
 
 		public static void OpenLogMeInApplication(Context activity)
