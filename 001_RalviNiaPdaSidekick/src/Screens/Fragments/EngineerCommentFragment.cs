@@ -65,12 +65,12 @@ namespace RalviNia.Pda.Sidekick.Screens.Fragments
             return page;
         }
 
-        public override void OnSaveInstanceState(Bundle p0)
+        public override void OnSaveInstanceState(Bundle outState)
         {
-            base.OnSaveInstanceState(p0);
-            p0.PutInt("AssociatedId", this.AssociatedId);
-            p0.PutInt("Mode", (int)this.Mode);
-            p0.PutBoolean("DisplayAbortTaskNotice", this.DisplayAbortTaskNotice);
+            base.OnSaveInstanceState(outState);
+            outState.PutInt("AssociatedId", this.AssociatedId);
+            outState.PutInt("Mode", (int)this.Mode);
+            outState.PutBoolean("DisplayAbortTaskNotice", this.DisplayAbortTaskNotice);
         }
     }
 }

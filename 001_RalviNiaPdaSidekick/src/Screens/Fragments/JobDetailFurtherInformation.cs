@@ -29,10 +29,10 @@ namespace RalviNia.Pda.Sidekick.Screens.Fragments
             return view;
         }
 
-        public override void OnSaveInstanceState(Bundle p0)
+        public override void OnSaveInstanceState(Bundle outState)
         {
-            base.OnSaveInstanceState(p0);
-            p0.PutInt("JobId", JobId);
+            base.OnSaveInstanceState(outState);
+            outState.PutInt("JobId", JobId);
         }
 
         private void Populate(Android.Views.View view, int jobId)

@@ -53,10 +53,10 @@ namespace RalviNia.Pda.Sidekick.Screens.Fragments
             return page;
         }
 
-        public override void OnSaveInstanceState(Bundle p0)
+        public override void OnSaveInstanceState(Bundle outState)
         {
-            base.OnSaveInstanceState(p0);
-            p0.PutInt("JobId", this.JobId);
+            base.OnSaveInstanceState(outState);
+            outState.PutInt("JobId", this.JobId);
         }
     }
 }

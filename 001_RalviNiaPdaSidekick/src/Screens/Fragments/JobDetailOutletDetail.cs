@@ -82,11 +82,11 @@ namespace RalviNia.Pda.Sidekick.Screens.Fragments
             }
         }
 
-        public override void OnSaveInstanceState(Bundle p0)
+        public override void OnSaveInstanceState(Bundle outState)
         {
-            base.OnSaveInstanceState(p0);
+            base.OnSaveInstanceState(outState);
 
-            p0.PutInt("JobId", JobId);
+            outState.PutInt("JobId", JobId);
         }
 
         private void Populate(View view, int jobId)

@@ -65,12 +65,12 @@ namespace RalviNia.Pda.Sidekick.Screens.Fragments
             return view;
         }
 
-        public override void OnSaveInstanceState(Bundle p0)
+        public override void OnSaveInstanceState(Bundle outState)
         {
-            base.OnSaveInstanceState(p0);
+            base.OnSaveInstanceState(outState);
 
-            p0.PutInt("JobId", JobId);
-            p0.PutInt("FirstVisiblePosition", FirstVisiblePosition);
+            outState.PutInt("JobId", JobId);
+            outState.PutInt("FirstVisiblePosition", FirstVisiblePosition);
         }
 
         public override void OnListItemClick(ListView l, View v, int position, long id)

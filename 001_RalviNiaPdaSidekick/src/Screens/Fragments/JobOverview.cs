@@ -85,11 +85,11 @@ namespace RalviNia.Pda.Sidekick.Screens.Fragments
             return view;
         }
 
-        public override void OnSaveInstanceState(Bundle p0)
+        public override void OnSaveInstanceState(Bundle outState)
         {
-            base.OnSaveInstanceState(p0);
+            base.OnSaveInstanceState(outState);
 
-            p0.PutInt("JobId", JobId);
+            outState.PutInt("JobId", JobId);
         }
     }
 }

@@ -54,13 +54,13 @@ namespace RalviNia.Pda.Sidekick.Screens.Fragments
             ListView.AddHeaderView(View.Inflate(Activity, Resource.Layout.ListViewHeader, null), null, false);
         }
 
-        public override void OnSaveInstanceState(Bundle p0)
+        public override void OnSaveInstanceState(Bundle outState)
         {
-            base.OnSaveInstanceState(p0);
+            base.OnSaveInstanceState(outState);
 
-            p0.PutInt("SelectedTaskId", SelectedTaskId);
-            p0.PutBoolean("Enabled", Enabled);
-            p0.PutInt("PositionAtRecycle", ListView.FirstVisiblePosition);
+            outState.PutInt("SelectedTaskId", SelectedTaskId);
+            outState.PutBoolean("Enabled", Enabled);
+            outState.PutInt("PositionAtRecycle", ListView.FirstVisiblePosition);
         }
 
         public void SetTaskId(int taskId, int userId)
