@@ -122,22 +122,22 @@ namespace RalviNia.Pda.Sidekick.Screens.Dialogs
             FilterSelectionItems = new List<string>();
             switch (Arguments.GetInt("FilterCriteriaSelected"))
             {
-                case 1:
+                case (int)JobBL.JobFilterCondition.Client:
                     FilterSelectionItems = JobBL.DisplayClientFilters(userId);
                     break;
-                case 6:
+                case (int)JobBL.JobFilterCondition.JobStatus:
                     FilterSelectionItems = JobBL.DisplayJobStatusFilters(userId);
                     break;
-                case 5:
+                case (int)JobBL.JobFilterCondition.JobType:
                     FilterSelectionItems = JobBL.DisplayJobTypeFilters(userId);
                     break;
-                case 4:
+                case (int)JobBL.JobFilterCondition.PostCode:
                     FilterSelectionItems = JobBL.DisplayPostAreaFilters(userId);
                     break;
-                case 2:
+                case (int)JobBL.JobFilterCondition.Required:
                     FilterSelectionItems = JobBL.DisplayRequiredDateFilters(userId);
                     break;
-                case 3:
+                case (int)JobBL.JobFilterCondition.Scheduled:
                     FilterSelectionItems = JobBL.DisplayScheduledDateFilters(userId);
                     break;
             }
