@@ -146,7 +146,7 @@ namespace RalviNia.Pda.Sidekick.Screens.Dialogs
             return new AlertDialog.Builder(Activity)
                     .SetTitle(Resources.GetString(Resource.String.FilterLabels))
                     .SetMultiChoiceItems(FilterSelectionItems.ToArray(), FilterSelectionItems
-                        .Select((i, fi) => FilterCheckedSelection != null && FilterCheckedSelection.Contains(fi))
+                        .Select((fi, index) => FilterCheckedSelection != null && FilterCheckedSelection.Contains(index))
                         .ToArray(),
                         FilterSelected)
                     .SetPositiveButton(Resources.GetString(Resource.String.FilterButtonLabel), PerformFilter)
