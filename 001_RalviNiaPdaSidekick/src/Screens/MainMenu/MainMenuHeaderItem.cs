@@ -1,5 +1,6 @@
 using Android.Views;
 using Android.Widget;
+using RalviNia.Pda.Sidekick.Adapters;
 
 namespace RalviNia.Pda.Sidekick.Screens.MainMenu
 {
@@ -14,7 +15,7 @@ namespace RalviNia.Pda.Sidekick.Screens.MainMenu
 
         public int GetViewType()
         {
-            return 0;
+            return (int)MainMenuAdapter.MainMenuItemType.Header;
         }
 
         public View GetView(LayoutInflater inflater, View convertView)

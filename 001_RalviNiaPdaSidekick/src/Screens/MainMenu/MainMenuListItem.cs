@@ -1,4 +1,5 @@
 using Android.Views;
+using RalviNia.Pda.Sidekick.Adapters;
 using RalviNia.Pda.Sidekick.Adapters.ViewHolders;
 
 namespace RalviNia.Pda.Sidekick.Screens.MainMenu
@@ -24,7 +25,7 @@ namespace RalviNia.Pda.Sidekick.Screens.MainMenu
 
         public int GetViewType()
         {
-            return 1;
+            return (int)MainMenuAdapter.MainMenuItemType.Item;
         }
 
         public View GetView(LayoutInflater inflater, View convertView)

@@ -95,7 +95,7 @@ namespace RalviNia.Pda.Sidekick.Screens.MainMenu
         private void NavigationListOnItemClick(object sender, AdapterView.ItemClickEventArgs e)
         {
             var itemType = MenuAdapter.GetItemViewType(e.Position);
-            if (itemType == 0) //header
+            if (itemType == (int)MainMenuAdapter.MainMenuItemType.Header)
             {
                 return;
             }
