@@ -100,9 +100,9 @@ namespace RalviNia.Pda.Sidekick.Screens.MainMenu
                 return;
             }
 
-            var thing = (MainMenuListItem)MenuAdapter[e.Position];
+            var listItem = (MainMenuListItem)MenuAdapter[e.Position];
 
-            if (thing.MenuTypeIndex == (int)MainMenuAdapter.MainMenuSection.Logout)
+            if (listItem.MenuTypeIndex == (int)MainMenuAdapter.MainMenuSection.Logout)
             {
                 DialogManager.DisplayYesNoAlert(this, Resources.GetString(Resource.String.are_you_sure), Resources.GetString(Resource.String.lbl_confirm_logout), (ds, de) =>
                     {
