@@ -314,13 +314,13 @@ namespace RalviNia.Pda.Sidekick.Screens.MainMenu
         {
             switch (messageIndex)
             {
-                case 0:
+                case (int)UploadProgress.UploadingJobs:
                     return Resources.GetString(Resource.String.Job_UploadStarted);
-                case 1:
+                case (int)UploadProgress.UploadingJob:
                     return $"{Resources.GetString(Resource.String.Job_UploadingJob)} {tag}";
-                case 2:
+                case (int)UploadProgress.UploadingFile:
                     return $"{Resources.GetString(Resource.String.Job_UploadingImages)} {tag}";
-                case 3:
+                case (int)UploadProgress.Complete:
                     return Resources.GetString(Resource.String.Job_UploadSuccess);
                 default:
                     return Resources.GetString(Resource.String.Job_UnhandledError);
