@@ -424,7 +424,7 @@ namespace RalviNia.Pda.Sidekick.Screens.MainMenu
 
                     FilterCriteriaSelected = int.Parse(result);
 
-                    if (FilterCriteriaSelected == 0)
+                    if (FilterCriteriaSelected == (int)JobFilterCondition.NoFilter)
                     {
                         FilterCheckedSelection = new List<int>();
                         PositionAtRecycle = 0;
