@@ -203,7 +203,7 @@ namespace RalviNia.Pda.Sidekick.Screens.Fragments
         {
             try
             {
-                if (resultCode == 0)
+                if (resultCode == (int)Result.Canceled)
                 {
                     ActivityState = State.NoAction; // The user cancelled the photo activity without taking a photo.
                     return;
@@ -348,7 +348,7 @@ namespace RalviNia.Pda.Sidekick.Screens.Fragments
         {
             base.OnViewCreated(view, savedInstanceState);
 
-            if (Android.OS.Environment.ExternalStorageState != "mounted")
+            if (Android.OS.Environment.ExternalStorageState != Android.OS.Environment.MediaMounted)
             {
                 DialogManager.DisplayNeutralAlert(Activity, Resources.GetString(Resource.String.error),
                    Resources.GetString(Resource.String.msgMediaStorageNotFound));
@@ -459,7 +459,7 @@ namespace RalviNia.Pda.Sidekick.Screens.Fragments
         private void TakePhoto()
         {
             PhotoRotation = 0;
-            StartActivityForResult(IntentFactory.TakePhotoIntent(Activity), 1);
+            StartActivityForResult(IntentFactory.TakePhotoIntent(Activity), (int)RequestCodes.TakePhoto);
         }
 
         private void RotatePreview(ImagingManager.RotationDirection direction)
