@@ -38,7 +38,7 @@ namespace RalviNia.Pda.Sidekick.Screens.Answers
             base.OnDetach();
 
             var inputManager = (InputMethodManager)Activity.GetSystemService(Context.InputMethodService);
-            inputManager.HideSoftInputFromWindow(AnswerView.WindowToken, 0);
+            inputManager.HideSoftInputFromWindow(AnswerView.WindowToken, HideSoftInputFlags.None);
         }
 
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
