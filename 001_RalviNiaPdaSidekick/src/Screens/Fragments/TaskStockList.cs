@@ -124,7 +124,7 @@ namespace RalviNia.Pda.Sidekick.Screens.Fragments
 
             SelectedStockId = (int)id;
 
-            var dialogView = ((Activity) Activity).LayoutInflater.Inflate(Resource.Layout.TaskStockQuantitySelection, null);
+            var dialogView = Activity.LayoutInflater.Inflate(Resource.Layout.TaskStockQuantitySelection, null);
             var stockCaption = dialogView.FindViewById<TextView>(Resource.Id.txtStockCaption);
             var txtStockRequredQuantity = dialogView.FindViewById<TextView>(Resource.Id.txtStockRequiredQuantity);
             var txtCurrentStockQuantity = dialogView.FindViewById<TextView>(Resource.Id.txtCurrentStockQuantity);
