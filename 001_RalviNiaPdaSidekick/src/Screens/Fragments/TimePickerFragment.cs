@@ -28,9 +28,7 @@ namespace RalviNia.Pda.Sidekick.Screens.Fragments
 
         public override Dialog OnCreateDialog(Bundle savedInstanceState)
         {
-            var fragment = new TimePickerDialog(Activity, this, SelectedHour, SelectedMin, DateFormat.Is24HourFormat(Activity));
-
-            return fragment;
+            return new TimePickerDialog(Activity, this, SelectedHour, SelectedMin, DateFormat.Is24HourFormat(Activity));
         }
 
         public void OnTimeSet(TimePicker view, int hourOfDay, int minute)
