@@ -58,7 +58,7 @@ namespace RalviNia.Pda.Sidekick.Screens.Fragments
             {
                 return;
             }
-            var taskFile = (TaskFileDTO)null;
+            TaskFileDTO taskFile = null;
 
             ActivityProgress.Visibility = ViewStates.Visible;
             ImagePreview.Visibility = ViewStates.Gone;
