@@ -30,8 +30,8 @@ namespace RalviNia.Pda.Sidekick.Screens.MainMenu
 			var view = inflater.Inflate(Resource.Layout.MainMenuSupport, container, false);
 
 			var phoneListener = new PhoneCallListener();
-			var tmpManager = (TelephonyManager)Activity.GetSystemService(Context.TelephonyService);
-			tmpManager.Listen(phoneListener, PhoneStateListenerFlags.CallStateChanged);
+			var telephonyManager = (TelephonyManager)Activity.GetSystemService(Context.TelephonyService);
+			telephonyManager.Listen(phoneListener, PhoneStateListenerFlags.CallStateChanged);
 			phoneListener.HangUp += phoneListener_HangUp;
 			PhoneListener = phoneListener;
 
