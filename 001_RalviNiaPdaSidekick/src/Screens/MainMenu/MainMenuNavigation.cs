@@ -95,14 +95,14 @@ namespace RalviNia.Pda.Sidekick.Screens.MainMenu
         private void NavigationListOnItemClick(object sender, AdapterView.ItemClickEventArgs e)
         {
             var itemType = MenuAdapter.GetItemViewType(e.Position);
-            if (itemType == 0) //header
+            if (itemType == (int)MainMenuAdapter.MainMenuItemType.Header)
             {
                 return;
             }
 
-            var thing = (MainMenuListItem)MenuAdapter[e.Position];
+            var listItem = (MainMenuListItem)MenuAdapter[e.Position];
 
-            if (thing.MenuTypeIndex == (int)MainMenuAdapter.MainMenuSection.Logout)
+            if (listItem.MenuTypeIndex == (int)MainMenuAdapter.MainMenuSection.Logout)
             {
                 DialogManager.DisplayYesNoAlert(this, Resources.GetString(Resource.String.are_you_sure), Resources.GetString(Resource.String.lbl_confirm_logout), (ds, de) =>
                     {
